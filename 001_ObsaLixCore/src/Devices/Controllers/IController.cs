@@ -1,0 +1,24 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace ObsaLix.Core.Devices.Controllers
+{
+    /// <summary>
+    /// Base contract for every device controller. Registered and Unregistered bracket the
+    /// controller's attachment to a device.
+    /// </summary>
+    public interface IController
+    {
+        IMvxMessenger Messenger { get; set; }
+
+        /// <summary>
+        /// Called when the controller is attached to the device. Unregistered is its counterpart
+        /// when it is detached.
+        /// </summary>
+        void Registered(CORIOmasterController device);
+        void Unregistered();
+
+        CORIOmasterController Device { get; set; }
+    }
+
+
+}

@@ -1,0 +1,11 @@
+namespace ObsaLix.Core.Model
+{
+    /// <summary>
+    /// FollowWindow is the first member and the default.
+    /// </summary>
+    public enum CanvasAudioMode
+    {
+        FollowWindow,
+        FromSource
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObsaLix.Core.Model
+{
+    /// <summary>
+    /// Off is the first member and the default.
+    /// </summary>
+    public enum LockMode
+    {
+        Off, Genlock, Framelock
+    }
+}

@@ -1,0 +1,34 @@
+using System.Xml.Serialization;
+using ObsaLix.Core.VersionHistory;
+using ObsaLix.Core.VersionHistory.Child;
+using ObsaLix.Core.VersionHistory.NullValues;
+
+namespace ObsaLix.Core.Model.Playlists
+{
+    /// <summary>
+    /// Queue item for a network stream: one retry by default, cannot pause; protocol stays fixed
+    /// while retries and low latency are editable.
+    /// </summary>
+    public class ActiveQueueItemIPStream : ActiveQueueItemBase
+    {
+        public ActiveQueueItemIPStream()
+            :base()
+        {
+            this.ActiveItemType = ActiveItemType.IPStream;
+            this.Retries = 1;
+            this.CanPause = false;
+            this.CanEditRetries = true;
+            this.CanEditLowLatencyEnabled = true;
+        }
+
+        [XmlIgnore]
+        [InternalOnlyProperty]
+        public override string NameForAPI
+        {
+            get
+            {
+                return Name;
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace ObsaLix.Core.Model
+{
+    /// <summary>
+    /// Category of device resource; System is zero and the default.
+    /// </summary>
+    public enum ResourceType
+    {
+        System,
+        Windows,
+        Layouts,
+        Canvases,
+        Inputs,
+        Outputs
+    }
+}

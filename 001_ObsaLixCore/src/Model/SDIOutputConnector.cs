@@ -1,0 +1,6 @@
+namespace ObsaLix.Core.Model
+{
+	public class SDIOutputConnector : VideoOutputConnector
+	{
+	}
+}

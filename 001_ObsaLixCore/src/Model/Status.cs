@@ -1,0 +1,10 @@
+namespace ObsaLix.Core.Model
+{
+    /// <summary>
+    /// OK is the first member and the default.
+    /// </summary>
+    public enum Status
+    {
+        OK, INVALID, FREE, UNKNOWN
+    }
+}

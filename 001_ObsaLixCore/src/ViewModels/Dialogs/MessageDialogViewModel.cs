@@ -1,0 +1,58 @@
+using MvvmCross.Core.ViewModels;
+using ObsaLix.Core.ViewModels;
+
+namespace ObsaLix.Core.ViewModels.Dialogs {
+    /// <summary>
+    /// General prompt whose result is whichever of the four buttons was pressed.
+    /// </summary>
+    public class MessageDialogViewModel : BaseDialogViewModel<MessageDialogButtons> {
+
+        #region - Public Properties -
+
+        private string _message;
+        public string Message {
+            get { return _message; }
+            set {
+                _message = value;
+                RaisePropertyChanged(() => Message);
+            }
+        }
+
+        private MessageDialogOptions _buttonStyle;
+        public MessageDialogOptions ButtonOptions {
+            get { return _buttonStyle; }
+            set {
+                _buttonStyle = value;
+                RaisePropertyChanged(() => ButtonOptions);
+            }
+        }
+
+        #endregion
+
+        #region - Public Commands -
+
+        [MvxCommand("Affirmative")]
+        public void AffirmativeAsync() {
+            Completed(MessageDialogButtons.Affirmative);
+        }
+
+        [MvxCommand("FirstAuxiliary")]
+        public void FirstAuxiliaryAsync() {
+            Completed(MessageDialogButtons.FirstAuxiliary);
+        }
+
+        [MvxCommand("SecondAuxiliary")]
+        public void SecondAuxiliaryAsync() {
+            Completed(MessageDialogButtons.SecondAuxiliary);
+        }
+
+        [MvxCommand("Negative")]
+        public void NegativeAsync() {
+            Completed(MessageDialogButtons.Negative);
+        }
+
+        #endregion
+
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace ObsaLix.Core.ViewModels.Dialogs
+{
+	public enum ReplaceAllItemsDialogButtons
+	{
+		Accepted,
+		Cancel
+	}
+}

@@ -1,0 +1,10 @@
+namespace ObsaLix.Core.ViewModels
+{
+    public class EvaluationEndedPageViewModel : BasePageViewModel
+    {
+        public override void Start()
+        {
+            UsageReporting.ReportUsage("EvaluationEnded", "");
+        }
+    }
+}
