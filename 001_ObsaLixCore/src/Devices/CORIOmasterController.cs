@@ -10,7 +10,6 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.IoC;
 using System.Threading.Tasks;
 using System.Diagnostics;
-using ObsaLix.Core.Devices.Connections;
 using System.Threading;
 using ObsaLix.Core.Helpers;
 using System.Reflection;

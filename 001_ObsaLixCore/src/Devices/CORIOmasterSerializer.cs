@@ -15,7 +15,6 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.FrontPanels;
 using ObsaLix.Core.MVVM;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.ViewModels.Base;
 using MvvmCross.Platform;
 
 namespace ObsaLix.Core.Devices

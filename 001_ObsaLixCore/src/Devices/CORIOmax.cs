@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 
-using ObsaLix.Core.Annotations;
 using ObsaLix.Core.MVVM;
 using ObsaLix.Core.Devices.Variants;
 using ObsaLix.Core.Model;

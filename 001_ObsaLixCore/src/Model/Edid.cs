@@ -3,7 +3,6 @@ using System.Dynamic;
 using System.IO;
 using System.Xml.Serialization;
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Language;
 using ObsaLix.Core.Providers;
 using Conditional = System.Diagnostics.ConditionalAttribute;
 

@@ -2,11 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using ObsaLix.Core.Language;
 using ObsaLix.Core.Providers;
 using System.Reflection;
 using System.Dynamic;
-using ObsaLix.Core.Model.Serialisation;
 
 namespace ObsaLix.Core.Model
 {

@@ -1,5 +1,4 @@
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Devices.Modelling;
 using System.IO;
 using System.Xml.Serialization;
 

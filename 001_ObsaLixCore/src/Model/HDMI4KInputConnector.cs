@@ -1,6 +1,4 @@
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Devices.Modelling;
-using ObsaLix.Core.Devices.Polling;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;

@@ -1,5 +1,4 @@
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Devices.Modelling;
 using ObsaLix.Core.Model.Playlists;
 using System.Collections.Generic;
 using System.Linq;

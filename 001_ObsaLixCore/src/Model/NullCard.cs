@@ -6,7 +6,6 @@ using ObsaLix.Core.MVVM;
 using ObsaLix.Core.Devices;
 using System.Xml.Serialization;
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.Core.ViewModel;
 
 namespace ObsaLix.Core.Model
 {

@@ -1,6 +1,5 @@
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Devices.CustomTypeConverters;
-using ObsaLix.Core.Devices.Modelling;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

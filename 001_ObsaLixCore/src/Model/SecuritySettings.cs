@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using ObsaLix.Core.Model.Security;
-using ObsaLix.Core.Schema;
 
 namespace ObsaLix.Core.Model
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Xml.Linq;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Devices.CustomTypeConverters;
-using ObsaLix.Core.Logging;
 using ObsaLix.Core.ViewModels;
 using ObsaLix.Core.ViewModels.EdgeBlend;
 using MvvmCross.Platform;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using ObsaLix.Core.Annotations;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Extensions;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using ObsaLix.Core.Audio;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Model.Capabilities;
 using ObsaLix.Core.ViewModels.Audio;
 
 namespace ObsaLix.Core.Services

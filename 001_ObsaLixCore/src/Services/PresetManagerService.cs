@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Cirrious.MvvmCross.Plugins.Messenger;
+using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Animations;

@@ -8,7 +8,6 @@ using ObsaLix.Core.Networking;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Stores.IO;
 using ObsaLix.Core.ViewModels.Dashboard;
-using ObsaLix.Core.ViewModels.Devices;
 using ObsaLix.Core.ViewModels.Dialogs;
 using ObsaLix.Core.ViewModels.MWP.Dashboard;
 using MvvmCross.Core.ViewModels;

@@ -1,9 +1,7 @@
 namespace ObsaLix.Core.ViewModels
 {
-	using ObsaLix.Core.Model.Models;
 	using ObsaLix.Core.Providers;
 	using ObsaLix.Core.Services;
-	using ObsaLix.Core.Services.Interfaces;
 	using ObsaLix.Core.ViewModels.Dialogs;
 	using ObsaLix.Core.Devices.Events;
 	using ObsaLix.Core.MVVM;

@@ -1,4 +1,3 @@
-using ObsaLix.Core.Models;
 using ObsaLix.Core.Services;
 
 namespace ObsaLix.Core.ViewModels

@@ -1,5 +1,3 @@
-using ObsaLix.Core.Contexts.DeviceStates.Commands;
-using ObsaLix.Core.Contexts.DeviceStates.Events;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Devices.Controllers;

@@ -6,29 +6,14 @@ using System.Threading.Tasks;
 using System.Xml.Serialization;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Devices.Commands.Requests;
 using ObsaLix.Core.Devices.Controllers;
-using ObsaLix.Core.Devices.DeviceUpgradeStrategies;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Model.Extensions;
-using ObsaLix.Core.Model.Interfaces;
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.Model.Presets;
-using ObsaLix.Core.Model.Setup;
-using ObsaLix.Core.Model.ZoomEdges;
-using ObsaLix.Core.Module;
-using ObsaLix.Core.Module.States;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
-using ObsaLix.Core.Services.Interfaces;
-using ObsaLix.Core.Utilities;
-using ObsaLix.Core.ViewModels.Bases;
 using ObsaLix.Core.ViewModels.Dialogs;
-using ObsaLix.Core.ViewModels.Playback;
 using ObsaLix.Core.ViewModels.Settings.CardConfiguration;
-using ObsaLix.Core.ViewModels.Settings.Local;
-using ObsaLix.Core.Utilities.Extensions;
 
 namespace ObsaLix.Core.Contexts.DeviceStates
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Concurrency;
 using System.Threading;
 using ObsaLix.Core.Devices.Controllers;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;

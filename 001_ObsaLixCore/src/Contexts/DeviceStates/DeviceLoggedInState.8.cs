@@ -1,8 +1,5 @@
-using ObsaLix.Core.Contexts.DeviceStates.Contexts;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 using ObsaLix.Core.Devices.Controllers;
-using ObsaLix.Core.Devices.Connections.States;
-using ObsaLix.Core.Devices.Messaging.Messages;
 using ObsaLix.Core.Devices.Scoping;
 using ObsaLix.Core.Model;
 

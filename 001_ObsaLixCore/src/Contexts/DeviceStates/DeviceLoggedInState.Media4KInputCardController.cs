@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Runtime.ExceptionServices;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Devices.Controllers;
-using ObsaLix.Core.Helpers.Exception;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 
 namespace ObsaLix.Core.Contexts.DeviceStates

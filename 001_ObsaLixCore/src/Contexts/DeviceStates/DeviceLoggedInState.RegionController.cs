@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Devices.Controllers;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
-using ObsaLix.Core.Helpers.Exception;
 
 namespace ObsaLix.Core.Contexts.DeviceStates
 {

@@ -7,7 +7,6 @@ using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
 using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
-using ObsaLix.Core.Helpers.Exception;
 
 namespace ObsaLix.Core.Contexts.DeviceStates
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
-using ObsaLix.Core.Exceptions;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.ViewModels.Dialogs;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using ObsaLix.Core.Contexts.DeviceStates.Actions;
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Devices.Controllers;
@@ -14,7 +13,6 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
-using ObsaLix.Core.Utility;
 using ObsaLix.Core.ViewModels.Dialogs;
 
 namespace ObsaLix.Core.Contexts.DeviceStates

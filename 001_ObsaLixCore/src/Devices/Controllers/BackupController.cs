@@ -3,8 +3,6 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.Platform;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Messaging.Messages;
-using ObsaLix.Core.Devices.Settings;
-using ObsaLix.Core.Devices.BackupAndRestore;
 
 namespace ObsaLix.Core.Devices.Controllers
 {

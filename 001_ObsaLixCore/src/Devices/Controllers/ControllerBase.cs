@@ -1,5 +1,3 @@
-using ObsaLix.Core.Coms;
-using ObsaLix.Core.Configs.ModelBuilders;
 using ObsaLix.Core.Messaging;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;

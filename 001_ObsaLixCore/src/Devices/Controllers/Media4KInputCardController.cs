@@ -3,7 +3,6 @@ using System.Linq;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Messaging.Messages;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Messaging.Messages.InterOenMessages;
 using ObsaLix.Core.Extensions;
 using System.Threading.Tasks;
 

@@ -1,5 +1,4 @@
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Utilities;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 

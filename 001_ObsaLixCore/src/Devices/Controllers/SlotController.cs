@@ -1,4 +1,3 @@
-using ObsaLix.Core.Devices.Controllers.PushPull;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Devices.Events;
 using ObsaLix.Core.Devices.Scoping;

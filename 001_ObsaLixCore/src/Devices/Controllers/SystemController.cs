@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Linq;
 using System.Xml.Linq;
-using ObsaLix.Core.Devices.Configurations.Settings;
 using ObsaLix.Core.Messaging.Messages;
 
 namespace ObsaLix.Core.Devices.Controllers

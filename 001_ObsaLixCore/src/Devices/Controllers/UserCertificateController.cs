@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using ObsaLix.Core.Collections;
-using ObsaLix.Core.Core;
-using ObsaLix.Core.Core.Enums;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Messaging.Errors;
 using ObsaLix.Core.Messaging.Messages;
-using ObsaLix.Core.Devices.Configurables.DeviceStreams;
 using System.ComponentModel;
 using System.Threading.Tasks;
 

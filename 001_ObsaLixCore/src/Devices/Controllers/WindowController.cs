@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ObsaLix.Core.Devices.CustomTypeConverters;
-using ObsaLix.Core.Devices.Interfaces;
 using ObsaLix.Core.Messaging;
 using ObsaLix.Core.Messaging.Messages;
 using ObsaLix.Core.Model;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using ObsaLix.Core.Extensions;
-using ObsaLix.Core.Util;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Devices;
 using MvvmCross.Platform;

@@ -1,4 +1,3 @@
-using ObsaLix.Core.VersionHistory;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -3,7 +3,6 @@ using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.VersionHistory;
 using ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewModels;
 using System;
 using System.Linq;

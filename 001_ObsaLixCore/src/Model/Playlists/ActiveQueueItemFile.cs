@@ -2,9 +2,6 @@ using System.Xml.Serialization;
 
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
-using ObsaLix.Core.VersionHistory.NullValues;
 using ObsaLix.Core.Model;
 
 namespace ObsaLix.Core.Model.Playlists

@@ -1,7 +1,4 @@
 using System.Xml.Serialization;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
-using ObsaLix.Core.VersionHistory.NullValues;
 
 namespace ObsaLix.Core.Model.Playlists
 {

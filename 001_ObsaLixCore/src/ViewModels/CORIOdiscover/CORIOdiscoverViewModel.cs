@@ -9,7 +9,6 @@ using ObsaLix.Core.Extensions;
 using MvvmCross.Platform;
 using ObsaLix.Core.Networking;
 using ObsaLix.Core.Providers;
-using ObsaLix.CORIOdiscoverService;
 using MvvmCross.Core.ViewModels;
 
 namespace ObsaLix.Core.ViewModels.CORIOdiscover

@@ -7,11 +7,9 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Extensions;
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.Core.Services.Ftp;
 using System;
 using ObsaLix.Core.ViewModels.Dialogs;
 using System.Threading.Tasks;
-using ObsaLix.Core.Model.Rackmounts;
 using ObsaLix.Core.Devices;
 
 namespace ObsaLix.Core.ViewModels.ConfigurationEditor

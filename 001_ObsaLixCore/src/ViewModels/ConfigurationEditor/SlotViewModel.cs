@@ -11,7 +11,6 @@ using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.IoC;
 using ObsaLix.Core.ViewModels.Settings.CardConfiguration;
 using ObsaLix.Core.ViewModels.Dialogs;
-using ObsaLix.Core.Languages;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Devices;

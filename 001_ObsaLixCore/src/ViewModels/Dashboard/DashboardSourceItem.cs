@@ -1,4 +1,3 @@
-using ObsaLix.Core.DevicesSystem.USB;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Services;

@@ -9,7 +9,6 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Animations;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
-using ObsaLix.Core.Utils;
 using ObsaLix.Core.ViewModels.Audio;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;

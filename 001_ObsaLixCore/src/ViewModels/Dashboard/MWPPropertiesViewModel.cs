@@ -1,9 +1,6 @@
 using System;
 using ObsaLix.Core.Devices.Events;
-using ObsaLix.Core.Devices.Messages;
-using ObsaLix.Core.Languages;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Plugins.DragDrop;
 using ObsaLix.Core.Providers;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.IoC;

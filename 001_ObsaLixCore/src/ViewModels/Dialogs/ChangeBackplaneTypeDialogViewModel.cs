@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
-using Cirrious.CrossCore;
-using Cirrious.MvvmCross.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Core.ViewModels;
 namespace ObsaLix.Core.ViewModels.Dialogs
 {
     public enum ChangeBackplaneTypeDialogButtons

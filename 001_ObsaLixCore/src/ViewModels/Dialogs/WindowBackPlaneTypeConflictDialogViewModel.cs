@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
-using Cirrious.CrossCore;
-using Cirrious.MvvmCross.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Model.WindowBackPlanes;
 using ObsaLix.Core.Devices;
 namespace ObsaLix.Core.ViewModels.Dialogs

@@ -1,4 +1,3 @@
-using ObsaLix.Core.Messages;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using System.ComponentModel;

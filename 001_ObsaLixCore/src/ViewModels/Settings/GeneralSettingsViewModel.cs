@@ -6,8 +6,6 @@ using ObsaLix.Core.Services;
 using ObsaLix.Core.Resources;
 using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.Model.Communication.Diagnostic;
-using ObsaLix.Core.Controls.Picker;
 
 namespace ObsaLix.Core.ViewModels.Settings
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Threading.Tasks;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Model.Communication.Diagnostic;
 using ObsaLix.Core.ViewModels.Dialogs;
 using ObsaLix.Core.Resources;
 using ObsaLix.Core.Services;
 using MvvmCross.Core.ViewModels;
-using ObsaLix.Core.Controls.Picker;
 
 namespace ObsaLix.Core.ViewModels.Settings
 {

@@ -1,5 +1,4 @@
 using ObsaLix.Core.Extensions;
-using ObsaLix.Core.Messages;
 using ObsaLix.Core.Model;
 using MvvmCross.Core.ViewModels;
 using System;

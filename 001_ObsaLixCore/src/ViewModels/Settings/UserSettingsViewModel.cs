@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ObsaLix.Core.Domain;
-using ObsaLix.Core.Dtos;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Resources;
-using ObsaLix.Core.Services.System;
-using ObsaLix.Core.ViewModels.Settings.Base;
 using System.Text.RegularExpressions;
 
 namespace ObsaLix.Core.ViewModels.Settings

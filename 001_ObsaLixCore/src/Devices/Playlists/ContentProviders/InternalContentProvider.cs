@@ -2,7 +2,6 @@ using System.Collections.Async;
 
 using ObsaLix.Core.Helpers;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
-using ObsaLix.Core.Model.Playlists.MediaBrowser.Resources;
 using ObsaLix.Core.Providers;
 
 namespace ObsaLix.Core.Devices.Playlists.ContentProviders

@@ -3,14 +3,9 @@ using System.Collections.Async;
 using System.Linq;
 using System.Threading.Tasks;
 using ObsaLix.Core.Contexts;
-using ObsaLix.Core.Devices.Generic;
-using ObsaLix.Core.Devices.Playlists.MediaBrowser;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Model.Playlists.Generic;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.ViewModels.Interface;
-using ObsaLix.Core.ViewModels.Pages.Playlists;
 using Environment = System.Environment;
 
 namespace ObsaLix.Core.Devices.Playlists.ContentProviders

@@ -1,5 +1,3 @@
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 using System.Xml.Serialization;
 
 namespace ObsaLix.Core.Model.Playlists.MediaBrowser

@@ -1,5 +1,3 @@
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 
 namespace ObsaLix.Core.Model.Playlists.MediaBrowser
 {

@@ -1,6 +1,4 @@
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 using Dialogs = ObsaLix.Core.ViewModels.Dialogs;
 using System.ComponentModel;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 
 namespace ObsaLix.Core.Model.Playlists.MediaBrowser
 {

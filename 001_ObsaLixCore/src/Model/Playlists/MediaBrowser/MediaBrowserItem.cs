@@ -1,7 +1,5 @@
 using ObsaLix.Core.MVVM;
 using System.Xml.Serialization;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 
 namespace ObsaLix.Core.Model.Playlists.MediaBrowser
 {

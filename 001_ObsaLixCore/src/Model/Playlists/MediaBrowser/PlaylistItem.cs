@@ -1,7 +1,4 @@
 using ObsaLix.Core.Devices;
-using ObsaLix.Core.Devices.Utility;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.VersionHistory;
-using ObsaLix.Core.VersionHistory.Child;
 using System;
 using System.Xml.Serialization;
 

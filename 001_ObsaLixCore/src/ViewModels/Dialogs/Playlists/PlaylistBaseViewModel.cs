@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using ObsaLix.Core.Facades;
 using ObsaLix.Core.MVVM;
 using ObsaLix.Core.Services;
-using MvvmCross.Core.Navigation;
 using MvvmCross.Platform;
 using ObsaLix.Core.Model;
 using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Resources;
 using System.Linq;
 using System.Collections.Async;
-using ObsaLix.Core.Utils;
 using MvvmCross.Plugins.Messenger;
 
 namespace ObsaLix.Core.ViewModels.Dialogs.Playlists

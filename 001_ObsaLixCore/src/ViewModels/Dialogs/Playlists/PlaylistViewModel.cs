@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Async;
 using System.Threading.Tasks;
-using ObsaLix.Core.Facades;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Resources;
-using ObsaLix.Core.Utils;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.MVVM;
 using MvvmCross.Core.ViewModels;

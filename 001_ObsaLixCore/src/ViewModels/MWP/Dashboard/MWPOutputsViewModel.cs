@@ -3,7 +3,6 @@ using ObsaLix.Core.MVVM;
 using ObsaLix.Core.Extensions;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Core.ViewModels;
-using ObsaLix.Core.DevicesSystem.USB;
 
 namespace ObsaLix.Core.ViewModels.MWP.Dashboard
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.MVVM.Commands;
 using ObsaLix.Core.Providers;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.IoC;

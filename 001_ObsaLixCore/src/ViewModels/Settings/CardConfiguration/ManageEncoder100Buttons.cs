@@ -1,7 +1,6 @@
 using ObsaLix.Core.Model;
 using ObsaLix.Core.ViewModels.Dialogs;
 using MvvmCross.Platform;
-using MvvmCross.Platform.WeakSubscription;
 using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Services;
 

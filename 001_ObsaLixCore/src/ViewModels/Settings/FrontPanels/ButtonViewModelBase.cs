@@ -1,5 +1,4 @@
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.Core.Messages;
 using ObsaLix.Core.Model.FrontPanels;
 
 namespace ObsaLix.Core.ViewModels.Settings.FrontPanels

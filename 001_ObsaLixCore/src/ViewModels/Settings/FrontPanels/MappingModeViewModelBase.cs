@@ -1,6 +1,5 @@
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Extensions;
-using ObsaLix.Core.Messages;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.FrontPanels;
 using ObsaLix.Core.Providers;

@@ -1,5 +1,4 @@
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.Core.Messages;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.FrontPanels;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using ObsaLix.Core.Devices.Playlists.ContentProviders;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
-using ObsaLix.Core.Model.Playlists.Playlists;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -2,7 +2,6 @@ using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using MvvmCross.Core.ViewModels;
 using ObsaLix.Core.Devices.Playlists.ContentProviders;
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.Core.ViewModels.Public;
 
 namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 {

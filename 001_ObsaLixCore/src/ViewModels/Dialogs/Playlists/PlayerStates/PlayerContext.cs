@@ -1,9 +1,5 @@
 using ObsaLix.Core.Contexts;
-using ObsaLix.Core.Logging;
-using ObsaLix.Core.Messages;
-using ObsaLix.Core.Model.Messages;
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.Threading;
 using System;
 using System.Threading.Tasks;
 

@@ -1,8 +1,4 @@
-using ObsaLix.Core.Messages;
 using ObsaLix.Core.Model.Playlists;
-using ObsaLix.Core.ViewModels.Dialogs.Playlists.Plugins;
-using ObsaLix.Core.ViewModels.Dialogs.Playlists.ScreenContexts;
-using ObsaLix.Core.ViewModels.Dialogs.Playlists.State;
 
 namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.PlayerStates
 {

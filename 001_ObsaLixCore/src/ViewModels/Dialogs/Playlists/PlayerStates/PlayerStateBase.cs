@@ -1,8 +1,4 @@
 using ObsaLix.Core.Contexts;
-using ObsaLix.Core.Messenger;
-using ObsaLix.Core.Model.Messages;
-using ObsaLix.Core.Model.Messages.Playlist;
-using ObsaLix.Core.Model.Messages.Response;
 using ObsaLix.Core.Model.Playlists;
 using System;
 using System.Linq;

@@ -1,6 +1,5 @@
 using ObsaLix.Core.Behaviors;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
-using ObsaLix.Core.Model.Versioning;
 using ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels;
 using MvvmCross.Core.ViewModels;
 

@@ -10,7 +10,6 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using ObsaLix.Core.Providers;
-using ObsaLix.Core.ViewModels.Dialogs.Mediaplayer;
 using ObsaLix.Core.ViewModels.Dialogs.Playlists;
 using ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels;
 using ObsaLix.Core.Resources;

@@ -1,14 +1,7 @@
 #region using directives
-using ObsaLix.Core.Messenger;
-using ObsaLix.Core.Model.Messages;
-using ObsaLix.Core.Model.Messages.Playlist.MediaBrowser;
-using ObsaLix.Core.Model.Messages.Ports.Serialport;
-using ObsaLix.Core.Model.Messages.Response.Playlist.MediaBrowser;
-using ObsaLix.Core.Model.Messages.Response.Ports.Serialport;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels;
 using ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser;
-using ObsaLix.Core.ViewModels.Windows;
 using MvvmCross.Platform;
 #endregion
 
