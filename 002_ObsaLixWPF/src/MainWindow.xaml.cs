@@ -79,7 +79,7 @@ namespace ObsaLix.WPF
                 ApplicationExitDialogViewModel dialog = ObjectCreator.CreateAndStart<ApplicationExitDialogViewModel>();
                 var result = await Mvx.Resolve<IInteractionService>().ShowDialogAsync<ApplicationExitDialogButtons>(dialog);
 
-                if (result == ApplicationExitDialogButtons.Yes)
+                if (result == ApplicationExitDialogButtons.Close)
                 {
                     //remember the user's window preferences
                     Settings.Default.MainViewTop = this.Top;

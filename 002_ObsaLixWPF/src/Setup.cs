@@ -133,6 +133,7 @@ namespace ObsaLix.WPF
             Mvx.ConstructAndRegisterSingleton<IUserCertificateInstallService, UserCertificateInstallService>();
             Mvx.ConstructAndRegisterSingleton<IProductService, ObsaLix.Core.Services.ProductService>();
             Mvx.ConstructAndRegisterSingleton<IClipboardService, ClipboardService>();
+            Mvx.ConstructAndRegisterSingleton<IVendorService, VendorService>();
 
                        
             // Registered as an instance built by ObjectCreator, not by the container; MainWindow

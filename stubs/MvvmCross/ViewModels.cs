@@ -86,6 +86,9 @@ namespace MvvmCross.Core.ViewModels
 
         protected bool ChangePresentation(MvxPresentationHint hint)
             => Mvx.Resolve<IMvxViewDispatcher>().ChangePresentation(hint);
+
+        protected bool Close(IMvxViewModel viewModel)
+            => ChangePresentation(new MvxClosePresentationHint(viewModel));
     }
 
     public interface IMvxViewModel
@@ -182,11 +185,23 @@ namespace MvvmCross.Core.ViewModels
         {
             if (parameters.Length == 1 && parameters[0].ParameterType.IsInstanceOfType(request.ParameterValuesObject))
                 return new[] { request.ParameterValuesObject };
+            if (parameters.Length == 1 && !MvxViewModelRequest.IsSimple(parameters[0].ParameterType))
+                return new[] { FromValues(request.ParameterValues, parameters[0].ParameterType) };
             return parameters.Select(p => request.ParameterValues.TryGetValue(p.Name, out var text) && MvxViewModelRequest.IsSimple(p.ParameterType)
                     ? FromString(text, p.ParameterType)
                     : p.HasDefaultValue ? p.DefaultValue
                     : p.ParameterType.GetTypeInfo().IsValueType ? Activator.CreateInstance(p.ParameterType) : null)
                 .ToArray();
+        }
+
+        /// <summary>A complex parameter is built new and its simple properties filled from the request's values.</summary>
+        private static object FromValues(IDictionary<string, string> values, Type type)
+        {
+            var result = Activator.CreateInstance(type);
+            foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                if (property.SetMethod != null && MvxViewModelRequest.IsSimple(property.PropertyType) && values.TryGetValue(property.Name, out var text))
+                    property.SetValue(result, FromString(text, property.PropertyType));
+            return result;
         }
 
         private static object FromString(string text, Type type)

@@ -19,6 +19,7 @@ namespace ObsaLix.Core.Contexts
         BackingUpToSDCard,
         RestoringFromSDCard,
         TakingPreset,
-        ApplyNetworkSettings
+        ApplyNetworkSettings,
+        ApplyCertificateSettings
     }
 }

@@ -386,6 +386,26 @@ namespace ObsaLix.Core.Devices
             ConfigurationInfo = Variant.WindowQualityProvider.GenerateStatistics(this);
         }
 
+        #region Remaining windows
+
+        // How many more windows of each quality the selected canvas can take, from ConfigurationInfo.
+        [InternalOnlyProperty]
+        public int RemainingEHQWindows => RemainingWindows("EHQ");
+
+        [InternalOnlyProperty]
+        public int RemainingHQWindows => RemainingWindows("HQ");
+
+        [InternalOnlyProperty]
+        public int RemainingPreviewWindows => RemainingWindows("Preview");
+
+        private int RemainingWindows(string windowQuality)
+        {
+            var canvasInfo = ConfigurationInfo?.CanvasInfos.FirstOrDefault(c => c.Canvas == SelectionState.SelectedCanvas);
+            return canvasInfo?.WindowInfoForEachQuality[windowQuality]?.AvailableWindows ?? 0;
+        }
+
+        #endregion
+
         #region Allinputs
 
         [InternalOnlyProperty]

@@ -340,6 +340,8 @@ namespace ObsaLix.Core.Devices
 
         readonly MessageProcessor _mp = new MessageProcessor();
         public MessageProcessor MessageProcessor { get { return _mp; } }
+        MessageClient _messageClient;
+        public MessageClient MessageClient => _messageClient ?? (_messageClient = new MessageClient(_mp));
         IConnection _connection = new NoConnection();
         /// <summary>
         /// The message processor always uses the current connection, so replacing the connection
@@ -379,7 +381,9 @@ namespace ObsaLix.Core.Devices
             Controllers.Register<IIdentifyProductController>(ObjectCreator.Create<IdentifyProductController>());
             Controllers.Register<IMediaStorageController>(ObjectCreator.Create<MediaStorageController>());
             Controllers.Register<IPlayQueueController>(ObjectCreator.Create<PlayQueueController>());
-            Controllers.Register<IMedia4KInputCardController>(ObjectCreator.Create<Media4KInputCardController>());
+            var media4KController = ObjectCreator.Create<Media4KInputCardController>();
+            Controllers.Register<IMedia4KInputCardController>(media4KController);
+            Controllers.Register<IMedia4KController>(media4KController);
             Controllers.Register<ISystemController>(ObjectCreator.Create<SystemController>());
             Controllers.Register<IMessagesController>(ObjectCreator.Create<MessagesController>());
             Controllers.Register<ISecurityController>(ObjectCreator.Create<SecurityController>());
@@ -394,6 +398,10 @@ namespace ObsaLix.Core.Devices
             Controllers.Register<IWindowController>(ObjectCreator.Create<WindowController>());
             Controllers.Register<ILayoutController>(ObjectCreator.Create<LayoutController>());
             Controllers.Register<ICanvasController>(ObjectCreator.Create<CanvasController>());
+            Controllers.Register<IRegionController>(ObjectCreator.Create<RegionController>());
+            Controllers.Register<IStoryboardController>(ObjectCreator.Create<StoryboardController>());
+            Controllers.Register<IFrontPanelController>(ObjectCreator.Create<FrontPanelController>());
+            Controllers.Register<IMonitoringChannelController>(ObjectCreator.Create<MonitoringChannelController>());
         }
         public ControllerManager Controllers { get; private set; }
         private void SetupEvents()

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Xml.Serialization;
+using ObsaLix.Core.Model;
 
 namespace ObsaLix.Core.Devices
 {

@@ -33,14 +33,14 @@ namespace ObsaLix.Core.Helpers
 
 		public static T PropertyAttribute<T>(this object obj, string propertyName) where T : Attribute
 		{
-			var propInfo = obj.GetType().GetProperty(propertyName, BindingFlags.InvokeMethod);
+			var propInfo = obj.GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
 			// Returns null when either the property or the attribute is absent.
 			return propInfo != null ? propInfo.GetCustomAttribute<T>() : default(T);
 		}
 
 		public static PropertyInfo PropertyInfo(this object obj, string propertyName)
 		{
-			var propInfo = obj.GetType().GetProperty(propertyName, BindingFlags.InvokeMethod);
+			var propInfo = obj.GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
 			return propInfo != null ? propInfo : null;
 		}
 

@@ -39,11 +39,11 @@ namespace ObsaLix.Core.Messaging
         /// <summary>
         /// With waitForResponse false, the call returns without waiting for a reply.
         /// </summary>
-        Task<IMessage> SendWaitResponseAsync(IMessage message, bool waitForResponse = true, bool canLoadFromCache = false);
+        Task<IMessage> SendWaitResponseAsync(IMessage message, bool waitForResponse = true, bool canLoadFromCache = false, bool retry = true);
 
         /// <summary>
         /// This overload can be cancelled through the token.
         /// </summary>
-        Task<IMessage> SendWaitResponseAsync(IMessage message, CancellationToken ct, bool waitForResponse = true, bool canLoadFromCache = false);
+        Task<IMessage> SendWaitResponseAsync(IMessage message, CancellationToken ct, bool waitForResponse = true, bool canLoadFromCache = false, bool retry = true);
     }
 }

@@ -135,12 +135,12 @@ namespace ObsaLix.Core.Messaging
             _messageHandlers.Add(messageHandler);
         }
 
-        public Task<IMessage> SendWaitResponseAsync(IMessage message, bool waitForResponse = true, bool loadFromCache = false)
+        public Task<IMessage> SendWaitResponseAsync(IMessage message, bool waitForResponse = true, bool loadFromCache = false, bool retry = true)
         {
-            return SendWaitResponseAsync(message, CancellationToken.None, waitForResponse, loadFromCache);
+            return SendWaitResponseAsync(message, CancellationToken.None, waitForResponse, loadFromCache, retry);
         }
         		
-        public async Task<IMessage> SendWaitResponseAsync(IMessage message,CancellationToken ct, bool waitForResponse = true, bool loadFromCache = false)
+        public async Task<IMessage> SendWaitResponseAsync(IMessage message,CancellationToken ct, bool waitForResponse = true, bool loadFromCache = false, bool retry = true)
         {
             try
             {
@@ -169,8 +169,8 @@ namespace ObsaLix.Core.Messaging
                     {
                         // Sent once; on each timeout only a bare newline is written, not the
                         // command again. With 3 retries that is up to 3 timeout periods before
-                        // TimeoutException.
-                        for (var i = 0; i < NumberOfSendRetries; i++)
+                        // TimeoutException; without retry it is one.
+                        for (var i = 0; i < (retry ? NumberOfSendRetries : 1); i++)
                         {
                             _processorCTS.Token.ThrowIfCancellationRequested();
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ObsaLix.Core.Devices;
 
 
 namespace ObsaLix.Core.Model

@@ -242,10 +242,17 @@ namespace ObsaLix.Core.Model
             
         }
 
-        public void SetPropertyFromString(string propertyName, string newValue, bool autoAccept = false)
+        public void SetPropertyFromString(string propertyName, string newValue, bool autoAccept = false, bool throwException = true)
         {
             var pi = GetType().GetProperty(propertyName);
-            SetPropertyFromString(pi, newValue, autoAccept);
+            try
+            {
+                SetPropertyFromString(pi, newValue, autoAccept);
+            }
+            catch (Exception) when (!throwException)
+            {
+                // The caller asked for a value that fails to parse to be skipped.
+            }
         }
 
         public void SetPropertyFromString(PropertyInfo pi, string value, bool autoAccept = false)

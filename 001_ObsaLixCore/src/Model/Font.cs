@@ -27,5 +27,11 @@ namespace ObsaLix.Core.Model
             get { return (int)GetValue("FontSize"); }
             set { SetValueNoTrackUndo(value, "FontSize"); }
         }
+
+        public void Create(string name, int fontSize)
+        {
+            Name = name;
+            FontSize = fontSize;
+        }
     }
 }

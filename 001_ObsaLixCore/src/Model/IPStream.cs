@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using ObsaLix.Core.Devices;
+using CustomTypeConverters = ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Extensions;
 using System.Xml.Serialization;
 

@@ -41,6 +41,13 @@ namespace ObsaLix.Core.Model
             InputConnectors.Add(Configuration.ModelBuilder.Create<Media4KInputConnector>(with(Configuration)));
         }
 
+        /// <summary>
+        /// The card's device id (its FullName), which the 4K file messages name as their input.
+        /// </summary>
+        [XmlIgnore]
+        [InternalOnlyProperty]
+        public string Id => FullName;
+
         [XmlIgnore]
         public AvipEthernetSettings AvipEthernetSettings
         {
@@ -130,7 +137,7 @@ namespace ObsaLix.Core.Model
         }
 
         /// <summary>
-        /// True if any connector's queue is not Stopped. Every connector must be a
+        /// True if any connector's queue is not Idle (stopped). Every connector must be a
         /// Media4KInputConnector, otherwise this throws a NullReferenceException.
         /// </summary>
         public bool IsPlaying
@@ -141,7 +148,7 @@ namespace ObsaLix.Core.Model
                 return InputConnectors.Select(connector =>
                 {
                     return (connector as Media4KInputConnector).ActiveQueue.Status;
-                }).Any(state => state != QueueState.Stopped);
+                }).Any(state => state != Playlists.PlayerStatus.Idle);
             }
         }
     }

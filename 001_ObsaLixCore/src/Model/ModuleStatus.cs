@@ -12,6 +12,8 @@ namespace ObsaLix.Core.Model
         BOOTFAILED,
         UPDATEFAILED,
         CARDFAILED,
-        BUSY
+        BUSY,
+        // No module status, e.g. a slot whose module is gone.
+        None
     }
 }

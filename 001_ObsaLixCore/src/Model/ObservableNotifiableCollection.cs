@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
+using ObsaLix.Core.Devices;
+using MvvmCross.Platform.IoC;
+using MvvmCross.Plugins.Messenger;
 
 namespace ObsaLix.Core.Model
 {
@@ -79,5 +83,96 @@ namespace ObsaLix.Core.Model
 			}
 		}
 
+	}
+
+	/// <summary>
+	/// A collection whose contents follow undo and redo like a model's values: each edit made while its
+	/// configuration captures undo history is filed under the configuration's revision. Subclasses keep
+	/// back-references in step through OnInsertItem and OnRemoveItem, which Clear calls for every item.
+	/// </summary>
+	public class VersionedObservableNotifiableCollection<T> : ObservableNotifiableCollection<T>
+		where T : INotifyPropertyChanged
+	{
+		private readonly Dictionary<int, List<T>> _history = new Dictionary<int, List<T>> { { 0, new List<T>() } };
+		private int _revision;
+		private IMvxMessenger _messenger;
+		private RevisionSubscriptions _revisionSubscriptions;
+
+		public CORIOmaster Configuration { get; set; }
+
+		[MvxInject]
+		public IMvxMessenger Messenger
+		{
+			get { return _messenger; }
+			set
+			{
+				_messenger = value;
+				_revisionSubscriptions = new RevisionSubscriptions(value, () => Configuration, MoveToRevision, ClearRedo);
+			}
+		}
+
+		protected virtual void OnInsertItem(int index, T item)
+		{
+		}
+
+		protected virtual void OnRemoveItem(int index)
+		{
+		}
+
+		protected override void InsertItem(int index, T item)
+		{
+			OnInsertItem(index, item);
+			base.InsertItem(index, item);
+			Track();
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			OnRemoveItem(index);
+			base.RemoveItem(index);
+			Track();
+		}
+
+		protected override void ClearItems()
+		{
+			for (int i = Count - 1; i >= 0; i--) {
+				OnRemoveItem(i);
+			}
+			base.ClearItems();
+			Track();
+		}
+
+		/// <summary>
+		/// Files the contents under the configuration's revision when the edit is undoable, otherwise
+		/// under the revision shown.
+		/// </summary>
+		private void Track()
+		{
+			if (Configuration != null && Configuration.IsCapturingUndoHistory && Configuration.Revision > 0) {
+				_revision = Configuration.Revision;
+				Configuration.PokeAsync();
+			}
+			_history[_revision] = this.ToList();
+		}
+
+		/// <summary>
+		/// Puts back the contents filed under the highest revision not above the given one. Undo and redo
+		/// run with capturing off, so the restoring edits are not filed as new ones.
+		/// </summary>
+		private void MoveToRevision(int revision)
+		{
+			_revision = _history.Keys.Where(k => k <= revision).Max();
+			var contents = _history[_revision];
+			if (contents.SequenceEqual(this)) return;
+			Clear();
+			AddRange(contents);
+		}
+
+		private void ClearRedo()
+		{
+			foreach (var key in _history.Keys.Where(k => k > _revision).ToList()) {
+				_history.Remove(key);
+			}
+		}
 	}
 }

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using ObsaLix.Core.Model.Security;
+using ObsaLix.Core.Devices;
 
 namespace ObsaLix.Core.Model
 {

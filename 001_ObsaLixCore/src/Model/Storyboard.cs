@@ -171,7 +171,7 @@ namespace ObsaLix.Core.Model
             {
                 foreach (var storyboardAnimation in Animations)
                 {
-                    foreach (var keyframeBase in storyboardAnimation.Keyframes)
+                    foreach (IKeyFrame keyframeBase in storyboardAnimation.Keyframes)
                     {
                         // Needs Create to have set Configuration, as do the other members that use
                         // ModelBuilder.
@@ -195,7 +195,7 @@ namespace ObsaLix.Core.Model
             {
                 foreach (var storyboardAnimation in Animations)
                 {
-                    foreach (var keyframeBase in storyboardAnimation.Keyframes)
+                    foreach (IKeyFrame keyframeBase in storyboardAnimation.Keyframes)
                     {
                         yield return keyframeBase;
                     }

@@ -98,7 +98,7 @@ namespace ObsaLix.Core.Model
             {
                 // Only int values distinguish easing from discrete frames. Colours are always
                 // easing. Inputs and enums are always discrete.
-                if (item.KeyFrameType == KeyFrameType.Easing)
+                if (item.KeyFrameType == KeyFrameType.Linear)
                 {
                     keyframe = builder.Create<EasingIntKeyFrame>(new { configuration = this.Storyboard.Configuration });
                     ((keyframe as DaltalinBase)).SetPropertyFromString("Value", item.Value);
@@ -128,7 +128,7 @@ namespace ObsaLix.Core.Model
             {
                 keyframe.KeyTime = item.KeyTime;
                 IKeyFrame fndkeyframe = null;
-                foreach (var existkeyframe in animation.Keyframes)
+                foreach (IKeyFrame existkeyframe in animation.Keyframes)
                 {
                     if (existkeyframe.KeyTime == item.KeyTime)
                     {

@@ -293,6 +293,14 @@ namespace ObsaLix.Core.Model
             }
         }
 
+        /// <summary>
+        /// Scaler units the window's quality (WDPQ) takes, e.g. 2 for EHQ; 0 when WDPQ matches no
+        /// quality, as such a window is left out of every budget.
+        /// </summary>
+        [XmlIgnore]
+        [InternalOnlyProperty]
+        public int Weight => WindowInfos.FirstOrDefault(wi => wi.WindowQuality.TypeID == WDPQ)?.WindowQuality.ScalerWeight ?? 0;
+
         [XmlIgnore]
         [InternalOnlyProperty]
         public WindowInfoCollection WindowInfos
@@ -737,6 +745,16 @@ namespace ObsaLix.Core.Model
             get { return RotateDeg; }
             set { RotateDeg = value; }
         }
+
+        /// <summary>
+        /// Physical width and height of the window's on-screen footprint once it is rotated, e.g. a
+        /// 100x50 window at 90 degrees takes 50x100.
+        /// </summary>
+        public int GetRotatedWidth() => (int)Math.Round(RotatedBounds().Width);
+
+        public int GetRotatedHeight() => (int)Math.Round(RotatedBounds().Height);
+
+        private PortableRect RotatedBounds() => new TransformableRect(0, 0, PhysicalWidth, PhysicalHeight, PhysicalRotation).BoundingBox;
 
         [XmlIgnore]
         [InternalOnlyProperty]

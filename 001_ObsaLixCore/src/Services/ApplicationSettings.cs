@@ -1,4 +1,5 @@
 using ObsaLix.Core.Devices;
+using ObsaLix.Core.Model;
 using ObsaLix.Core.MVVM;
 using ObsaLix.Core.ViewModels;
 using MvvmCross.Platform;

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using ObsaLix.Core.Devices;
 using MvvmCross.Plugins.Messenger.Subscriptions;
+using ObsaLix.Core.Model;
 
 namespace ObsaLix.Core.Services
 {
@@ -63,5 +64,10 @@ namespace ObsaLix.Core.Services
 		/// Gets the width of the pixel.
 		/// </summary>
 		double CurrentWallXPixelSize { get; }
+
+		/// <summary>
+		/// Gets the canvas selected in the current configuration.
+		/// </summary>
+		Canvas SelectedCanvas { get; }
     }
 }

@@ -3,15 +3,18 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Animations;
+using ObsaLix.Core.Providers;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Dialogs;
 
 namespace ObsaLix.Core.Services
 {
-    public class PresetManagerService : IPresetManagerService
+    public class PresetManagerService : IPresetManagerService, IPresetManagerProvider
     {
         #region Services
 
@@ -124,7 +127,7 @@ namespace ObsaLix.Core.Services
                     UpdateWallEditorItems(preset);
                     // Records every editor item's position after the window list is rebuilt, so
                     // later moves are measured from the preset layout.
-                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.RecordInitialAllItems));
+                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.RecordInitialAllItems, 0, 0, 0, 0));
 
                     await _deviceManagerService.TakePreset(preset);
                 }
@@ -156,6 +159,35 @@ namespace ObsaLix.Core.Services
                 // Accepting changes marks the animated positions as the baseline rather than as
                 // unsaved edits.
                 window.AcceptChanges();
+            }
+        }
+
+        public void CleanUp()
+        {
+            _messenger?.Unsubscribe<ConfigurationChangedMesssage>(_configurationChanged);
+        }
+
+        /// <summary>
+        /// A device that needs a full synchronisation is sent the whole configuration through
+        /// takeAction, and true tells the caller that this replaced its preset take.
+        /// </summary>
+        public async Task<bool> TakeRequiredAsync(Func<Task> takeAction)
+        {
+            if (_deviceManagerService.DeviceContext.Device.SynchronizationMode != SynchronizationMode.FullSyncRequired)
+                return false;
+
+            await takeAction();
+            return true;
+        }
+
+        public async Task TakeConfiguration()
+        {
+            using (var progressDialog = ObjectCreator.CreateAndStart<ProgressDialogViewModel>())
+            {
+                progressDialog.Title = "Sending Configuration";
+                progressDialog.Message = "Please wait while we send\nthe configuration to your device";
+                Mvx.Resolve<IInteractionService>().ShowProgressDialog(progressDialog);
+                await _deviceManagerService.PushAsync();
             }
         }
         #endregion

@@ -34,6 +34,8 @@ namespace ObsaLix.Core.ViewModels
         {
             // Same forwarding as NavigatingFrom; keep work in the hook.
             OnNavigatingTo();
+            // A dialog shown over the page does not make it the current page.
+            if (!(this is Dialogs.BaseDialogViewModel)) Messenger.Publish(new PageChangedMesssage(this, this));
         }
 
         /// <summary>

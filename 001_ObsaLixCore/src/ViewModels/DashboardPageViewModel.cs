@@ -172,7 +172,7 @@ namespace ObsaLix.Core.ViewModels
             get { return Application.ApplicationSettings.DashboardExecutionMode == DashboardExecutionMode.Immediate; }
             set
             {
-                Application.ApplicationSettings.DashboardExecutionMode = value ? DashboardExecutionMode.Immediate : DashboardExecutionMode.Manual;
+                Application.ApplicationSettings.DashboardExecutionMode = value ? DashboardExecutionMode.Immediate : DashboardExecutionMode.Synchronised;
 
                 // Runs without awaiting, so the property notice below fires before any dialog or
                 // send finishes.

@@ -200,14 +200,14 @@ namespace ObsaLix.Core.ViewModels
                 case "PHYSICALPIXELWIDTH":
                     // A change in physical pixel size recomputes the editor sizes and publishes
                     // size-change completed in the same way an editor resize does.
-                    Item.UpdateSizeValues(updateAlias: true);
+                    Item.UpdateSizeValues(true);
                     OnSizeChangeCompleted();
                     RaisePropertyChanged(nameof(Left));
                     RaisePropertyChanged(nameof(WidthWithBezels));
                     break;
 
                 case "PHYSICALPIXELHEIGHT":
-                    Item.UpdateSizeValues(updateAlias: true);
+                    Item.UpdateSizeValues(true);
                     OnSizeChangeCompleted();
                     RaisePropertyChanged(nameof(Top));
                     RaisePropertyChanged(nameof(HeightWithBezels));
@@ -433,7 +433,7 @@ namespace ObsaLix.Core.ViewModels
             this.Left = left;
             this.Top = top;
 
-            Item.UpdateSizeValues(updateAlias:true);
+            Item.UpdateSizeValues(true);
             OnSizeChangeCompleted();
 
         }

@@ -9,6 +9,7 @@ using ObsaLix.Core.Providers;
 using System.Threading.Tasks;
 using ObsaLix.Core.ViewModels.Dialogs;
 using ObsaLix.Core.Stores.IO;
+using ObsaLix.Core.Services;
 
 namespace ObsaLix.Core.ViewModels
 {
@@ -110,7 +111,7 @@ namespace ObsaLix.Core.ViewModels
                 await this.InteractionService.ShowDialogAsync<LoginToDeviceDialogButtons>(dialog);
                 // The connect dialog is shown only when the login dialog ends with OK; any other
                 // result leaves the device untouched.
-                if (dialog.Result == LoginToDeviceDialogButtons.OK)
+                if (dialog.Result == LoginToDeviceDialogButtons.Login)
                 {
                     var connectToDeviceDialog = ObjectCreator.CreateAndStart<ConnectToDeviceDialogViewModel>(new { host = dialog.Host, username = dialog.Username });
 

@@ -138,7 +138,7 @@ namespace ObsaLix.Core.ViewModels
         {
             if (
                     DeviceManagerService.DeviceContext.Device.Connection.State == ConnectionState.Open
-                    && DeviceManagerService.DeviceContext.Device.SynchronizationMode == SynchronizationMode.Full
+                    && DeviceManagerService.DeviceContext.Device.SynchronizationMode == SynchronizationMode.FullSyncRequired
                     && await InteractionService.ShowMessageDialogAsync(
                         "Full Synchronization Required!",
                         "Before we can continue in Immediate Mode we need to\nsynchronize the active configuration with your device.",

@@ -127,7 +127,7 @@ namespace ObsaLix.Core.ViewModels
                     await InteractionService.ShowDialogAsync(dlg);
                     // Only the ConfigModule answer opens the card configuration settings page; any
                     // other answer just closes the dialog.
-                    if (dlg.Result == ModuleFailedDialogButtons.ConfigModule)
+                    if (dlg.Result == ModuleFailedDialogButtons.GotoModuleConfiguration)
                     {
                         var menu = new SettingMenu {SettingType = SettingTypes.CardConfiguration};
                         ShowViewModel<SettingsPageViewModel>(menu);
@@ -157,7 +157,7 @@ namespace ObsaLix.Core.ViewModels
                     await InteractionService.ShowDialogAsync(dlg);
                     // ReinsertModule is acted on with the same module reboot call that BOOTFAILED
                     // uses for RebootModule.
-                    if (dlg.Result == ModuleCardFailedDialogButtons.ReinsertModule)
+                    if (dlg.Result == ModuleCardFailedDialogButtons.RebootModule)
                     {
                         await DeviceManagerService.RebootModuleAsync(obj.Card);
                     }

@@ -106,8 +106,8 @@ namespace ObsaLix.Core.ViewModels
         public override void Start()
         {
             Configuration = ConfigurationService.Configuration;
-            using (new SuspendImmediateMode(DeviceManagerService.DeviceContext.Device))
-            using (new SuspendUndoCapturing(Configuration))
+            using (new Devices.SuspendImmediateMode(DeviceManagerService.DeviceContext.Device))
+            using (new Devices.SuspendUndoCapturing(Configuration))
             {
                 this.WallLayout = Configuration.Layouts[VideoWallIndex];
                 this.WallCanvas = Configuration.Canvases[VideoWallIndex];
@@ -986,7 +986,7 @@ namespace ObsaLix.Core.ViewModels
             try
             {
                 await this.CheckFullSyncRequiredAsync();
-                using (new SuspendUndoCapturing(this.Configuration))
+                using (new Devices.SuspendUndoCapturing(this.Configuration))
                 {
                     this.StoreChangeExecutionMode();
                     this.EnableEdgeBlendControls();
@@ -1012,7 +1012,7 @@ namespace ObsaLix.Core.ViewModels
             try
             {
                 await this.CheckFullSyncRequiredAsync();
-                using (new SuspendUndoCapturing(this.Configuration))
+                using (new Devices.SuspendUndoCapturing(this.Configuration))
                 {
                     this.DisableEdgeBlendControls();
                     this.OverlapAreas.Clear();
@@ -1090,7 +1090,7 @@ namespace ObsaLix.Core.ViewModels
         {
             if (DeviceManagerService.DeviceContext.Device.Connection.State == ConnectionState.Open &&
                 DeviceManagerService.DeviceContext.Device.SynchronizationMode ==
-                SynchronizationMode.Synchronised)
+                SynchronizationMode.FullSyncRequired)
             {
                 var dialogSettings = new DialogSettings
                 {
@@ -1384,7 +1384,7 @@ namespace ObsaLix.Core.ViewModels
             }
             if (value)
             {
-                UpdateSelectedItems(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Clear));
+                UpdateSelectedItems(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Clear, null, null));
                 await this.DisableEdgeBlendModeAsync();
                 ShowingNewDisplay = false;
                 ShowingNewSource = false;
@@ -1936,7 +1936,7 @@ namespace ObsaLix.Core.ViewModels
 
             if (eiModel.IsSelected)
             {
-                this.UpdateSelectedItems(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Remove, oldItems: new List<EditorItem> { (eiModel) }));
+                this.UpdateSelectedItems(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Remove, oldItems: new List<EditorItem> { (eiModel) }, newItems: null));
             }
             if (message.RestoreDefalutValues)
             {

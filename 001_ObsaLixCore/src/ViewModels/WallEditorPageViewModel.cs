@@ -93,7 +93,7 @@ namespace ObsaLix.Core.ViewModels
             // reused.
             VideoWalls = null;
             // Manual mode is not kept past this page; it drops back to ImmediatePaused.
-            if (DeviceManagerService.DeviceContext.Device.ChangeExecutionMode == ChangeExecutionMode.Manual)
+            if (DeviceManagerService.DeviceContext.Device.ChangeExecutionMode == ChangeExecutionMode.Synchronised)
             {
                 DeviceManagerService.DeviceContext.Device.ChangeExecutionMode = ChangeExecutionMode.ImmediatePaused;
             }

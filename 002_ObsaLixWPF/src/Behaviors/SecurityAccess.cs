@@ -122,10 +122,10 @@ namespace ObsaLix.WPF.Behaviors
                 // Operations other than Hide and Disable leave the element untouched.
                 switch (securityToken.SecurityAccessOperation)
                 {
-                    case SecurityAccessOperation.Hide:
+                    case SecurityAccessOperation.Visibilty:
                         SetControlSecurityAccessVisibility(userAccess, securityToken.AccessTokenID, config);
                         break;
-                    case SecurityAccessOperation.Disable:
+                    case SecurityAccessOperation.Enabled:
                         SetControlSecurityAccessEnabled(userAccess, securityToken.AccessTokenID, config);
                         break;
                 }

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using ObsaLix.Core.Logging;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.ViewModels;

@@ -10,9 +10,7 @@ using ObsaLix.WPF.Converters;
 using ObsaLix.WPF.Converters.Wall;
 using System.Windows.Data;
 using ObsaLix.Core.ViewModels;
-using ObsaLix.Core.Models;
 using System.Windows.Input;
-using ObsaLix.WPF.Controls.Wall.EditorItems;
 
 namespace ObsaLix.WPF.Controls
 {

@@ -1,4 +1,3 @@
-using ObsaLix.Core.Logging;
 using ObsaLix.WPF.Helpers;
 using System.Windows;
 using System.Windows.Controls;

@@ -52,7 +52,7 @@ namespace ObsaLix.WPF.Networking
         {
             try
             {
-                State = ConnectionState.Connecting;
+                State = ConnectionState.Opening;
 
                 if (_socket != null)
                 {
@@ -70,34 +70,34 @@ namespace ObsaLix.WPF.Networking
                     // Consider that the task may have faulted or been canceled.
                     if (connectTask.Status == TaskStatus.Faulted)
                     {
-                        State = ConnectionState.Disconnected;
+                        State = ConnectionState.Closed;
                         throw connectTask.Exception.Flatten().InnerException;
                     }
                     _stream = _socket.GetStream();
-                    State = ConnectionState.Connected;
+                    State = ConnectionState.Open;
                 }
                 else
                 {
                     // timeout logic
                     if (_socket.Connected)
                         _socket.Close();
-                    State = ConnectionState.Disconnected;
+                    State = ConnectionState.Closed;
                     throw new TimeoutException("Timed out trying to connect");
                 }
             }
             catch (SocketException e)
             {
-                ConnectionError connectionError = ConnectionError.Unknown;
+                ConnectionError connectionError = ConnectionError.General;
                 switch (e.SocketErrorCode)
                 {
                     case SocketError.HostNotFound:
                         connectionError = ConnectionError.HostNotFound;
                         break;
                     case SocketError.AccessDenied:
-                        connectionError = ConnectionError.AccessDenied;
+                        connectionError = ConnectionError.AccessDenined;
                         break;
                     case SocketError.NetworkUnreachable:
-                        connectionError = ConnectionError.NetworkUnreachable;
+                        connectionError = ConnectionError.HostUnreachable;
                         break;
                     case SocketError.ConnectionRefused:
                         connectionError = ConnectionError.ConnectionRefused;
@@ -112,7 +112,7 @@ namespace ObsaLix.WPF.Networking
             }
             catch (Exception ex)
             {
-                throw new Core.Networking.ConnectionException(ConnectionError.Unknown, ex);
+                throw new Core.Networking.ConnectionException(ConnectionError.General, ex);
             }
         }
 
@@ -125,7 +125,7 @@ namespace ObsaLix.WPF.Networking
                     _stream.FlushAsync();
                 }
                 _socket.Close();
-                State = Core.Networking.ConnectionState.Disconnected;
+                State = Core.Networking.ConnectionState.Closed;
             });
             return dt;
         }

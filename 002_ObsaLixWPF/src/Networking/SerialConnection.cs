@@ -60,7 +60,7 @@ namespace ObsaLix.WPF.Networking
                 {
                     // Framing is fixed at 8 data bits, one stop bit, no parity and no handshake,
                     // set on every connect.
-                    State = ConnectionState.Connecting;
+                    State = ConnectionState.Opening;
 
                     _serialPort.StopBits    = StopBits.One;
                     _serialPort.DataBits    = 8;  
@@ -89,10 +89,10 @@ namespace ObsaLix.WPF.Networking
                         _serialPort.DiscardInBuffer();
                         _serialPort.DiscardOutBuffer();
 
-                        State = ConnectionState.Connected;
+                        State = ConnectionState.Open;
                     } else
                     {
-                        State = ConnectionState.Disconnected;
+                        State = ConnectionState.Closed;
                         // An open that returns without IsOpen is reported the same way as a
                         // timeout and mapped to General by the last catch.
                         throw new TimeoutException("Timed out trying to connect");
@@ -107,17 +107,17 @@ namespace ObsaLix.WPF.Networking
                     switch (ex.HResult)
                     {
                         case -2147024891:
-                            error   = ConnectionError.Rejected;
+                            error   = ConnectionError.AccessDenined;
                             break;
                         case -2146232800:
-                            error = ConnectionError.NotFound;
+                            error = ConnectionError.HostNotFound;
                             break;
                     }
                     throw new ConnectionException(error, ex);
                 }
                 catch (UnauthorizedAccessException ex)
                 {
-                    throw new ConnectionException(ConnectionError.Rejected, ex);
+                    throw new ConnectionException(ConnectionError.AccessDenined, ex);
                 }
                 catch (Exception ex)
                 {
@@ -163,7 +163,7 @@ namespace ObsaLix.WPF.Networking
                 {
                     _serialPort?.Dispose();
                     _serialPort = null;
-                    State = ConnectionState.Disconnected;
+                    State = ConnectionState.Closed;
                 }
             });
         }

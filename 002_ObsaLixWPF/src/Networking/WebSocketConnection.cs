@@ -65,7 +65,7 @@ namespace ObsaLix.WPF.Networking
         {
             try
             {
-                State = Core.Networking.ConnectionState.Connecting;
+                State = Core.Networking.ConnectionState.Opening;
 
                 if (_wsa != null && _wsa.ReadyState == WebSocketState.Open)
                 {
@@ -82,23 +82,23 @@ namespace ObsaLix.WPF.Networking
                     // Consider that the task may have faulted or been canceled.
                     if (connectTask.Status == TaskStatus.Faulted)
                     {
-                        State = Core.Networking.ConnectionState.Disconnected;
+                        State = Core.Networking.ConnectionState.Closed;
                         throw connectTask.Exception.Flatten().InnerException;
                     }
-                    State = Core.Networking.ConnectionState.Connected;
+                    State = Core.Networking.ConnectionState.Open;
                 }
                 else
                 {
                     // timeout logic
                     if (_wsa.ReadyState == WebSocketState.Open || _wsa.ReadyState == WebSocketState.Connecting)
                         await DisconnectAsync();
-                    State = Core.Networking.ConnectionState.Disconnected;
+                    State = Core.Networking.ConnectionState.Closed;
                     throw new TimeoutException("Timed out trying to connect");
                 }
             }
             catch (WebSocketException wsx)
             {
-                Core.Networking.ConnectionError connectionError = Core.Networking.ConnectionError.Unknown;
+                Core.Networking.ConnectionError connectionError = Core.Networking.ConnectionError.General;
 
                 throw new Core.Networking.ConnectionException(connectionError, wsx);
 
@@ -109,7 +109,7 @@ namespace ObsaLix.WPF.Networking
             }
             catch (Exception ex)
             {
-                throw new Core.Networking.ConnectionException(Core.Networking.ConnectionError.Unknown, ex);
+                throw new Core.Networking.ConnectionException(Core.Networking.ConnectionError.General, ex);
             }
         }
 
@@ -125,7 +125,7 @@ namespace ObsaLix.WPF.Networking
             {
                 if (_wsa.ReadyState != WebSocketState.Closed)
                     _wsa.CloseAsync(CloseStatusCode.Normal);
-                State = Core.Networking.ConnectionState.Disconnected;
+                State = Core.Networking.ConnectionState.Closed;
             });
             return dt;
         }

@@ -32,7 +32,8 @@ namespace ObsaLix.WPF.Services
             this.ApplicationSettings = _appSettingsStore.LoadSettings();
             this.ApplicationSettings.ApplicationSettingsChanged += this.ApplicationSettings_ApplicationSettingsChanged;
             // The static event keeps this instance referenced for the life of the process.
-            SystemEvents.PowerModeChanged += this.SystemEvents_PowerModeChanged;
+            if (OperatingSystem.IsWindows())
+                SystemEvents.PowerModeChanged += this.SystemEvents_PowerModeChanged;
         }
 
         private void ApplicationSettings_ApplicationSettingsChanged(object sender, EventArgs e)

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using ObsaLix.Core.Extensions;
-using ObsaLix.Core.Factories;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Networking;
 using ObsaLix.Core.Services;
@@ -229,7 +228,7 @@ namespace ObsaLix.WPF.Services
                 // finished and reported success.
                 if (timeoutCancelTokenSource.Token.IsCancellationRequested)
                 {
-                    result.Value = ResultValue.Error;
+                    result.Value = ResultValue.Failed;
                     result.Details += "RequestTimeout";
                 }
             }

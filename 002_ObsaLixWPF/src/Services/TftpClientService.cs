@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using ObsaLix.Core.Enums;
 using ObsaLix.Core.Networking;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.ViewModels.Dialogs;
-using ObsaLix.Core.ViewModels.Dialogs.Tools.FirmwareUpdater;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;
 using CodePlex.JPMikkers.TFTP.Client;

@@ -34,7 +34,7 @@ namespace ObsaLix.WPF.Services
 
         private void OnUserCertUpdateStatusChanged(UserCertUpdateStatusMessage obj)
         {
-            if (obj.Operation == UserCertUpdateOperation.Load)
+            if (obj.Operation == UserCertUpdateOperation.UpdateComplete)
             {
                 _updateStatus = obj.Status;
                 _updateStatusResult = obj.StatusResult;
@@ -64,24 +64,24 @@ namespace ObsaLix.WPF.Services
             try
             {
 
-                _updateStatus = UserCertUpdateStatus.InProgress;
-                _updateStatusResult = UserCertUpdateStatusResult.NoAction;
+                _updateStatus = UserCertUpdateStatus.FAIL;
+                _updateStatusResult = UserCertUpdateStatusResult.NOT_SET;
 
                 Pkcs12Package pkcs12 = new Pkcs12Package(pkcs12FilePath, Pkcs12password);
                 UserCertificatePackage ucp = new UserCertificatePackage(pkcs12, keyPassword);
 
                 if (!pkcs12.IsPrivateKeyValid)
                 {
-                    return UserCertificateInstallResult.BadKey;
+                    return UserCertificateInstallResult.FailedInvalidPrivateKey;
                 }
 
                 if (!pkcs12.IsUserCertificateValid)
                 {
-                    return UserCertificateInstallResult.BadCertificate;
+                    return UserCertificateInstallResult.FailedInvalidUserCertificate;
                 }
 
                 string device_key = await _deviceManagerService.GetEncrpytionKey();
-                if (string.IsNullOrEmpty(device_key))  { return UserCertificateInstallResult.AuthGetKeyError; }
+                if (string.IsNullOrEmpty(device_key))  { return UserCertificateInstallResult.FailedNoEncryptionKey; }
                 byte[] encryptedUcp = ucp.GetEncryptedUserCertificatePackage(device_key);
 
                 await _tftpClientService.SendFileToDevice(encryptedUcp, "ucpEnc.dat");
@@ -93,61 +93,61 @@ namespace ObsaLix.WPF.Services
                 var requestWaitForCompletion = _sending.WaitAsync();
                 if (await Task.WhenAny(requestWaitForCompletion, _sendingTimeoutKeepAlive.WaitAsync()) == requestWaitForCompletion)
                 {
-                    if (_updateStatus == UserCertUpdateStatus.Idle)
+                    if (_updateStatus == UserCertUpdateStatus.OK)
                     {
-                        return UserCertificateInstallResult.Ok;
+                        return UserCertificateInstallResult.Success;
                     }
                     else
                     {
                         switch (_updateStatusResult)
                         {
-                            case UserCertUpdateStatusResult.UploadOk:
-                            case UserCertUpdateStatusResult.NoAction:
+                            case UserCertUpdateStatusResult.UPDATE_COMPLETE:
+                            case UserCertUpdateStatusResult.NOT_SET:
                                 break;
 
-                            case UserCertUpdateStatusResult.ErrorInitFirmware:
-                                return UserCertificateInstallResult.BadCertificate;
+                            case UserCertUpdateStatusResult.CERTIFICATE_INVALID:
+                                return UserCertificateInstallResult.FailedInvalidUserCertificate;
 
-                            case UserCertUpdateStatusResult.ErrorAES:
-                                return UserCertificateInstallResult.DecryptionError;
+                            case UserCertUpdateStatusResult.DECRYPTPROBLEM:
+                                return UserCertificateInstallResult.FailedDecryptProblem;
 
-                            case UserCertUpdateStatusResult.ErrorGetData:
-                                return UserCertificateInstallResult.ChecksumError;
+                            case UserCertUpdateStatusResult.FILECORRUPTED:
+                                return UserCertificateInstallResult.FailedFileCorrupt;
 
-                            case UserCertUpdateStatusResult.ErrorUnpackUcp:
-                                return UserCertificateInstallResult.UnpackUcpError;
+                            case UserCertUpdateStatusResult.FILENOTFOUND:
+                                return UserCertificateInstallResult.FailedFileNotFound;
 
-                            case UserCertUpdateStatusResult.ErrorInstallUcp:
-                                return UserCertificateInstallResult.InstallUcpError;
+                            case UserCertUpdateStatusResult.DIRECTORYMISSING:
+                                return UserCertificateInstallResult.FailedDirectoryMissing;
 
-                            case UserCertUpdateStatusResult.ErrorSaveUcp:
-                                return UserCertificateInstallResult.SaveUcpError;
+                            case UserCertUpdateStatusResult.WRITEERROR:
+                                return UserCertificateInstallResult.FailedWriteError;
                         }
                     }
                 }
                 else
                 {
-                    return UserCertificateInstallResult.UcpStatusTimeout;
+                    return UserCertificateInstallResult.FailedTimeout;
                 }
             }
             catch (TimeoutException)
             {
-                return UserCertificateInstallResult.UcpStatusTimeout;
+                return UserCertificateInstallResult.FailedTimeout;
             }
             catch (IOException ioex)
             {
                 if (ioex.Message.Contains("wrong password or corrupted file"))
                 {
-                    return UserCertificateInstallResult.Pkcs12Password;
+                    return UserCertificateInstallResult.FailedPKCS12Password;
                 }
             }
             catch (PrivateKeyException)
             {
-                return UserCertificateInstallResult.BadKey;
+                return UserCertificateInstallResult.FailedInvalidPrivateKey;
             }
             catch (Exception) { }
 
-            return UserCertificateInstallResult.Other;
+            return UserCertificateInstallResult.Failed;
         }
     }
 }

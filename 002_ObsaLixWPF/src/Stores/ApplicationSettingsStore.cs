@@ -1,4 +1,5 @@
 using ObsaLix.Core.Model;
+using ObsaLix.Core.Services;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Stores;
 using System.IO;

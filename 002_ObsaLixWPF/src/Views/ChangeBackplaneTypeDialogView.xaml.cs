@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ObsaLix.WPF.ViewModels;
-using ObsaLix.WPF.ViewModels.Dialogs;
 using ObsaLix.Core;
 
 namespace ObsaLix.WPF.Views

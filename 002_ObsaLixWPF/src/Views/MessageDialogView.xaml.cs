@@ -42,20 +42,20 @@ namespace ObsaLix.WPF.Views
 
             switch (ButtonOption)
             {
-                case MessageDialogOptions.DestructiveAffirmative:
+                case MessageDialogOptions.DestructiveAffirmativeAndNegative:
                     DestructiveAffirmativeButton.Visibility = Visibility.Visible;
                     AffirmativeButton.Visibility = Visibility.Collapsed;
                     NegativeButton.Visibility = Visibility.Visible;
                     break;
-                case MessageDialogOptions.Negative:
+                case MessageDialogOptions.AffirmativeAndNegative:
                     NegativeButton.Visibility = Visibility.Visible;
                     break;
                 // Singular and Dual keep AffirmativeButton visible beside the auxiliary buttons.
-                case MessageDialogOptions.Singular:
+                case MessageDialogOptions.AffirmativeAndNegativeAndSingleAuxiliary:
                     NegativeButton.Visibility = Visibility.Visible;
                     FirstAuxiliaryButton.Visibility = Visibility.Visible;
                     break;
-                case MessageDialogOptions.Dual:
+                case MessageDialogOptions.AffirmativeAndNegativeAndDoubleAuxiliary:
                     NegativeButton.Visibility = Visibility.Visible;
                     FirstAuxiliaryButton.Visibility = Visibility.Visible;
                     SecondAuxiliaryButton.Visibility = Visibility.Visible;

@@ -87,7 +87,7 @@ namespace ObsaLix.WPF.Views
             // Set before publishing, so handlers triggered by this message pass the HasLoaded
             // checks.
             HasLoaded = true;
-            _messenger?.Publish(new ZoomChangedMessage(this, ZoomAction.FitToScreeen));
+            _messenger?.Publish(new ZoomChangedMessage(this, ZoomAction.SetZoomToFit));
         }
 
         private void PART_WallEditorScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
@@ -109,7 +109,7 @@ namespace ObsaLix.WPF.Views
         {
             if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
             {
-                ZoomAction zoomAction = e.Delta < 0 ? ZoomAction.ZoomOut : ZoomAction.zoomIn;
+                ZoomAction zoomAction = e.Delta < 0 ? ZoomAction.ZoomOut : ZoomAction.ZoomIn;
 
                 if (e.Delta != 0)
                 {
@@ -222,7 +222,7 @@ namespace ObsaLix.WPF.Views
 
         private void DeleteSelected()
         {
-            _messenger.Publish<WallKeyboardHandlerMessage>(new WallKeyboardHandlerMessage(this, WallKeyHandler.Delete));
+            _messenger.Publish<WallKeyboardHandlerMessage>(new WallKeyboardHandlerMessage(this, WallKeyHandler.Delete, null));
         }
 
         private void EditorItemButton_Click(object sender, RoutedEventArgs e)
@@ -235,18 +235,18 @@ namespace ObsaLix.WPF.Views
                 // item.
                 if (!(Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl)))
                 {
-                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.DeselectAll));
+                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Clear, null, null));
                 }
 
                 // The item's current IsSelected decides whether it is selected or deselected after
                 // the optional clear.
                 if (clickedEditorItem.IsSelected)
                 {
-                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.SelectItems, new List<EditorItem>() { clickedEditorItem }));
+                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Add, null, new List<EditorItem>() { clickedEditorItem }));
                 }
                 else
                 {
-                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.DeSelectItems, null, new List<EditorItem>() { clickedEditorItem }));
+                    _messenger?.Publish(new EditorItemSelectionChangedMessage(this, SelectionChangedAction.Remove, new List<EditorItem>() { clickedEditorItem }, null));
                 }
             }
         }
@@ -309,7 +309,7 @@ namespace ObsaLix.WPF.Views
 
             ScrollToCenterOnTarget();
 
-            _messenger?.Publish(new ZoomChangedMessage(this, ZoomAction.ZoomTo, zoomFactor / 1.5));
+            _messenger?.Publish(new ZoomChangedMessage(this, ZoomAction.ZoomToValue, zoomFactor / 1.5));
         }
 
         private void ScrollToCenterOnTarget()

@@ -39,7 +39,7 @@ namespace ObsaLix.WPF.Views
             // Needs a non-null window whose number matches a named Button, and a template holding
             // BlinkStoryboard.
             var button = FindName($"Button{w.Number}") as Button;
-            var storyboard = (button.Template.Resources["BlinkStoryboard"] as Storyboard);
+            var storyboard = (button.Template.Resources["BlinkStoryboard"] as System.Windows.Media.Animation.Storyboard);
             storyboard.Begin(button, button.Template);
         }
 

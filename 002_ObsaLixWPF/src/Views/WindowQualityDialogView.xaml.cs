@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ObsaLix.WPF.ViewModels;
 using ObsaLix.Core;
 
 namespace ObsaLix.WPF.Views

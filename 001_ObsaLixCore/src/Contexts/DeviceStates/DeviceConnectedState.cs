@@ -106,12 +106,12 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                 await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, new UserActionReason(), false), nameof(LoginAsync));
                 throw;
             }
-            catch (InvalidUsernameOrPasswordException invalidUsernameOrPasswordException)
+            catch (Devices.Controllers.InvalidUsernameOrPasswordException invalidUsernameOrPasswordException)
             {
                 await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, new InvalidUsernameOrPasswordReason(invalidUsernameOrPasswordException), false), nameof(LoginAsync));
                 throw;
             }
-            catch (TooManyUsersLoggedInException tooManyUsersException)
+            catch (Devices.Controllers.TooManyUsersLoggedInException tooManyUsersException)
             {
                 await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, new TooManyUsersLoggedInReason(tooManyUsersException), false), nameof(LoginAsync));
                 throw;

@@ -19,7 +19,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// Unlike the save methods, this does not catch, so a timeout or other failure reaches the
         /// caller and the state does not change here.
         /// </summary>
-        private async Task ActivateConnectorAsync(Connector connector)
+        public override async Task TakeConnector(Connector connector)
         {
             await DeviceContext.Device.Controllers.Get<ISlotController>().PushConnectorAsync(connector);
         }
@@ -29,7 +29,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// and any other exception disconnects with a GeneralReason. The method name is passed so
         /// the state change can be traced back to it.
         /// </summary>
-        private async Task SaveAllSettingsAsync()
+        public override async Task SaveAllSettingsAsync()
         {
             try
             {
@@ -47,7 +47,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        private async Task SaveSystemSettingsAsync()
+        public override async Task SaveSystemSettingsAsync()
         {
             try
             {
@@ -63,7 +63,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        private async Task SaveLiveConfigAsync()
+        public override async Task SaveLiveConfigAsync()
         {
             try
             {
@@ -79,7 +79,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        private async Task SaveResourcesAsync()
+        public override async Task SaveResourcesAsync()
         {
             try
             {
@@ -95,7 +95,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        private async Task SaveFrontPanelAsync()
+        public override async Task SaveFrontPanelAsync()
         {
             try
             {
@@ -120,7 +120,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// and thus do not restart, the user will either need to power cycle 
         /// the device or reload the factory settings for themselves.
         /// </summary>
-        public async Task FactoryResetAsync(bool shouldClearSettings, bool shouldClearPresets, bool shouldClearPlaylists, bool shouldClearIPStreams)
+        public override async Task FactoryResetAsync(bool shouldClearSettings, bool shouldClearPresets, bool shouldClearPlaylists, bool shouldClearIPStreams)
         {
             // Both catches end in the disconnected state, so after any failure the user must
             // reconnect before trying the reset again.

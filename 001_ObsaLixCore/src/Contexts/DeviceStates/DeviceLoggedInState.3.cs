@@ -24,7 +24,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Takes the Device out of Standby mode.
         /// </summary>
-        public async Task ExitStandbyAsync()
+        public override async Task ExitStandbyAsync()
         {
             try
             {
@@ -50,7 +50,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Puts the Device into Standby mode.
         /// </summary>
-        public async Task EnterStandbyAsync()
+        public override async Task EnterStandbyAsync()
         {
             try
             {
@@ -75,7 +75,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Restarts the Device.
         /// </summary>
-        public async Task RestartUnitAsync()
+        public override async Task RestartUnitAsync()
         {
             try
             {
@@ -103,7 +103,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Applies the network settings.
         /// </summary>
-        public async Task ApplyNetworkSettingsAsync()
+        public override async Task ApplyNetworkSettingsAsync()
         {
             // No device call is made here; the work belongs to the next state, which is given this
             // state.
@@ -113,7 +113,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Applies the certificate settings.
         /// </summary>
-        public async Task ApplyCertificateSettingsAsync()
+        public override async Task ApplyCertificateSettingsAsync()
         {
             // Like network settings, the certificate work is handed to a dedicated state that is
             // given this state.
@@ -127,7 +127,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Sends a command to the Device console.
         /// </summary>
-        public async Task SendConsoleCommandAsync(string command)
+        public override async Task SendConsoleCommandAsync(string command)
         {
             try
             {
@@ -166,7 +166,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Starts the polling slots.
         /// </summary>
-        public async Task StartPollingSlotsAsync()
+        public override async Task StartPollingSlotsAsync()
         {
             try
             {
@@ -189,7 +189,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Stops the polling slots.
         /// </summary>
-        public async Task StopPollingSlotsAsync()
+        public override async Task StopPollingSlotsAsync()
         {
             try
             {
@@ -213,7 +213,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Restart detected.
         /// </summary>
-        public async Task RestartDetectedAsync()
+        public override async Task RestartDetectedAsync()
         {
             DialogSettings settings = new DialogSettings();
             settings.AffirmativeButtonText = "Dismiss";

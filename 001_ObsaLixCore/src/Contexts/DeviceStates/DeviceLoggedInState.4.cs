@@ -13,7 +13,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 		/// Every queue operation here follows one pattern: run it on the play queue controller for
 		/// the given input, and on failure leave this logged-in state with the cause recorded.
 		/// </summary>
-		public async Task<IList<IActiveQueueItem>> ActiveQueueGetItemsAsync(Model.Media4KInputConnector connector)
+		public override async Task<IList<IActiveQueueItem>> ActiveQueueGetItemsAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -39,7 +39,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			return new List<IActiveQueueItem>();
 		}
 
-		public async Task ActiveQueuePlayAsync(Model.Media4KInputConnector connector)
+		public override async Task ActiveQueuePlayAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -55,7 +55,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task ActiveQueueStopAsync(Model.Media4KInputConnector connector)
+		public override async Task ActiveQueueStopAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -71,7 +71,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task ActiveQueuePauseAsync(Model.Media4KInputConnector connector)
+		public override async Task ActiveQueuePauseAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -87,7 +87,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task ActiveQueueNextAsync(Model.Media4KInputConnector connector)
+		public override async Task ActiveQueueNextAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -103,7 +103,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task ActiveQueuePreviousAsync(Model.Media4KInputConnector connector)
+		public override async Task ActiveQueuePreviousAsync(Model.Media4KInputConnector connector)
 		{
 			try
 			{
@@ -123,7 +123,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 		/// insertIndex is passed to the controller unchecked, so any range rule for it is the
 		/// controller's.
 		/// </summary>
-		public async Task ActiveQueueAddItemAsync(Model.Media4KInputConnector connector, IActiveQueueItem item, int insertIndex)
+		public override async Task ActiveQueueAddItemAsync(Model.Media4KInputConnector connector, IActiveQueueItem item, int insertIndex)
 		{
 			try
 			{

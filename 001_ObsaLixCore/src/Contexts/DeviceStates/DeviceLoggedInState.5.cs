@@ -25,7 +25,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// GeneralReason, so the caller never receives an exception. The methodName argument must
         /// match the method so the state change can be traced to its source.
         /// </summary>
-        public async Task ActiveQueueMoveItemAsync(Media4KInputConnector connector, int fromIndex, int toIndex)
+        public override async Task ActiveQueueMoveItemAsync(Media4KInputConnector connector, int fromIndex, int toIndex)
         {
             try
             {
@@ -43,7 +43,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task ActiveQueueRemoveItemAtAsync(Media4KInputConnector connector, int removeIndex)
+        public override async Task ActiveQueueRemoveItemAtAsync(Media4KInputConnector connector, int removeIndex)
         {
             try
             {
@@ -61,7 +61,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task ActiveQueueEditItemAsync(Media4KInputConnector connector, IActiveQueueItem item)
+        public override async Task ActiveQueueEditItemAsync(Media4KInputConnector connector, IActiveQueueItem item)
         {
             try
             {
@@ -79,7 +79,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task ActiveQueueClearAsync(Media4KInputConnector connector)
+        public override async Task ActiveQueueClearAsync(Media4KInputConnector connector)
         {
             try
             {
@@ -97,7 +97,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task ActiveQueueUpdatePropertiesAsync(Media4KInputConnector connector)
+        public override async Task ActiveQueueUpdatePropertiesAsync(Media4KInputConnector connector)
         {
             try
             {
@@ -115,7 +115,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task PushAvipCardSettingsAsync(Media4KInputCard card)
+        public override async Task PushAvipCardSettingsAsync(Media4KInputCard card)
         {
             try
             {
@@ -155,7 +155,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                         }
                         catch (TimeoutException ex)
                         {
-                            await Mvx.Resolve<IInteractionService>().ShowMessageDialogAsync($"Updating Network Settings [{card.FullName}] Failed ", $"{ex.Message}\n\nPlease check you have a valid DHCP Server on the network and try again.", MessageDialogOptions.Affirmative, dialogSettings: new DialogSettings { AffirmativeButtonText = "Dismiss", });
+                            await Mvx.Resolve<IInteractionService>().ShowMessageDialogAsync($"Updating Network Settings [{card.FullName}] Failed ", $"{ex.Message}\n\nPlease check you have a valid DHCP Server on the network and try again.", MessageDialogOptions.Affirmative, settings: new DialogSettings { AffirmativeButtonText = "Dismiss", });
                         }
                         finally
                         {
@@ -182,6 +182,15 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                 await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, new GeneralReason(ex), true), methodName: "PushAvipCardSettingsAsync");
                 return;
             }
+        }
+
+        /// <summary>
+        /// Completes once the card reports the address its DHCP server gave it, or when ct is
+        /// cancelled.
+        /// </summary>
+        private Task WaitForNetworkDHCPSettingsToUpdate(Media4KInputCard card, CancellationToken ct)
+        {
+            return PollForInternalIPAddress(card, ct);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
-        public async Task UpdateAvipCardInternalStorageStatusAsync(Media4KInputCard card)
+        public override async Task PullAvipCardInternalStorageSettingsAsync(Media4KInputCard card)
         {
             try
             {
@@ -41,17 +41,17 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                // Any failure drops the logged-in state with autoReconnect, so a reconnect is
-                // scheduled. The string names the failing operation for the state change.
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "PullAvipCardInternalStorageSettingsAsync");
+                // Any failure drops the logged-in state and the user is told of the disconnect.
+                // The string names the failing operation for the state change.
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "PullAvipCardInternalStorageSettingsAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "PullAvipCardInternalStorageSettingsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "PullAvipCardInternalStorageSettingsAsync");
             }
         }
 
-        public async Task UpdateAvipCardStatusAsync(Media4KInputCard card)
+        public override async Task PullAvipCardSettingsAsync(Media4KInputCard card)
         {
             try
             {
@@ -59,17 +59,17 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "PullAvipCardSettingsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "PullAvipCardSettingsAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "PullAvipCardSettingsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "PullAvipCardSettingsAsync");
             }
         }
 
         #region Resource updated
 
-        public async Task UpdateResourcesIPStreamsAsync()
+        public override async Task UpdateResourcesIPStreamsAsync()
         {
             try
             {
@@ -79,15 +79,15 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "UpdateResourcesIPStreamsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "UpdateResourcesIPStreamsAsync");
             }
             catch (Exception e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(e), autoReconnect: true), "UpdateResourcesIPStreamsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(e), shouldNotify: true), "UpdateResourcesIPStreamsAsync");
             }
         }
 
-        public async Task UpdateResourcesPlaylistsAsync()
+        public override async Task UpdateResourcesPlaylistsAsync()
         {
             try
             {
@@ -97,17 +97,17 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "UpdateResourcesPlaylistsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "UpdateResourcesPlaylistsAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "UpdateResourcesPlaylistsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "UpdateResourcesPlaylistsAsync");
             }
         }
 
         #region Playlist items resource
 
-        public async Task<IList<IActiveQueueItem>> PlaylistGetItemsAsync(Playlist playlist)
+        public override async Task<IList<IActiveQueueItem>> PlaylistGetItemsAsync(Playlist playlist)
         {
             try
             {
@@ -115,11 +115,11 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "PlaylistGetItemsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "PlaylistGetItemsAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "PlaylistGetItemsAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "PlaylistGetItemsAsync");
             }
             // Reached only after a failure has already moved the device to the disconnected state.
             // Callers get an empty list and cannot tell it apart from a playlist that really has
@@ -135,22 +135,22 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         {
             try
             {
-                await this.DeviceContext.Device.Controllers.Get<IPlaylistController>().InsertItemAtAsync(playlist, insertIndex, item);
+                await this.DeviceContext.Device.Controllers.Get<IPlaylistController>().InsertItemAtAsync(playlist, item, insertIndex);
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "PlaylistInsertItemAtAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "PlaylistInsertItemAtAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "PlaylistInsertItemAtAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "PlaylistInsertItemAtAsync");
             }
         }
 
         /// <summary>
         /// As with insert, a failed removal completes normally once the device is disconnected.
         /// </summary>
-        public async Task PlaylistRemoveItemAtAsync(Playlist playlist, int removeIndex)
+        public override async Task PlaylistRemoveItemAtAsync(Playlist playlist, int removeIndex)
         {
             try
             {
@@ -158,11 +158,11 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
             catch (TimeoutException e)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), autoReconnect: true), "PlaylistRemoveItemAtAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new TimeoutReason(e), shouldNotify: true), "PlaylistRemoveItemAtAsync");
             }
             catch (Exception ex)
             {
-                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), autoReconnect: true), "PlaylistRemoveItemAtAsync");
+                await DeviceContext.ChangeStateAsync(new DeviceDisconnectedWithReasonState(this, reason: new GeneralReason(ex), shouldNotify: true), "PlaylistRemoveItemAtAsync");
             }
 
         }

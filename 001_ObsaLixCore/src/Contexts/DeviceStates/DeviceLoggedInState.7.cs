@@ -97,7 +97,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                 bool loadPlaylist = true;
                 // Any status other than Empty counts as an active queue that the load would
                 // replace, so the user must confirm. An empty queue loads without a prompt.
-                if (channel.ActiveQueue.Status != ActiveQueueStatusEnum.Empty)
+                if (channel.ActiveQueue.Status != PlayerStatus.Idle)
                 {
                     DialogSettings dialogSettings = new DialogSettings
                     {

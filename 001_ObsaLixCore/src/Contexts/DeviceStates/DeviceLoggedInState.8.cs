@@ -1,6 +1,7 @@
 using ObsaLix.Core.Contexts.DeviceStates.Reasons;
 using ObsaLix.Core.Devices.Controllers;
 using ObsaLix.Core.Devices.Scoping;
+using ObsaLix.Core.Messaging.Messages;
 using ObsaLix.Core.Model;
 
 #region
@@ -19,7 +20,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 	/// timeout becomes a TimeoutReason, any other exception becomes a GeneralReason, and both move
 	/// the context to DeviceDisconnectedWithReasonState tagged with the calling method's name.
 	/// </summary>
-	public class DeviceLoggedInState : DeviceConnectedState
+	public partial class DeviceLoggedInState : DeviceConnectedState
     {
 
         public override async Task StateChangedAsync ()
@@ -28,7 +29,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 		}
 
 
-		public async Task ClearSavedPlaylistsAsync ()
+		public override async Task ClearSavedPlaylistsAsync ()
 		{
 			try{
 				await DeviceContext.Device.Controllers.Get<IPlaylistController> ().ClearSavedAsync ();
@@ -44,7 +45,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 
         
 
-		public async Task PlaylistSaveAsync(Playlist playlist)
+		public override async Task PlaylistSaveAsync(Playlist playlist)
 		{
 			try{
 				await DeviceContext.Device.Controllers.Get<IPlaylistController> ().SaveAsync (playlist);
@@ -55,7 +56,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task ClearSavedIPStreamsAsync ()
+		public override async Task ClearSavedIPStreamsAsync ()
 		{
 			try{
 				await DeviceContext.Device.Controllers.Get<IIPStreamsController> ().ClearSavedAsync ();
@@ -142,7 +143,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			return states;
 		}
 
-		public async Task SubscribeToEventCategoryAsync(string categoryID){
+		public override async Task SubscribeToEventCategoryAsync(string categoryID){
 			try{
 				await this.DeviceContext.Device.EventManager.SubscribeAsync (categoryID);
 			}catch (TimeoutException ex) {
@@ -152,7 +153,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task UnsubscribeToEventCategoryAsync(string categoryID){
+		public override async Task UnsubscribeToEventCategoryAsync(string categoryID){
 			try{
 				await this.DeviceContext.Device.EventManager.UnsubscribeAsync (categoryID);
 			}catch (TimeoutException ex) {
@@ -162,7 +163,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			}
 		}
 
-		public async Task SaveFrontPanelButtonMappingAsync(){
+		public override async Task SaveFrontPanelButtonMappingAsync(){
 			try{
 				// Only PutButtonsAsync runs inside the batch scope. The batch is disposed before
 				// Save runs, so Save is called outside it.
@@ -180,7 +181,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 		/// <summary>
 		/// The settings are put first and then saved. Save is skipped if the put throws.
 		/// </summary>
-		public async Task SaveFrontPanelSettingsAsync(){
+		public override async Task SaveFrontPanelSettingsAsync(){
 			try{
 				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().PutAsync (true, false);
 				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().Save ();;

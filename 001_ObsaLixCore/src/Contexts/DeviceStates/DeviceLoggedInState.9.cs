@@ -11,7 +11,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// Any failure to start the service ends the session: the device is moved to a disconnected
         /// state carrying the reason, so the exception never reaches the caller.
         /// </summary>
-        private async Task StartTftpServiceAsync()
+        public override async Task StartTftpServiceAsync()
         {
             try
             {
@@ -32,7 +32,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <summary>
         /// Same policy as starting: a failed stop disconnects with a reason instead of throwing.
         /// </summary>
-        private async Task StopTftpServiceAsync()
+        public override async Task StopTftpServiceAsync()
         {
             try
             {

@@ -15,7 +15,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// </summary>
         /// <returns>The input card operation updated.</returns>
         /// <param name="card">Card.</param>
-        private async Task UpdateInputCardOperation(Card card)
+        public override async Task UpdateModuleOperationAsync(Card card)
         {
             // Any failure ends this call by moving to the disconnected state, so callers never see
             // an exception from it.

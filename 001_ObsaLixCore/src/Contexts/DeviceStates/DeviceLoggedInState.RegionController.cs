@@ -13,7 +13,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// </summary>
         /// <param name="currentRegion">Current region.</param>
         /// <param name="newRegion">New region.</param>
-        public async Task ExchangedRegions(Region currentRegion, Region newRegion) {
+        public override async Task ExchangedRegions(Region currentRegion, Region newRegion) {
             // Cancellation is swallowed and leaves the device connected, while every other error
             // disconnects it.
             try

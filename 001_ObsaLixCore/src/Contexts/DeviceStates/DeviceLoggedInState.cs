@@ -13,8 +13,47 @@ namespace ObsaLix.Core.Contexts.DeviceStates
     /// The logged-in state adds session operations on top of the connected state; device errors in
     /// its own calls end in a disconnected state with a reason.
     /// </summary>
-    public class DeviceLoggedInState : DeviceConnectedState
+    public partial class DeviceLoggedInState : DeviceConnectedState
     {
+        public override DeviceState DeviceState { get; } = DeviceState.LoggedIn;
+
+        /// <summary>
+        /// Every logged-in operation is enabled; logging in again is not.
+        /// </summary>
+        public DeviceLoggedInState(DeviceStateBase state) : base(state)
+        {
+            CanLoginAsync = false;
+            CanLogoutAsync = true;
+            CanAutoLogoutAsync = true;
+            CanPullAsync = true;
+            CanPushAsync = true;
+            CanPushSettingsAsync = true;
+            CanPushCertificateSettingsAsync = true;
+            CanBackupToSDCardAsync = true;
+            CanRestoreFromSDCardAsync = true;
+            CanTakePresetAsync = true;
+            CanSaveAllSettingsAsync = true;
+            CanSaveSystemSettingsAsync = true;
+            CanSaveLiveConfigAsync = true;
+            CanFactoryResetAsync = true;
+            CanToggleStandbyAsync = true;
+            CanApplyNetworkSettings = true;
+            CanApplyCertificateSettings = true;
+            CanPushAvipCardSettingsAsync = true;
+            CanManagePlaylists = true;
+            CanSaveFrontPanelButtonMappingAsync = true;
+            CanSaveFrontPanelSettingsAsync = true;
+        }
+
+        /// <summary>
+        /// An edit of the device's configuration goes to the device's change sender, which sends
+        /// it at once in immediate mode and otherwise leaves it for the next push.
+        /// </summary>
+        public override Task PushPropertyAsync(DaltalinBase item, string propertyName, object newValue, bool alwaysSend = false)
+        {
+            return DeviceContext.Device.PushPropertyAsync(item, propertyName, newValue, alwaysSend);
+        }
+
         public override async Task LogoutAsync()
         {
             try

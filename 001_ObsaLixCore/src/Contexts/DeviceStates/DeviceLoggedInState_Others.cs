@@ -20,7 +20,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// Gets the encrpytion key.
         /// </summary>
         /// <returns>The encrpytion key.</returns>
-        public async Task<String> GetEncrpytionKey()
+        public override async Task<String> GetEncrpytionKey()
         {
             // Neither failure path rethrows, so callers get a returned value rather than an
             // exception.
@@ -50,7 +50,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// Updates the user certificate.
         /// </summary>
         /// <returns>The user certificate.</returns>
-        public async Task UpdateUserCertificate()
+        public override async Task UpdateUserCertificateAsync()
         {
             // Failures are not rethrown, so callers cannot tell from this call whether the
             // certificate was updated.
@@ -74,7 +74,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// Removes the user certificate.
         /// </summary>
         /// <returns>The user certificate.</returns>
-        public async Task RemoveUserCertificate()
+        public override async Task RemoveUserCertificateAsync()
         {
             try
             {
@@ -102,7 +102,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <param name="source">Source.</param>
         /// <param name="destination">Destination.</param>
         /// <param name="autoAccept">If set to <c>true</c> auto accept.</param>
-        public async Task PutObject(DaltalinBase item, DaltalinBase source = null, DaltalinBase destination = null, bool autoAccept = false)
+        public override async Task PutObject(DaltalinBase item, bool autoAccept)
         {
             // Unlike the other methods in this class, this one rethrows after disconnecting, so
             // callers still see the failure.

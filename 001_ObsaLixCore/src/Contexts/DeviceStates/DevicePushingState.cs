@@ -6,7 +6,6 @@ using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.ViewModels.Dialogs;
 using AsyncEnumerable = System.Collections.Async.AsyncEnumerable;
-using Message = ObsaLix.Core.Messaging.Messages.Message;
 using MvvmCross.Platform.Core;
 
 namespace ObsaLix.Core.Contexts.DeviceStates
@@ -38,11 +37,11 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                 // cannot affect this one.
                 _pushCT = new CancellationTokenSource();
 
-                if (DeviceContext.Device.SynchronizationMode == Models.Devices.SynchronizationMode.File)
+                if (DeviceContext.Device.SynchronizationMode == Devices.SynchronizationMode.FullSyncRequired)
                 {
                     // Pull in Filename from the device for Push destination.  After failed sync,
                     // this will hold the concatenated filename from all Push (Sync) attempts. 
-                    await DeviceContext.Device.PullConfigurationSettingsAsync(checkCompatibility: false);
+                    await DeviceContext.Device.PullConfigurationSettingsAsync(false);
                 }
 
                 // Cancelling through CancelAsync surfaces here as OperationCanceledException.

@@ -434,7 +434,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                     // Perform the external state transition, wait for a standby event from the device to trigger the phone state transition back to connected
                     case DevicePowerModes.Standby:
                         // Turn on immediate mode
-                        using (new SuspendImmediateMode(DeviceContext.Device))
+                        using (new Devices.SuspendImmediateMode(DeviceContext.Device))
                         {
                             // The property is set under SuspendImmediateMode, so the change is
                             // only recorded on the local model and is not pushed back to the
@@ -481,7 +481,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
                             }
 
                             // Turn off immediate mode
-                            using (new SuspendImmediateMode(DeviceContext.Device))
+                            using (new Devices.SuspendImmediateMode(DeviceContext.Device))
                             {
                                 // StandbyMode is set to Off only after the resume wait has
                                 // finished. If the wait times out, the model keeps its earlier
@@ -518,9 +518,9 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         /// <param name="featureConfirm">The confirm action to send if they decide to wakeup and try again - for example, 'create certificates'</param>
         public virtual async Task NotSupportInStandbyCheckAsync(string featureName, string featureAction, string featureConfirm)
         {
-            // Only StandbyMode.In triggers the prompt. StandbyMode.On and StandbyMode.Off both
-            // fall through, so the feature proceeds without any dialog.
-            if (DeviceContext.Device.Configuration.SystemSettings.StandbyMode == StandbyMode.In)
+            // Only StandbyMode.On (the device is in standby) triggers the prompt. StandbyMode.Off
+            // falls through, so the feature proceeds without any dialog.
+            if (DeviceContext.Device.Configuration.SystemSettings.StandbyMode == StandbyMode.On)
             {
                 if ((await MvvmCross.Platform.Mvx.Resolve<IInteractionService>().ShowMessageDialogAsync("Not supported in standby mode", $"{featureName} is not supported in standby mode.\n\nWould you like to leave standby mode and {featureAction}?", MessageDialogOptions.AffirmativeAndNegative, new DialogSettings()
                 {

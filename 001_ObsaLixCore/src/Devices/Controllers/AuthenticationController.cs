@@ -33,14 +33,6 @@ namespace ObsaLix.Core.Devices.Controllers
         { }
     }
 
-    public interface IAuthenticationController : IController
-    {
-        string LoggedInUser                         { get; set; }
-
-        Task LoginAsync(string username, string password);
-        Task LogoutAsync();
-    }
-
     public class AuthenticationController : ControllerBase, IAuthenticationController
     {
         string _loggedInUser;

@@ -6,16 +6,6 @@ using MvvmCross.Platform.IoC;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
-    public interface IController
-    {
-        MessageProcessor MessageProcessor { get; }
-        IModelBuilder ModelBuilder        { get; }
-        CORIOmasterController Device      { get; set; }
-
-        void Registered(CORIOmasterController device);
-        void Unregistered();
-    }
-
     /// <summary>
     /// Base for controllers attached to one device; the message processor and model builder are
     /// read through Device, so both are null while unregistered.

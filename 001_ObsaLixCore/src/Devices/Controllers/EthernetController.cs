@@ -20,10 +20,10 @@ namespace ObsaLix.Core.Devices.Controllers
         {
             // The main settings are written before the DHCP settings, which are the child object.
             await Device.PutObject(
-                obj: Device.Configuration.EthernetSettings);
+                item: Device.Configuration.EthernetSettings);
 
             await Device.PutObject(
-                obj: Device.Configuration.EthernetSettings.DHCPSettings);
+                item: Device.Configuration.EthernetSettings.DHCPSettings);
         }
         protected override async Task OnPullAsync()
         {

@@ -9,8 +9,6 @@ using ObsaLix.Core.Messaging.Messages;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
-	using ModelBuilder = Model.Factory.ModelBuilder;
-
 	public class FrontPanelController
 	 : PushPullController
 	 , IFrontPanelController

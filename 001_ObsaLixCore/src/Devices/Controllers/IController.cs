@@ -1,4 +1,5 @@
 using MvvmCross.Plugins.Messenger;
+using ObsaLix.Core.Messaging;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
@@ -9,6 +10,8 @@ namespace ObsaLix.Core.Devices.Controllers
     public interface IController
     {
         IMvxMessenger Messenger { get; set; }
+        MessageProcessor MessageProcessor { get; }
+        IModelBuilder ModelBuilder { get; }
 
         /// <summary>
         /// Called when the controller is attached to the device. Unregistered is its counterpart

@@ -6,7 +6,6 @@ using MvvmCross.Platform.Platform;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Messaging.Messages;
-using XMLPath = ObsaLix.Core.Data.XML.XMLPath;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
@@ -73,7 +72,7 @@ namespace ObsaLix.Core.Devices.Controllers
             string lCommand = String.Format(Model.IPStream.NameFormat, number);
             IMessage lResponse = await this.MessageProcessor.SendWaitResponseAsync(new ReadMessage() { CommandText = lCommand });
 
-            Model.IPStream lIPStream = this.ModelBuilder.Create<Model.IPStream>(new Data.CustomTypeArguments<Model.CORIOmaster>(this.Device.Configuration));
+            Model.IPStream lIPStream = this.ModelBuilder.Create<Model.IPStream>(new Data.CustomTypeArguments<CORIOmaster>(this.Device.Configuration));
             System.Xml.Linq.XElement lXML = Device.MakeXElement("Stream", lResponse);
             // The number is added as an attribute because the device response does not supply it
             // in the form the model deserialises.

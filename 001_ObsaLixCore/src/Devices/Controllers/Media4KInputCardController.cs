@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Messaging.Messages;
@@ -14,8 +15,12 @@ namespace ObsaLix.Core.Devices.Controllers
     /// Reads and writes the settings of a 4K media input card through the device's command
     /// protocol.
     /// </summary>
-    public class Media4KInputCardController : ControllerBase, IMedia4KInputCardController
+    public class Media4KInputCardController : ControllerBase, IMedia4KInputCardController, IMedia4KController
     {
+        public FileSystemOperation CurrentFileSystemOperation { get; set; }
+
+        public Dictionary<string, ControllerState> ControllerStates { get; } = new Dictionary<string, ControllerState>();
+
         public async Task RestartEthernetAsync(Media4KInputCard card)
         {
             await MessageProcessor.SendWaitResponseAsync(new CommandMessage { CommandText = card.FullName + ".Networking.RestartEthernet()" });

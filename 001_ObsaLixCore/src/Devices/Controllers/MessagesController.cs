@@ -10,21 +10,6 @@ using MvvmCross.Platform;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
-    public class MigrationReducedWindowQualityException:Exception
-    {
-        public MigrationReducedWindowQualityException()
-        {}
-
-        public MigrationReducedWindowQualityException(string message) : base(message)
-        {}
-
-        public MigrationReducedWindowQualityException(string message, Exception innerException) : base(message, innerException)
-        {}
-    }
-
-    public interface IMessagesController : IController
-    {}
-
     public class MessagesController : PushPullController, IMessagesController
     {
         public override int PullOrder => 50;
@@ -57,7 +42,7 @@ namespace ObsaLix.Core.Devices.Controllers
 
             string wdpq;
             // A state error on this key is ignored so a missing or odd status reads as no message.
-            if (messages.TryGetValue("Window_WDPQ_Reduced", out wdpq, ignoreStateError: true))
+            if (messages.TryGetValue("Window_WDPQ_Reduced", out wdpq))
             {
                 // The comparison ignores case, so "yes" and "Yes" also match.
                 if (wdpq.ToUpperInvariant() == "YES")

@@ -134,7 +134,7 @@ namespace ObsaLix.Core.Devices.Controllers
         {
             // The name goes through the quote converters around assignment and string quotes are
             // not preserved, so quoting of the name is handled only by these hooks.
-            return Device.PutObject(item, preAssignment: PreProcessPlaylistProperties, postAssignment: PostProcessPlaylistProperties, preserveStringQuotes: false);
+            return Device.PutObject(item, prePut: PreProcessPlaylistProperties, postPut: PostProcessPlaylistProperties);
         }
 
         private static void PreProcessPlaylistProperties(System.Xml.Linq.XElement xIPStream)

@@ -42,7 +42,7 @@ namespace ObsaLix.Core.Devices.Controllers
 
         public Task PutAsync()
         {
-           return Device.PutObject(obj: Device.Configuration.Security);
+           return Device.PutObject(item: Device.Configuration.Security);
         }
     }
 }

@@ -161,7 +161,7 @@ namespace ObsaLix.Core.Devices.Controllers
         public async System.Threading.Tasks.Task PutAsync(Storyboard storyboard)
         {
             // If the Storyboard has changed or synchronisation is forced then clear it first.
-            if (storyboard.HasChanges() || Device.SynchronizationMode == SynchronizationMode.Force)
+            if (storyboard.HasChanges() || Device.SynchronizationMode == SynchronizationMode.FullSyncRequired)
             {
                 // The storyboard is removed on the processor before anything is resent, so
                 // keyframes left over from an earlier, longer version cannot survive alongside the

@@ -9,9 +9,6 @@ using System.Threading.Tasks;
 
 namespace ObsaLix.Core.Devices.Controllers
 {
-    using Configurables.CertificateSettings;
-    using Configurables.NetworkSettings;
-
     /// <summary>
     /// Pull and push both run at order 200 relative to other PushPullControllers.
     /// </summary>

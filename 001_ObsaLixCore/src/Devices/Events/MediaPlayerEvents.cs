@@ -47,8 +47,8 @@ namespace ObsaLix.Core.Devices.Events
             // is updated.
             var item = (channel as Media4KInputConnector)?.ActiveQueue?.Items?.FirstOrDefault(i => i.Index == itemNumber);
 
-            (item as DaltalinBase)?.SetPropertyFromString(nameof(Playlist.Status), status, false);
-            (item as DaltalinBase)?.SetPropertyFromString(nameof(Playlist.ResultCode), resultCode, false);
+            (item as DaltalinBase)?.SetPropertyFromString(nameof(IActiveQueueItem.Status), status, false);
+            (item as DaltalinBase)?.SetPropertyFromString(nameof(IActiveQueueItem.ResultCode), resultCode, false);
 
             return true;
         }

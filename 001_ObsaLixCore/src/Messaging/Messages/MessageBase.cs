@@ -75,7 +75,7 @@ namespace ObsaLix.Core.Messaging.Messages
             {                
                 // Either an explicit "!Failed" terminator or any error collected earlier makes the
                 // whole reply Failed.
-                var code = (line.StartsWith("!Failed") || HasErrors) ? ResponseCode.Failed : ResponseCode.OK;
+                var code = (line.StartsWith("!Failed") || HasErrors) ? ResponseCode.Faulted : ResponseCode.Success;
 
                 // Completed can only run once per PrepareMessage; a second closing line would
                 // throw from SetResult.

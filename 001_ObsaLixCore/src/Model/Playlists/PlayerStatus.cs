@@ -12,6 +12,8 @@ namespace ObsaLix.Core.Model.Playlists
         Configured,
         Disconnecting,
         Retrying,
-        Stopping
+        Stopping,
+        // Not a state the device reports; callers test for it to skip a player whose state is not known.
+        Unknown
     }
 }

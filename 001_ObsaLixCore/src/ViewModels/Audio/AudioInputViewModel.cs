@@ -66,7 +66,7 @@ namespace ObsaLix.Core.ViewModels.Audio
         public override bool Selected()
         {
             return (Canvas.AudioMode == CanvasAudioMode.FromSource && Canvas.AudioSource == InputConnector.NoInputConnector) ||
-                   (Canvas.AudioMode == CanvasAudioMode.None && Canvas.AudioFollowWindow == 0);
+                   (Canvas.AudioMode == CanvasAudioMode.FollowWindow && Canvas.AudioFollowWindow == 0);
         }
     }
 

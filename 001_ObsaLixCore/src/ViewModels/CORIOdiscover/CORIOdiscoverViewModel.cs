@@ -24,6 +24,8 @@ namespace ObsaLix.Core.ViewModels.CORIOdiscover
 		private bool isNoDevicesFound;
 		private bool isDiscoveringDevices;
 
+		private ObsaLix.Core.CORIOdiscover.ICORIOdiscoverDeviceManager CORIOdiscoverDeviceManager => CORIOdiscoverService.CORIOdiscoverDeviceManager;
+
 		public override void Start()
 		{
 			// The handlers are subscribed here and removed in OnDisposeManaged, so each Start must
@@ -122,7 +124,7 @@ namespace ObsaLix.Core.ViewModels.CORIOdiscover
 				await InteractionService.ShowDialogAsync(loginToDeviceDialogViewModel);
 
 				// The connect dialog opens only after the login dialog returns OK.
-				if (loginToDeviceDialogViewModel.Result == Dialogs.LoginToDeviceDialogButtons.OK)
+				if (loginToDeviceDialogViewModel.Result == Dialogs.LoginToDeviceDialogButtons.Login)
 				{
 					var connectToDeviceDialogViewModel =
 						ObjectCreator.CreateAndStart<Dialogs.ConnectToDeviceDialogViewModel>(new { host = loginToDeviceDialogViewModel
@@ -146,7 +148,7 @@ namespace ObsaLix.Core.ViewModels.CORIOdiscover
 				var loginToDeviceDialogViewModel = ObjectCreator.CreateAndStart<Dialogs.LoginToDeviceDialogViewModel>(new { host = portName });
 				await InteractionService.ShowDialogAsync(loginToDeviceDialogViewModel);
 
-				if (loginToDeviceDialogViewModel.Result == Dialogs.LoginToDeviceDialogButtons.OK)
+				if (loginToDeviceDialogViewModel.Result == Dialogs.LoginToDeviceDialogButtons.Login)
 				{
 					var connectToDeviceDialogViewModel = ObjectCreator.CreateAndStart<Dialogs.ConnectToDeviceDialogViewModel>(new { host = loginToDeviceDialogViewModel.Host, username = loginToDeviceDialogViewModel.Username });
 					await InteractionService.ShowDialogAsync(connectToDeviceDialogViewModel);

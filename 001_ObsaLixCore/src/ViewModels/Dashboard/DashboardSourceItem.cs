@@ -95,7 +95,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
 
 				// In live mode the pick becomes active at once; otherwise it is only staged and
 				// the live input keeps showing as active until the take.
-				if (Application.ApplicationSettings.DashboardExecutionMode == DashboardExecutionMode.Live)
+				if (Application.ApplicationSettings.DashboardExecutionMode == DashboardExecutionMode.Immediate)
 				{
 					input.CurrentState = 1; // Set current input active
 				}

@@ -110,7 +110,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
 		public void ShowSettings()
 		{
 			UsageReporting.ReportUsage ("MWP_Dashboard_Region_ShowSettings", Region?.FullName + " " + VideoSource?.FullName);
-			Messenger.Publish<Messages.ShowSettingsMessage> (new Messages.ShowSettingsMessage (this, this.VideoSource, true));
+			Messenger.Publish<ShowSettingsMessage> (new ShowSettingsMessage (this, this.VideoSource, true));
 		}
 
 		[MvvmCross.Core.ViewModels.MvxCommand ("Expand")]
@@ -121,7 +121,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
 			this.IsHighlighted = true;
 			// Passes false where ShowSettings passes true, so expanding announces the source
 			// without opening the full settings.
-			Messenger.Publish<Messages.ShowSettingsMessage> (new Messages.ShowSettingsMessage (this, this.VideoSource, false));
+			Messenger.Publish<ShowSettingsMessage> (new ShowSettingsMessage (this, this.VideoSource, false));
 		}
 
 		[MvvmCross.Core.ViewModels.MvxCommand ("Colapse")]

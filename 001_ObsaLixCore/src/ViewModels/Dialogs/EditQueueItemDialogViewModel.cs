@@ -77,7 +77,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
         /// </summary>
         public bool UseMulticastProtocol {
             get { return ItemProtocol == ActiveQueueItemProtocol.RTSPMulticast; }
-            set { ItemProtocol = value ? ActiveQueueItemProtocol.RTSPMulticast : ActiveQueueItemProtocol.RTSP; }
+            set { ItemProtocol = value ? ActiveQueueItemProtocol.RTSPMulticast : ActiveQueueItemProtocol.Auto; }
         }
 
         public ActiveQueueItemProtocol ItemProtocol {
@@ -94,7 +94,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
         /// is not idle and this item is the one at the current index.
         /// </summary>
         public bool CanEditCurrentItem {
-            get { return ActiveQueue == null ? true : ActiveQueue.Status == ActiveQueueStatus.Idle || ActiveQueueItem.Index != ActiveQueue.CurrentIndex; }
+            get { return ActiveQueue == null ? true : ActiveQueue.Status == PlayerStatus.Idle || ActiveQueueItem.Index != ActiveQueue.CurrentIndex; }
         }
 
         #endregion

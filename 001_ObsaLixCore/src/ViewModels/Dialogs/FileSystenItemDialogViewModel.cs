@@ -54,6 +54,16 @@ namespace ObsaLix.Core.ViewModels.Dialogs
             }
         }
 
+        /// <summary>
+        /// The name as the caller sets and reads it; the view edits it through Name.
+        /// </summary>
+        public string Text { get { return Name; } set { Name = value; } }
+
+        /// <summary>
+        /// Extension, without the dot, that the caller adds back to the name.
+        /// </summary>
+        public string Extension { get; set; }
+
         public string ErrorMessage
         {
             get { return _errorMessage; }

@@ -96,7 +96,7 @@ namespace ObsaLix.Core.ViewModels.EdgeBlend
 
                 // If either output has blending switched off, the pair is never blended, whatever
                 // the geometry.
-                if (output1.EdgeBlend_Mode == EdgeBlendMode.Off || output2.EdgeBlend_Mode == EdgeBlendMode.Off)
+                if (output1.EdgeBlend_Mode == EdgeBlend_Mode.Off || output2.EdgeBlend_Mode == EdgeBlend_Mode.Off)
                     return false;
 
                 // An output with no layout has no meaningful position, so the geometry below is

@@ -245,7 +245,7 @@ namespace ObsaLix.Core.ViewModels.Settings
                 var onfInstallUserCertificateDialogViewModel = ObjectCreator.CreateAndStart<InstallUserCertificateDialogViewModel>(new { Pkcs12FilePath, Pkcs12Password, PrivateKeyPassword });
                 // Details are refreshed only when the dialog returns the install button; any other
                 // result leaves the page as it was.
-                if (await InteractionService.ShowDialogAsync(onfInstallUserCertificateDialogViewModel) == InstallUserCertificateDialogButtons.Send_ONF_Install_User_Certificate_RPC)
+                if (await InteractionService.ShowDialogAsync(onfInstallUserCertificateDialogViewModel) == InstallUserCertificateDialogButtons.Close)
                 {
                     await UpdateUserCertificateDetailsAsync();
                 }

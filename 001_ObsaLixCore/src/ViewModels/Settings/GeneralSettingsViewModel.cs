@@ -174,7 +174,7 @@ namespace ObsaLix.Core.ViewModels.Settings
             FactoryResetDialogViewModel frModel;
             frModel = ObjectCreator.CreateAndStart<FactoryResetDialogViewModel>(null);
             
-            if(await InteractionService.ShowDialogAsync<FactoryResetDialogButtons>(frModel) == FactoryResetDialogButtons.Affirmative)
+            if(await InteractionService.ShowDialogAsync<FactoryResetDialogButtons>(frModel) == FactoryResetDialogButtons.Reset)
             {
                 try{
                     using(ProgressDialogViewModel progressDialog = ObjectCreator.CreateAndStart<ProgressDialogViewModel>(null))

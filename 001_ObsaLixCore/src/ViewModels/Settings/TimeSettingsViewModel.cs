@@ -4,7 +4,7 @@ using MvvmCross.Core.ViewModels;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using System.Windows.Threading;
+using System.Timers;
 
 namespace ObsaLix.Core.ViewModels.Settings
 {
@@ -16,7 +16,7 @@ namespace ObsaLix.Core.ViewModels.Settings
     {
         #region Fields
         private Stopwatch _sw;
-        private DispatcherTimer _timer;
+        private Timer _timer;
         private DateTime _originalTime;
         private DateTime _currentTime;
         #endregion
@@ -91,11 +91,11 @@ namespace ObsaLix.Core.ViewModels.Settings
             // made on this page.
             CopyTimeSettings.AcceptChanges();
             _sw = new Stopwatch();
-            _timer = new DispatcherTimer(DispatcherPriority.Background);
+            _timer = new Timer();
             // Each tick only recomputes the displayed time from the stopwatch, so the interval
             // sets display granularity, not accuracy.
-            _timer.Interval = TimeSpan.FromSeconds(5);
-            _timer.Tick += _timer_Tick;
+            _timer.Interval = TimeSpan.FromSeconds(5).TotalMilliseconds;
+            _timer.Elapsed += _timer_Tick;
             CurrentTime = DateTime.Parse(CopyTimeSettings.CurrentTime);
         }
 
@@ -152,7 +152,7 @@ namespace ObsaLix.Core.ViewModels.Settings
         protected override void OnDisposeManaged()
         {
             _sw = null;
-            _timer.Tick -= _timer_Tick;
+            _timer.Elapsed -= _timer_Tick;
             _timer = null;
             base.OnDisposeManaged();
         }

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Interactivity;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.ViewModels.Dialogs.Playlists;
-using ObsaLix.Core.ViewModels.Management;
 using ObsaLix.WPF.Behaviors.DragDrop;
 using ObsaLix.WPF.Controls.Playlists;
 using ObsaLix.WPF.Helpers;
@@ -61,7 +60,7 @@ namespace ObsaLix.WPF.Behaviors.Playlists
 
         public DataTemplate DataTemplate { get; set; }
 
-        public virtual PlaylistItemDragBehviour PlaylistItemDragBehviour => PlaylistItemDragBehviour.Copy;
+        public virtual PlaylistItemDragBehviour PlaylistItemDragBehviour => PlaylistItemDragBehviour.Insert;
 
         public IEnumerable<Type> SupportedTypes
         {

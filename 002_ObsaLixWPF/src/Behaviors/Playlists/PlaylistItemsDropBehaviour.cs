@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.ViewModels.Dialogs.Playlists;
-using ObsaLix.Core.ViewModels.Management;
 using ObsaLix.WPF.Behaviors.DragDrop;
 using ObsaLix.WPF.Controls.Playlists;
 using ObsaLix.WPF.Helpers;

@@ -382,7 +382,7 @@ namespace ObsaLix.WPF.Controls.Playlists
 
         public ActiveQueueItemsControl ParentItemsControl
         {
-            get { return ItemsControlFromItemContainer(this) as ActiveQueueItemsControl; }
+            get { return ItemsControl.ItemsControlFromItemContainer(this) as ActiveQueueItemsControl; }
         }
 
 

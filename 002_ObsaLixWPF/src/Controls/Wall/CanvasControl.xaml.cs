@@ -122,7 +122,7 @@ namespace ObsaLix.WPF.Controls.Wall
                 _isDragging = false;
                 itemToRelease.ReleaseMouseCapture();
 
-                _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.End, 0, 0, 0, 0));
+                _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.Completed, 0, 0, 0, 0));
             }
         }
 
@@ -157,7 +157,7 @@ namespace ObsaLix.WPF.Controls.Wall
                     // there is one.
                     UIHelper.FindParentByName<ScrollViewer>(this, "scrollViewer")?.Focus();
 
-                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.Start, 0, 0, 0, 0));
+                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.RecordInitial, 0, 0, 0, 0));
 
                     var lay = AdornerLayer.GetAdornerLayer(e.Source as UIElement);
                     // Each press resets the threshold and records the anchor the drag distance is
@@ -220,7 +220,7 @@ namespace ObsaLix.WPF.Controls.Wall
                 {
                     // Both the current position and the press anchor are sent, so the receiver can
                     // derive the offset.
-                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.Moving, position.X, position.Y, _clickPosition.X, _clickPosition.Y));
+                    _messenger?.Publish(new EditorItemPositionChangedMessage(this, PositionChangedAction.Update, position.X, position.Y, _clickPosition.X, _clickPosition.Y));
                     e.Handled = true;
                     _isStuck = false;
                 }

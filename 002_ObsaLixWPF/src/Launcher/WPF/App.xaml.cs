@@ -1,10 +1,10 @@
 using Microsoft.Win32;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
-using Panther.Core.Resources;
-using Panther.Core.Services;
-using Panther.WPF;
-using Panther.WPF.Helpers;
+using ObsaLix.Core.Resources;
+using ObsaLix.Core.Services;
+using ObsaLix.WPF;
+using ObsaLix.WPF.Helpers;
 using System;
 using System.Configuration;
 using System.Linq;

@@ -1,5 +1,5 @@
-using Panther.Core.Devices.Variants;
-using Panther.Core.Services;
+using ObsaLix.Core.Devices.Variants;
+using ObsaLix.Core.Services;
 using System.Collections.Generic;
 
 namespace Launcher.WPF

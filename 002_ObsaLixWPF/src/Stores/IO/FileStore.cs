@@ -118,7 +118,7 @@ namespace ObsaLix.WPF.Stores.IO
             Dictionary<string, string> info = new Dictionary<string, string>();
 
             ShellObject shell = ShellObject.FromParsingName(filename);
-            int type = (int)shell.Properties.GetProperty(PropertySystem.SystemProperties.System.PerceivedType).ValueAsObject;
+            int type = (int)shell.Properties.GetProperty(SystemProperties.System.PerceivedType).ValueAsObject;
 
             info["Size"] = shell.Properties.GetProperty(SystemProperties.System.Size).ValueAsObject.ToString();
 

@@ -121,7 +121,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists
 				// When the device does not apply changes immediately, a change to play mode,
 				// resolution or startup play makes the connector be taken so the change is
 				// committed.
-				if (DeviceManagerService.DeviceContext.Device.ChangeExecutionMode != ExecutionMode.Immediate)
+				if (DeviceManagerService.DeviceContext.Device.ChangeExecutionMode != Devices.ChangeExecutionMode.Immediate)
 				{
 					await DeviceManagerService.TakeConnector(Channel);
 				}
@@ -497,7 +497,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists
 			// skips only that item.
 			foreach (var item in SelectedItems.OrderByDescending (a => a.Index)) {
 				using (var dlg = ObjectCreator.CreateAndStart<EditQueueItemDialogViewModel>(new { item, activeQueue = ActiveQueue })) {
-					if ( await InteractionService.ShowDialogAsync<EditQueueItemDialogButtons> (dlg) == EditQueueItemDialogButtons.OK) {
+					if ( await InteractionService.ShowDialogAsync<EditQueueItemDialogButtons> (dlg) == EditQueueItemDialogButtons.Update) {
 						await PlayerContext.EditSelectedItemAsync (item);
 					}
 				}
@@ -515,7 +515,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists
 				SaveQueueAsPlaylistDialogViewModel dlg = ObjectCreator.CreateAndStart<SaveQueueAsPlaylistDialogViewModel> (new { playlists, channel = this.Channel });
 				dlg.Resolution = ActiveQueue.Resolution;
 				await this.InteractionService.ShowDialogAsync<SaveQueueAsPlaylistDialogButtons> (dlg);
-				if (dlg.Result == SaveQueueAsPlaylistDialogButtons.OK)
+				if (dlg.Result == SaveQueueAsPlaylistDialogButtons.Save)
 				{
 					this.Messenger?.Publish (new PlaylistPlayqueueSaveMessage (this, dlg, this.ActiveQueue, dlg.IsNewPlaylist));
 				}

@@ -1,6 +1,6 @@
 using ObsaLix.Core;
 using System.Windows.Controls;
-using static ObsaLix.WPF.Controls.Settings.CardConfiguration.AvipCardSettingsViewModel;
+using static ObsaLix.Core.ViewModels.Settings.CardConfiguration.AvipCardSettingsViewModel;
 
 namespace ObsaLix.WPF.Controls.Settings.CardConfiguration
 {

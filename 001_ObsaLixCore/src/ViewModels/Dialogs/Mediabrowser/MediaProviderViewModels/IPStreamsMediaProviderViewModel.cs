@@ -255,7 +255,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
                 await InteractionService.ShowDialogAsync<AddEditIPStreamDialogButtons>(vm);
 
-                if (vm.Result != AddEditIPStreamDialogButtons.Save)
+                if (vm.Result != AddEditIPStreamDialogButtons.Accepted)
                 {
                     return;
                 }
@@ -317,7 +317,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
                 await InteractionService.ShowDialogAsync<FindEncoder100DialogButtons>(vm);
 
-                if (vm.Result == FindEncoder100DialogButtons.Find)
+                if (vm.Result == FindEncoder100DialogButtons.Accepted)
                 {
                     // Found encoders are not added here; they arrive through the discovered
                     // message like any other discovery.

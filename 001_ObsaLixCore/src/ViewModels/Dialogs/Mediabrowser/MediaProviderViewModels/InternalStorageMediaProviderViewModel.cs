@@ -321,7 +321,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                         $"Playback will be stopped on both channels for module {Provider.Channel.Card.Slot.Number}.", MessageDialogOptions.DestructiveAffirmativeAndNegative,
                         new DialogSettings { AffirmativeButtonText = "Stop playback and copy item" });
 
-                    if (result == MessageDialogButtons.Cancel) return;
+                    if (result == MessageDialogButtons.Negative) return;
                 }
 
                 var progress = ObjectCreator.CreateAndStart<FileOperationProgressDialogViewModel>();
@@ -382,7 +382,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                         $"Playback will be stopped on both channels for module {Provider.Channel.Card.Slot.Number}.", MessageDialogOptions.DestructiveAffirmativeAndNegative,
                         new DialogSettings { AffirmativeButtonText = "Stop playback and move item" });
 
-                    if (result == MessageDialogButtons.Cancel) return;
+                    if (result == MessageDialogButtons.Negative) return;
                 }
 
                 var progress = ObjectCreator.CreateAndStart<FileOperationProgressDialogViewModel>();
@@ -461,7 +461,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                     await InteractionService.ShowMessageDialogAsync(operation, dialogMessage, MessageDialogOptions.DestructiveAffirmativeAndNegative,
                         new DialogSettings { AffirmativeButtonText = affirmativeButtonText });
 
-                if (result == MessageDialogButtons.Cancel) return;
+                if (result == MessageDialogButtons.Negative) return;
 
 
                 var progress = ObjectCreator.CreateAndStart<ProgressDialogViewModel>();
@@ -641,7 +641,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                             $"Playback will be stopped on both channels for module {Provider.Channel.Card.Slot.Number}.", MessageDialogOptions.DestructiveAffirmativeAndNegative,
                             new DialogSettings { AffirmativeButtonText = "Stop playback and copy item" });
 
-                    if (result == MessageDialogButtons.Cancel) return;
+                    if (result == MessageDialogButtons.Negative) return;
                 }
 
                 var progress = ObjectCreator.CreateAndStart<FileOperationProgressDialogViewModel>();
@@ -831,7 +831,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
         {
             // Only the top level of the source root is listed here, with page size 10. Every item
             // is copied flat into the internal root under its own file name.
-            foreach (var item in (await Provider.LoadItems<FileSystemItem>(sourceProvider.Root, ItemTypes.AllItems, 10, CancellationToken.None).ToListAsync()))
+            foreach (var item in (await Provider.LoadItems<FileSystemItem>(sourceProvider.Root, ItemTypes.AllItems, 10, CancellationToken.None, new PauseTokenSource().Token).ToListAsync()))
             {
                 var fileName = Mvx.Resolve<IFileStore>().FileName(item.Path, true);
                 await DeviceManagerService.DeviceContext.AvipCopyItem(Provider.Channel.Card as Media4KInputCard, sourceProvider.ProviderPath, item.Path, $"{Provider.Root.Path}/{fileName}");
@@ -848,7 +848,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
             // Lists only the top level of the root and deletes each entry. An empty drive does
             // nothing. Nested contents go with their folder only if the device deletes folders
             // together with their contents.
-            foreach (var item in (await Provider.LoadItems<FileSystemItem>(Provider.Root, ItemTypes.AllItems, 10, CancellationToken.None).ToListAsync()))
+            foreach (var item in (await Provider.LoadItems<FileSystemItem>(Provider.Root, ItemTypes.AllItems, 10, CancellationToken.None, new PauseTokenSource().Token).ToListAsync()))
             {
                 await DeviceManagerService.DeviceContext.AvipDeleteItem(Provider.Channel.Card as Media4KInputCard, Provider.ProviderPath, item.Path);
             }
@@ -872,7 +872,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                 // A queue whose status is Unknown is skipped without stopping or waiting, because
                 // no Idle update can be relied on for it. The progress text for that channel is
                 // still shown briefly.
-                if (channel.ActiveQueue.Status == MediaControllerStatus.Unknown) continue;
+                if (channel.ActiveQueue.Status == Model.Playlists.PlayerStatus.Unknown) continue;
 
                 // The waiter is created before the stop command is sent, so an Idle status update
                 // that arrives while the stop is still in flight is not missed. Only an update for
@@ -886,6 +886,16 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                     await timer.WaitAsync().TimeoutAsync(DeviceManagerService.DeviceContext.Device.Controllers.Get<IMediaStorageController>().ShortOperationTimeout, CancellationToken.None, $"Timed out waiting for {channel.FullName} player to stop.");
                 }
             }
+        }
+
+        /// <summary>
+        /// Base name, extension (without the dot) and folder of a '/'-separated path on the module's drive.
+        /// </summary>
+        private static class FileStore
+        {
+            public static string FileName(string path) => System.IO.Path.GetFileNameWithoutExtension(path);
+            public static string FileExtension(string path) => System.IO.Path.GetExtension(path).TrimStart('.');
+            public static string CurrentDirectory(string path) => path.Substring(0, path.LastIndexOf('/'));
         }
     }
 }

@@ -244,7 +244,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
                 // Any result other than Add, such as a cancelled dialog, creates nothing on the
                 // device.
-                if (dialog.Result == AddEditPlaylistDialogButtons.Add)
+                if (dialog.Result == AddEditPlaylistDialogButtons.Accepted)
                 {
                     // The card name of the channel picked in the dialog is used as the slot for
                     // the new playlist.

@@ -28,7 +28,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewMo
                 settings.Name = Item.Name;
                 settings.URL = Item.URL;
                 await InteractionService.ShowDialogAsync<AddEditIPStreamDialogButtons>(settings);
-                if (settings.Result == AddEditIPStreamDialogButtons.Affirmative)
+                if (settings.Result == AddEditIPStreamDialogButtons.Accepted)
                 {
                     // The item is updated in place before the message is published, so handlers
                     // see the new name and URL.

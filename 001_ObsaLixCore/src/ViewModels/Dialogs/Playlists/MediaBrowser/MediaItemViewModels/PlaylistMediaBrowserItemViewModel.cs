@@ -254,7 +254,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewMo
                 await InteractionService.ShowDialogAsync (dlg);
                 // Name and resolution change only on Yes. Other dialog results leave the playlist
                 // untouched.
-                if (dlg.Result == AddEditPlaylistDialogButtons.Yes)
+                if (dlg.Result == AddEditPlaylistDialogButtons.Accepted)
                 {
                     Item.Name = dlg.Name;
                     Item.Resolution = dlg.Resolution;
@@ -361,12 +361,12 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewMo
             if(SelectedItem != null)
             {
                 // make a copy
-                ActiveQueueItemPlaylist updateItem = SelectedItem.ShallowCopy<ActiveQueueItemPlaylist> ();
+                ActiveQueueItemPlaylist updateItem = (ActiveQueueItemPlaylist)SelectedItem.ShallowCopy<ActiveQueueItemPlaylist> ();
                 using (var dlg = ObjectCreator.CreateAndStart<EditQueueItemDialogViewModel> (new FromIndexType<IActiveQueueItem> (updateItem)))
                 {
 
                     // show dialog
-                    if (await InteractionService.ShowDialogAsync<EditQueueItemDialogButtons> (dlg) == EditQueueItemDialogButtons.Ok)
+                    if (await InteractionService.ShowDialogAsync<EditQueueItemDialogButtons> (dlg) == EditQueueItemDialogButtons.Update)
                     {
                         await DeviceManagerService.PlaylistEditItemAsync(Item.Item, updateItem);
                         await UpdatePlaylistItems ();
