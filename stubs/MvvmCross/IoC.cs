@@ -146,19 +146,19 @@ namespace MvvmCross.Platform.IoC
         }
 
         /// <summary>
-        /// Builds the type with its greediest public constructor whose parameters can all be resolved,
-        /// then injects its [MvxInject] properties.
+        /// Builds the type with its greediest public constructor whose parameters can all be resolved
+        /// (an optional one that cannot takes its default), then injects its [MvxInject] properties.
         /// </summary>
         public object IocConstruct(Type type)
         {
             var constructor = type.GetTypeInfo().DeclaredConstructors
                 .Where(c => c.IsPublic && !c.IsStatic)
                 .OrderByDescending(c => c.GetParameters().Length)
-                .FirstOrDefault(c => c.GetParameters().All(p => CanResolve(p.ParameterType)));
+                .FirstOrDefault(c => c.GetParameters().All(p => p.IsOptional || CanResolve(p.ParameterType)));
             if (constructor == null)
                 throw new InvalidOperationException("No public constructor of " + type.FullName + " has only resolvable parameters");
 
-            var instance = constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());
+            var instance = constructor.Invoke(constructor.GetParameters().Select(p => TryResolve(p.ParameterType, out var value) ? value : p.DefaultValue).ToArray());
             if (_options.PropertyInjectorOptions == MvxPropertyInjectorOptions.MvxInject)
                 InjectProperties(instance);
             return instance;
