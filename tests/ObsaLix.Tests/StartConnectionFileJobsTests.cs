@@ -130,6 +130,14 @@ namespace ObsaLix.Tests
             Assert.Same(page, _app.Views.CurrentPage);
             Assert.Equal(_device.Get("System.Unit_Description"), Configuration.SystemSettings.Unit_Description);
             Assert.Equal(_device.Get("Window1.Alias"), Configuration.Windows.Single().Alias);
+
+            // Read again from Home.
+            await _app.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoHome");
+            _device.Set("Window1.Alias", "Again");
+            var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
+            await Home.RunAsync("Pull");
+            await landing;
+            Assert.Equal("Again", Configuration.Windows.Single().Alias);
         }
 
         [Fact]
