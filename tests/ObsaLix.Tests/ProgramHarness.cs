@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
@@ -8,6 +9,8 @@ using MvvmCross.Platform.Core;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core;
+using ObsaLix.Core.CORIOdiscover;
+using ObsaLix.Core.CORIOdiscover.Device;
 using ObsaLix.Core.Networking;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
@@ -34,6 +37,7 @@ namespace ObsaLix.Tests
     {
         public RecordingDispatcher Views { get; } = new RecordingDispatcher();
         public TestInteractionService Dialogs { get; } = new TestInteractionService();
+        public LoopbackDiscovery Discovery { get; } = new LoopbackDiscovery();
 
         public ProgramHarness()
         {
@@ -56,7 +60,8 @@ namespace ObsaLix.Tests
             Mvx.ConstructAndRegisterSingleton<IApplicationService, ApplicationService>();
             Mvx.ConstructAndRegisterSingleton<IUsageReportingService, UsageReportingService>();
             Mvx.ConstructAndRegisterSingleton<IConsoleMessageService, ConsoleMessageService>();
-            Mvx.ConstructAndRegisterSingleton<ICORIOdiscoverService, CORIOdiscoverService>();
+            // The WPF discovery probes the /24 of every non-loopback address; tests look at 127.0.0.1 only.
+            Mvx.RegisterSingleton<ICORIOdiscoverService>(Discovery);
             Mvx.ConstructAndRegisterSingleton<ITftpClientService, TftpClientService>();
             Mvx.ConstructAndRegisterSingleton<IUserCertificateInstallService, UserCertificateInstallService>();
             Mvx.ConstructAndRegisterSingleton<IProductService, ProductService>();
@@ -186,6 +191,31 @@ namespace ObsaLix.Tests
                 return asyncCommand.ExecuteAsync(parameter);
             toRun.Execute(parameter);
             return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>
+    /// Discovery pointed at the stand-in: a scan finds 127.0.0.1 when its command port answers, as the WPF
+    /// DALTALINDeviceManager does for the addresses around the local ones.
+    /// </summary>
+    public class LoopbackDiscovery : ICORIOdiscoverService, ICORIOdiscoverDeviceManager
+    {
+        public ICORIOdiscoverDeviceManager CORIOdiscoverDeviceManager => this;
+        public bool DeviceScanInProgress { get; private set; }
+        public event EventHandler DeviceDiscoveryEnded;
+        public void BeginDeviceManagement() => RequestDeviceScan();
+        public void RequestDeviceScan() => DeviceScanInProgress = true;
+        public void StopDeviceManagement() => DeviceScanInProgress = false;
+
+        public void End()
+        {
+            var devices = Mvx.Resolve<IApplicationService>().Devices;
+            devices.Clear();
+            using (var probe = new System.Net.Sockets.TcpClient())
+                if (probe.ConnectAsync(IPAddress.Loopback, 10001).Wait(1000))
+                    devices.Add(new DALTALINDeviceInfo { IPAddress = IPAddress.Loopback });
+            DeviceScanInProgress = false;
+            DeviceDiscoveryEnded?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -27,15 +27,12 @@ namespace ObsaLix.Tests
     {
         private readonly StandInDevice _device = new StandInDevice();
         private readonly ProgramHarness _app = new ProgramHarness();
-        private readonly LoopbackDiscovery _discovery = new LoopbackDiscovery();
         private string _error;
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
 
         public StartConnectionFileJobsTests()
         {
             _device.Start();
-            // The WPF discovery probes the /24 of every non-loopback address; here it looks at 127.0.0.1 only.
-            Mvx.RegisterSingleton<ICORIOdiscoverService>(_discovery);
             // As a user's earlier login left it.
             Settings.DeviceLastConnectTo = "127.0.0.1";
             _app.Start();
@@ -195,7 +192,7 @@ namespace ObsaLix.Tests
 
             discover.RefreshDeviceList();
             Assert.True(discover.IsDiscoveringDevices);
-            _discovery.End();
+            _app.Discovery.End();
 
             Assert.False(discover.IsDiscoveringDevices);
             Assert.False(discover.IsNoDevicesFound);
@@ -273,31 +270,6 @@ namespace ObsaLix.Tests
             await Home.RunAsync("LoadRecentFile");
             Assert.DoesNotContain(recent, Home.RecentFiles);
             Assert.IsType<HomePageViewModel>(_app.Views.CurrentPage);
-        }
-
-        /// <summary>
-        /// Discovery pointed at the stand-in: a scan finds 127.0.0.1 when its command port answers, as the WPF
-        /// DALTALINDeviceManager does for the addresses around the local ones.
-        /// </summary>
-        private class LoopbackDiscovery : ICORIOdiscoverService, ICORIOdiscoverDeviceManager
-        {
-            public ICORIOdiscoverDeviceManager CORIOdiscoverDeviceManager => this;
-            public bool DeviceScanInProgress { get; private set; }
-            public event EventHandler DeviceDiscoveryEnded;
-            public void BeginDeviceManagement() => RequestDeviceScan();
-            public void RequestDeviceScan() => DeviceScanInProgress = true;
-            public void StopDeviceManagement() => DeviceScanInProgress = false;
-
-            public void End()
-            {
-                var devices = Mvx.Resolve<IApplicationService>().Devices;
-                devices.Clear();
-                using (var probe = new System.Net.Sockets.TcpClient())
-                    if (probe.ConnectAsync(IPAddress.Loopback, 10001).Wait(1000))
-                        devices.Add(new DALTALINDeviceInfo { IPAddress = IPAddress.Loopback });
-                DeviceScanInProgress = false;
-                DeviceDiscoveryEnded?.Invoke(this, EventArgs.Empty);
-            }
         }
     }
 }
