@@ -63,6 +63,10 @@ namespace DeviceStandIn
             if (_live.TryGetValue(path, out var old) && old == null)
                 return Fail(cmd, -125, "Error writing field");
             SetPath(_live, path, value);
+            // Network and user-certificate settings take effect at the next restart: the client writes them and then
+            // restarts the unit without a save, so they are stored as they are written.
+            if (path.StartsWith("System.Comms.Ethernet.") || path.StartsWith("System.Security.Certificates.User."))
+                SetPath(_saved, path, value);
             if (path == "System.StandbyMode")
                 events.Add(("SYSTEM", value == "On" ? "STANDBY" : "RESUME"));
             return Done(cmd, $"{path} = {value}");
