@@ -37,8 +37,10 @@ namespace DeviceStandIn
             }
             if (cmd == "CurrentUser")
                 return Done(cmd, $"System.CurrentUser = Users.{session.User}");
-            if (cmd == "StartFTP" || cmd == "StopFTP")
-                return Done(cmd);
+            if (cmd == "StartFTP")
+                return StartTftp(cmd);
+            if (cmd == "StopFTP")
+                return StopTftp(cmd);
 
             m = Regex.Match(cmd, @"^([A-Za-z_][\w.]*?)\s*=\s*(.*)$");
             if (m.Success)
@@ -148,12 +150,15 @@ namespace DeviceStandIn
                 case "SkipForward":
                 case "SkipBackward":
                     return Player(cmd, target, method, events);
+                case "UpdateCert":
+                    return UpdateUserCertificate(cmd, events);
+                case "DeleteCert":
+                    SetUserCertificate("<Empty>", "<Empty>", "<Empty>");
+                    return Done(cmd);
                 case "StartBatch":
                 case "EndBatch":
                 case "RestartEthernet":
                 case "Reboot":
-                case "UpdateCert":
-                case "DeleteCert":
                 case "CurrentOperation":
                 case "RemovePresetFiles":
                 case "Exchange":

@@ -98,6 +98,7 @@ namespace DeviceStandIn
             lock (_gate)
             {
                 _listener?.Stop();
+                StopTftp(null);
                 foreach (var s in _sessions.ToArray()) s.Client.Close();
                 _sessions.Clear();
             }

@@ -127,7 +127,7 @@ namespace SV2Client
         }
 
         /// <summary>
-        /// Adds an encoder unit at the address, with empty encoder settings, unless one is known
+        /// Adds an encoder unit at the address, with empty encoder settings and its EDID, unless one is known
         /// there already; false then.
         /// </summary>
         public Task<bool> TryAddUnitAsync(UnitURN urn, Uri uri, CancellationToken ct)
@@ -143,12 +143,25 @@ namespace SV2Client
                     Uri = uri,
                     Uuid = Guid.NewGuid().ToString(),
                     Capabilities = UnitCapabilities.Encoder,
-                    Context = new ContextData { Settings = new EncoderSettingsData { HdmiInEdid = new byte[128] } }
+                    Context = new ContextData { Settings = new EncoderSettingsData { HdmiInEdid = EncoderEdid() } }
                 };
                 _units.Add(unit);
             }
             Report(UnitSnapshotProgressType.Added, unit);
             return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// The EDID an Encoder100 unit offers on its HDMI input: 128 bytes whose manufacturer ID (bytes 8 and 9,
+        /// three 5-bit letters) is the encoder maker's "TVO", which the client checks before it takes a unit.
+        /// </summary>
+        private static byte[] EncoderEdid()
+        {
+            var edid = new byte[128];
+            var id = ('T' - 'A' + 1) << 10 | ('V' - 'A' + 1) << 5 | ('O' - 'A' + 1);
+            edid[8] = (byte)(id >> 8);
+            edid[9] = (byte)id;
+            return edid;
         }
 
         public Task RemoveUnitAsync(string uuid, CancellationToken ct)

@@ -2,15 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using MvvmCross.Platform;
+using Maevex.Types;
 using ObsaLix.Core.Model;
+using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Stores;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.ConfigurationEditor;
 using ObsaLix.Core.ViewModels.Dialogs;
+using ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewModels;
 using ObsaLix.Core.ViewModels.Settings;
+using ObsaLix.Core.ViewModels.Settings.CardConfiguration;
+using ObsaLix.Core.ViewModels.Settings.FrontPanels;
 using Xunit;
 
 namespace ObsaLix.Tests
@@ -45,8 +53,8 @@ namespace ObsaLix.Tests
         /// <summary>Plays the user in dialogs other than login (message dialogs: the affirmative button).</summary>
         private Func<BaseDialogViewModel, Task> _answer = d => ((BaseViewModel)d).RunAsync("Affirmative");
 
-        /// <summary>Home → Connect (login as admin, Read) → the header's Settings, on the given menu.</summary>
-        private async Task<SettingsPageViewModel> OpenSettingsAsync(SettingTypes menu = SettingTypes.General)
+        /// <summary>Home → Connect (login, Read): the landing page.</summary>
+        private async Task LoginAsync(string user = StandInDevice.DefaultUser, string password = StandInDevice.DefaultPassword)
         {
             Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
             _app.Start();
@@ -55,8 +63,8 @@ namespace ObsaLix.Tests
             {
                 if (d is LoginToDeviceDialogViewModel login)
                 {
-                    login.Username = StandInDevice.DefaultUser;
-                    login.Password = StandInDevice.DefaultPassword;
+                    login.Username = user;
+                    login.Password = password;
                     await login.RunAsync("Login");
                     Assert.Null(login.ErrorMessage);
                 }
@@ -70,6 +78,12 @@ namespace ObsaLix.Tests
             };
             await home.RunAsync("Connect");
             Assert.True(Mvx.Resolve<IDeviceManagerService>().DeviceContext.CanPushSettingsAsync);
+        }
+
+        /// <summary>Logged in as admin, the header's Settings on the given menu.</summary>
+        private async Task<SettingsPageViewModel> OpenSettingsAsync(SettingTypes menu = SettingTypes.General)
+        {
+            await LoginAsync();
             await _app.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoSettings");
             var settings = Assert.IsType<SettingsPageViewModel>(_app.Views.CurrentPage);
             // The user clicks the menu in whichever of the three lists holds it.
@@ -78,6 +92,13 @@ namespace ObsaLix.Tests
             else if (Find(settings.InformationMenus) != null) settings.SelectedInformationMenu = Find(settings.InformationMenus);
             else settings.SelectedFrontPanelMenu = Find(settings.FrontPanelMenus);
             return settings;
+        }
+
+        private static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 250 && !condition(); i++)
+                await Task.Delay(20);
+            Assert.True(condition());
         }
 
         /// <summary>Runs the action and waits for the Home page it leads to.</summary>
@@ -295,6 +316,222 @@ namespace ObsaLix.Tests
                 (preferences.SelectedUnit, preferences.MaxLogMessages, preferences.ShouldTrackUsage) = (unit, log, track);
                 keep.ForEach(recent.Add);
             }
+        }
+
+        [Fact]
+        public async Task CertificateInstallRemoveAndEnable()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".p12");
+            using (var key = ECDsa.Create(ECCurve.NamedCurves.nistP256))
+            using (var certificate = new CertificateRequest("CN=obsalix-test", key, HashAlgorithmName.SHA256).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
+                File.WriteAllBytes(file, certificate.Export(X509ContentType.Pkcs12, "pw"));
+            var settings = await OpenSettingsAsync(SettingTypes.Certificates);
+            var page = settings.CertificateSettingsViewModel;
+            string status = null;
+            _answer = async d =>
+            {
+                if (d is InstallUserCertificateDialogViewModel install)
+                {
+                    await install.RunAsync("StartInstall");
+                    status = install.Status;
+                    await install.RunAsync("Close");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+            _app.Dialogs.PickFile = title => file;
+
+            await page.RunAsync("OpenPkcs12File");
+            page.Pkcs12Password = "pw";
+            await page.RunAsync("InstallUserCertificate");
+            File.Delete(file);
+            Assert.Equal("Update successful", status);
+            Assert.Equal("obsalix-test", page.UserCertificateName);
+
+            await page.RunAsync("RemoveUserCertificate");
+            Assert.Equal("<Empty>", _device.Get("System.Security.Certificates.User.Name"));
+
+            page.UserCertificateEnabled = true;
+            await ReturnsHomeAsync(() => settings.RunAsync("Save"));
+            Assert.Equal("On", _device.Get("System.Security.Certificates.User.Enabled"));
+        }
+
+        [Fact]
+        public async Task UserRoleGatesThePages()
+        {
+            _device.Dispose();
+            _device = new StandInDevice(user: "op1", password: "op1pw");
+            _device.Set("System.Security.Admin_Username", "admin");
+            _device.Set("System.Security.User1_Username", "op1");
+            _device.Start();
+
+            await LoginAsync("op1", "op1pw");
+
+            var security = Mvx.Resolve<IConfigurationService>().Configuration.Security;
+            Assert.Equal(UserRole.User, security.CurrentUserRole);
+            Assert.IsType<DashboardPageViewModel>(_app.Views.CurrentPage);
+            Assert.True(security.ValidateUserAccess("DashboardAccessToken"));
+            Assert.False(security.ValidateUserAccess("WallEditorAccessToken"));
+            Assert.False(security.ValidateUserAccess("SettingsAccessToken"));
+        }
+
+        [Fact]
+        public async Task SlotStatusApplyWritesConnectorsAndSavesLiveConfig()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.SlotStatus);
+            var laptop = settings.SlotStatusViewModel.Inputs.OfType<VideoInputConnector>().Single(i => i.FullName == "Slot2.In1");
+
+            laptop.Contrast = 90;
+            await settings.RunAsync("Apply");
+
+            Assert.Equal("90", _device.Get("Slot2.In1.Contrast"));
+            Assert.Contains("System.SaveLiveConfig()", _device.Received);
+        }
+
+        [Fact]
+        public async Task CardConfigurationAvipNetworkRebootAndRestart()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.CardConfiguration);
+            var slot = ((RuledBasedConfigurationViewModel)settings.CardConfigurationViewModel.Current).SlotViewModels.Single(s => s.Number == 3);
+            _answer = async d =>
+            {
+                if (d is AvipCardSettingsViewModel avip)
+                {
+                    await Until(() => avip.MACAddress != null);
+                    avip.SelectedNetworkConfiguration = AvipNetworkMode.Static;
+                    avip.IPAddress = "127.0.0.30";
+                    avip.IPSubnetMask = "255.0.0.0";
+                    await avip.RunAsync("SaveAndClose");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+            await slot.RunAsync("ConfigureCard");
+            await Until(() => _device.Received.Contains("System.SaveLiveConfig()"));
+            Assert.Equal("Static", _device.Get("Slot3.Networking.Mode"));
+            Assert.Equal("127.0.0.30", _device.Get("Slot3.Networking.IP_Address"));
+
+            _answer = async d =>
+            {
+                var avip = (AvipCardSettingsViewModel)d;
+                await avip.RunAsync("RebootModule");
+                await Until(() => _device.Received.Contains("Slot3.Update.Reboot()"));
+                await avip.RunAsync("RestartDevice");
+            };
+            await slot.RunAsync("ConfigureCard");
+            await Until(() => _device.Received.Contains("System.Reset()"));
+            Assert.Equal("127.0.0.30", _device.Get("Slot3.Networking.IP_Address"));
+        }
+
+        [Fact]
+        public async Task PlaylistsRemoveAll()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.Playlists);
+            var playlists = settings.PlaylistSettingsViewModel;
+            Assert.Equal(1, playlists.TotalUsedPlaylists);
+
+            await playlists.RunAsync("RemoveAllPlaylists");
+
+            Assert.Null(_device.Get("Playlists.Playlist1.Name"));
+            Assert.Contains("System.ClearSavedPlaylists()", _device.Received);
+        }
+
+        [Fact]
+        public async Task IPStreamsAddThenRemoveAll()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.IPStreamConfiguration);
+            var streams = settings.IPStreamConfigurationViewModel;
+            await Until(() => !streams.IPStreamsMediaProviderViewModel.IsLoading);
+            _answer = async d =>
+            {
+                if (d is AddEditIPStreamDialogViewModel add)
+                {
+                    add.Name = "Camera";
+                    add.URL = "rtsp://127.0.0.1/cam";
+                    await add.RunAsync("Accept");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+
+            await streams.IPStreamsMediaProviderViewModel.RunAsync("AddIPStream");
+            Assert.Equal("Camera", _device.Get("IP_Streams.Stream1.Name"));
+            Assert.False(streams.IsRootEmpty);
+
+            await streams.RunAsync("RemoveAllIPStreams");
+            Assert.Equal("", _device.Get("IP_Streams.Stream1.Name"));
+            Assert.True(streams.IsRootEmpty);
+        }
+
+        [Fact]
+        public async Task Encoder100FoundByAddressAndRenamed()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.IPStreamConfiguration);
+            var provider = settings.IPStreamConfigurationViewModel.IPStreamsMediaProviderViewModel;
+            await Until(() => !provider.IsLoading);
+            _answer = async d =>
+            {
+                if (d is FindEncoder100DialogViewModel find)
+                {
+                    find.IPAddress = "127.0.0.100";
+                    await find.RunAsync("Accept");
+                }
+                else if (d is ManageEncoder100DialogViewModel manage)
+                {
+                    manage.Name = "Lobby";
+                    await manage.RunAsync("Apply");
+                    Assert.True(manage.SettingsAppliedSuccess);
+                    await manage.RunAsync("Close");
+                }
+            };
+
+            await provider.RunAsync("FindEncoder100");
+            await Until(() => provider.Items.Any(i => i.Item is Encoder100Item));
+            await provider.Items.OfType<Encoder100MediaBrowserItemViewModel>().Single().RunAsync("ManageDevice");
+
+            var unit = SV2Client.UnitAccess.Instance.Monitor.Units.Single(u => u.Uri.Host == "127.0.0.100");
+            Assert.Equal("Lobby", ((EncoderSettingsData)((ContextData)unit.Context).Settings).FriendlyName);
+        }
+
+        /// <summary>A C3-503, which has a front panel: its settings and two buttons.</summary>
+        private static string FrontPanelDevice(string line) => line != "CORIOmax.Model_Number = C3-540" ? line : string.Join("\n",
+            "CORIOmax.Model_Number = C3-503", "FrontPanel.Lock = Off", "FrontPanel.Brightness = 100",
+            "FrontPanel.Buttons.Button1.Preset = 1", "FrontPanel.Buttons.Button1.Input = NULL", "FrontPanel.Buttons.Button1.Window = 0",
+            "FrontPanel.Buttons.Button2.Preset = 2", "FrontPanel.Buttons.Button2.Input = NULL", "FrontPanel.Buttons.Button2.Window = 0");
+
+        [Fact]
+        public async Task FrontPanelButtonMappingRuleAndSave()
+        {
+            Reseed(FrontPanelDevice);
+            var settings = await OpenSettingsAsync(SettingTypes.FrontPanelMapping);
+            var mapping = settings.FrontPanelMappingViewModel;
+            var presets = mapping.Modes.OfType<PresetModeViewModel>().Single().Buttons;
+
+            presets[1].StoryboardIndex = presets[0].StoryboardIndex;
+            Assert.False(mapping.CanSaveButtonMapping);
+            presets[0].StoryboardIndex = 2;
+            presets[1].StoryboardIndex = 3;
+            Assert.True(mapping.CanSaveButtonMapping);
+            await mapping.RunAsync("SaveButtonMapping");
+
+            Assert.Equal("3", _device.Get("FrontPanel.Buttons.Button1.Preset"));
+            Assert.Equal("4", _device.Get("FrontPanel.Buttons.Button2.Preset"));
+            Assert.Contains("System.SaveFrontPanel()", _device.Received);
+        }
+
+        [Fact]
+        public async Task FrontPanelSettingsSaveBrightness()
+        {
+            Reseed(FrontPanelDevice);
+            var settings = await OpenSettingsAsync(SettingTypes.FrontPanelSettings);
+            var panel = settings.FrontPanelSettingsViewModel;
+            Assert.True(panel.SupportsFrontPanelBrightness);
+
+            panel.FrontPanel.Brightness = 40;
+            await panel.RunAsync("SaveFrontPanelSettings");
+
+            Assert.Equal("40", _device.Get("FrontPanel.Brightness"));
+            Assert.Contains("System.SaveFrontPanel()", _device.Received);
         }
     }
 }
