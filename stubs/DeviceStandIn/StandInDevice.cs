@@ -5,7 +5,8 @@
 // is null is a node (it has children or is seeded empty); every ancestor of a leaf is such a node.
 // Login: user "admin", password "admin" unless the constructor or the command line says otherwise.
 // Settings persistence is modelled with three copies of the tree: live (what reads return), saved (what a
-// reboot loads; System.Save*() copies live into it) and backup (the SD card).
+// reboot loads; System.Save*() copies live into it, and network and user-certificate writes go to it at once) and
+// backup (the SD card).
 using System;
 using System.Collections.Generic;
 using System.IO;

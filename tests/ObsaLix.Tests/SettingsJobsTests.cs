@@ -51,7 +51,7 @@ namespace ObsaLix.Tests
         }
 
         /// <summary>Plays the user in dialogs other than login (message dialogs: the affirmative button).</summary>
-        private Func<BaseDialogViewModel, Task> _answer = d => ((BaseViewModel)d).RunAsync("Affirmative");
+        private Func<BaseDialogViewModel, Task> _answer = d => d.RunAsync("Affirmative");
 
         /// <summary>Home → Connect (login, Read): the landing page.</summary>
         private async Task LoginAsync(string user = StandInDevice.DefaultUser, string password = StandInDevice.DefaultPassword)
@@ -94,6 +94,7 @@ namespace ObsaLix.Tests
             return settings;
         }
 
+        /// <summary>Waits (up to 5 s) for what the program does in the background.</summary>
         private static async Task Until(Func<bool> condition)
         {
             for (var i = 0; i < 250 && !condition(); i++)
@@ -126,9 +127,10 @@ namespace ObsaLix.Tests
         }
 
         [Fact]
-        public async Task GeneralDeviceNameRules()
+        public async Task GeneralDeviceNameRulesThenCancel()
         {
-            var general = (await OpenSettingsAsync()).GeneralSettingsViewModel;
+            var settings = await OpenSettingsAsync();
+            var general = settings.GeneralSettingsViewModel;
 
             general.DeviceName = new string('a', 31);
             Assert.NotEmpty(general.GetErrors(nameof(general.DeviceName)));
@@ -136,6 +138,9 @@ namespace ObsaLix.Tests
             Assert.NotEmpty(general.GetErrors(nameof(general.DeviceName)));
             general.DeviceName = new string('a', 30);
             Assert.False(general.HasErrors);
+
+            await settings.RunAsync("Cancel");
+            Assert.Equal("StandIn", general.DeviceName);
         }
 
         [Fact]
@@ -148,7 +153,9 @@ namespace ObsaLix.Tests
             {
                 if (d is FactoryResetDialogViewModel reset)
                 {
-                    reset.ShouldResetPresets = reset.ShouldResetPlaylists = reset.ShouldResetIPStreams = false;
+                    reset.ShouldResetSettings = reset.ShouldResetPresets = reset.ShouldResetPlaylists = reset.ShouldResetIPStreams = false;
+                    Assert.False(reset.CanExecuteReset);
+                    reset.ShouldResetSettings = true;
                     await reset.RunAsync("Reset");
                 }
                 else
@@ -238,6 +245,7 @@ namespace ObsaLix.Tests
             Assert.Equal("secret1", _device.Get("System.Security.User1_Password"));
             Assert.Equal("300", _device.Get("System.Security.User1_Timeout"));
             Assert.Equal("PowerUser", _device.Get("System.Security.User1_Role"));
+            Assert.Null(_device.Get("System.Security.Admin_Password"));
         }
 
         [Fact]
