@@ -37,8 +37,10 @@ namespace DeviceStandIn
             }
             if (cmd == "CurrentUser")
                 return Done(cmd, $"System.CurrentUser = Users.{session.User}");
-            if (cmd == "StartFTP" || cmd == "StopFTP")
-                return Done(cmd);
+            if (cmd == "StartFTP")
+                return StartTftp(cmd);
+            if (cmd == "StopFTP")
+                return StopTftp(cmd);
 
             m = Regex.Match(cmd, @"^([A-Za-z_][\w.]*?)\s*=\s*(.*)$");
             if (m.Success)
@@ -63,6 +65,10 @@ namespace DeviceStandIn
             if (_live.TryGetValue(path, out var old) && old == null)
                 return Fail(cmd, -125, "Error writing field");
             SetPath(_live, path, value);
+            // Network and user-certificate settings take effect at the next restart: the client writes them and then
+            // restarts the unit without a save, so they are stored as they are written.
+            if (path.StartsWith("System.Comms.Ethernet.") || path.StartsWith("System.Security.Certificates.User."))
+                SetPath(_saved, path, value);
             if (path == "System.StandbyMode")
                 events.Add(("SYSTEM", value == "On" ? "STANDBY" : "RESUME"));
             return Done(cmd, $"{path} = {value}");
@@ -144,12 +150,15 @@ namespace DeviceStandIn
                 case "SkipForward":
                 case "SkipBackward":
                     return Player(cmd, target, method, events);
+                case "UpdateCert":
+                    return UpdateUserCertificate(cmd, events);
+                case "DeleteCert":
+                    SetUserCertificate("<Empty>", "<Empty>", "<Empty>");
+                    return Done(cmd);
                 case "StartBatch":
                 case "EndBatch":
                 case "RestartEthernet":
                 case "Reboot":
-                case "UpdateCert":
-                case "DeleteCert":
                 case "CurrentOperation":
                 case "RemovePresetFiles":
                 case "Exchange":
