@@ -3,7 +3,8 @@
 // 127.0.0.1 (port 10001 unless told otherwise, 0 picks a free one), speaks the text protocol in UTF-8 lines, and
 // keeps one in-memory tree of "Path = value" leaves seeded from seed.txt beside the assembly. A key whose value
 // is null is a node (it has children or is seeded empty); every ancestor of a leaf is such a node.
-// Login: user "admin", password "admin" unless the constructor or the command line says otherwise.
+// Login: user "admin", password "admin" unless the constructor or the command line says otherwise; a user idle for
+// the account's System.Security.*_Timeout seconds (0 = never) is logged out with an "!Info : User Automatically Logged Out" line.
 // Settings persistence is modelled with three copies of the tree: live (what reads return), saved (what a
 // reboot loads; System.Save*() copies live into it) and backup (the SD card).
 using System;
@@ -123,8 +124,23 @@ namespace DeviceStandIn
             try
             {
                 var reader = new StreamReader(session.Stream, new UTF8Encoding(false));
+                var pending = reader.ReadLineAsync();
+                async Task<string> NextLineAsync()
+                {
+                    // A logged-in user who sends nothing for the account's Timeout (seconds, 0 = never) is logged out.
+                    int idle;
+                    while ((idle = IdleTimeout(session)) > 0 && await Task.WhenAny(pending, Task.Delay(idle * 1000)) != pending)
+                        lock (_gate)
+                        {
+                            session.User = null;
+                            session.Write(new[] { "!Info : User Automatically Logged Out" });
+                        }
+                    var next = await pending;
+                    pending = reader.ReadLineAsync();
+                    return next;
+                }
                 string line;
-                while ((line = await reader.ReadLineAsync()) != null)
+                while ((line = await NextLineAsync()) != null)
                 {
                     // The client's retries send bare newlines: they get no reply.
                     line = line.Trim();
@@ -160,6 +176,17 @@ namespace DeviceStandIn
             {
                 lock (_gate) _sessions.Remove(session);
                 session.Client.Close();
+            }
+        }
+
+        /// <summary>The Timeout of the security account whose Username is the session's user, or 0.</summary>
+        private int IdleTimeout(Session session)
+        {
+            lock (_gate)
+            {
+                var account = _live.FirstOrDefault(kv => session.User != null && kv.Value == session.User
+                                                         && kv.Key.StartsWith("System.Security.") && kv.Key.EndsWith("_Username")).Key;
+                return account != null && int.TryParse(Get(account.Replace("_Username", "_Timeout")), out var seconds) ? seconds : 0;
             }
         }
 
