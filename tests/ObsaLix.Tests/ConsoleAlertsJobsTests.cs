@@ -41,7 +41,7 @@ namespace ObsaLix.Tests
             File.Delete(_file);
         }
 
-        private T Shown<T>() => _app.Views.Shown.OfType<T>().Last();
+        private T Shown<T>() => _app.Views.Shown.ToArray().OfType<T>().Last();
 
         private HomePageViewModel Home => Shown<HomePageViewModel>();
 
@@ -63,7 +63,7 @@ namespace ObsaLix.Tests
             await Home.RunAsync("Connect");
         }
 
-        private bool Notice(string title) => _app.Dialogs.Shown.OfType<MessageDialogViewModel>().Any(m => m.Title == title);
+        private bool Notice(string title) => _app.Dialogs.Shown.ToArray().OfType<MessageDialogViewModel>().Any(m => m.Title == title);
 
         private static async Task Until(Func<bool> condition)
         {
@@ -88,7 +88,7 @@ namespace ObsaLix.Tests
             Assert.Equal(3, console.Messages.Count);
             console.Command = "System.Unit_Description";
             await console.RunAsync("SendCommand");
-            await Until(() => log.Any(l => l.EndsWith(">> !Done System.Unit_Description")));
+            await Until(() => log.ToArray().Any(l => l.EndsWith(">> !Done System.Unit_Description")));
             Assert.Equal("", console.Command);
             Assert.Contains(log, l => l.EndsWith("<< System.Unit_Description"));
             Assert.Contains(log, l => l.EndsWith(">> System.Unit_Description = StandIn"));
@@ -148,7 +148,7 @@ namespace ObsaLix.Tests
 
             _device.Raise("MODULE", "STATUS,Slot3,BOOTFAILED");
             await Until(() => Notice("Restart Detected"));
-            Assert.Equal("Slot3", _app.Dialogs.Shown.OfType<ModuleBootFailedDialogViewModel>().Single().Card.FullName);
+            Assert.Equal("Slot3", _app.Dialogs.Shown.ToArray().OfType<ModuleBootFailedDialogViewModel>().Single().Card.FullName);
 
             _device.Set("System.Security.Admin_Timeout", "1");
             await LogInAsync();
