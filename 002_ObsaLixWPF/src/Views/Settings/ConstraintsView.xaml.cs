@@ -1,0 +1,13 @@
+namespace ObsaLix.WPF.Views.Settings
+{
+    /// <summary>
+    /// The device's limits. Shown by SettingsPageView for ConstraintsViewModel.
+    /// </summary>
+    public partial class ConstraintsView : BasePageView
+    {
+        public ConstraintsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

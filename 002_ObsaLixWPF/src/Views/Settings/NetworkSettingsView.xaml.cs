@@ -1,0 +1,13 @@
+namespace ObsaLix.WPF.Views.Settings
+{
+    /// <summary>
+    /// The device's Ethernet settings. Shown by SettingsPageView for NetworkSettingsViewModel.
+    /// </summary>
+    public partial class NetworkSettingsView : BasePageView
+    {
+        public NetworkSettingsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

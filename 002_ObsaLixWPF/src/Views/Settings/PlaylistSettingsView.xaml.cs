@@ -1,0 +1,13 @@
+namespace ObsaLix.WPF.Views.Settings
+{
+    /// <summary>
+    /// The playlists on the device. Shown by SettingsPageView for PlaylistSettingsViewModel.
+    /// </summary>
+    public partial class PlaylistSettingsView : BasePageView
+    {
+        public PlaylistSettingsView()
+        {
+            InitializeComponent();
+        }
+    }
+}
