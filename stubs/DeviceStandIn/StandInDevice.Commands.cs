@@ -65,7 +65,26 @@ namespace DeviceStandIn
             SetPath(_live, path, value);
             if (path == "System.StandbyMode")
                 events.Add(("SYSTEM", value == "On" ? "STANDBY" : "RESUME"));
+            if (path == "Preset.Take")
+                TakePreset("Stbds.Stbd" + value, events);
             return Done(cmd, $"{path} = {value}");
+        }
+
+        /// <summary>
+        /// Recalls a storyboard: each keyframed property takes the value of its last keyframe, the canvas's
+        /// StbdCurrent names the storyboard, then PRESET TAKE and COMPLETE (number,canvas number,name) follow.
+        /// Keyframes are "(Target.Property,milliseconds,value,type)".
+        /// </summary>
+        private void TakePreset(string storyboard, List<(string, string)> events)
+        {
+            foreach (var keyframe in Children(_live, storyboard + ".Kfrms").Where(c => c.Value != null)
+                                         .Select(c => SplitArgs(c.Value.Trim('(', ')'))).OrderBy(f => int.Parse(f[1])))
+                SetPath(_live, keyframe[0], keyframe[2]);
+            var canvas = Get(storyboard + ".Canvas");
+            SetPath(_live, canvas + ".StbdCurrent", storyboard.Substring("Stbds.".Length));
+            var args = $"{storyboard.Substring("Stbds.Stbd".Length)},{canvas.Substring("Canvas".Length)},{Unquote(Get(storyboard + ".Name"))}";
+            events.Add(("PRESET", "TAKE," + args));
+            events.Add(("PRESET", "COMPLETE," + args));
         }
 
         private List<string> Call(Session session, string cmd, string target, string method, List<string> args, List<(string, string)> events)

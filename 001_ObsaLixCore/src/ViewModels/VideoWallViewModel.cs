@@ -239,6 +239,7 @@ namespace ObsaLix.Core.ViewModels
             this.CanvasAudioPropertiesViewModel.Dispose();
             this.EdgeBlendPropertiesViewModel.Dispose();
             this.AudioPropertiesViewModel.Dispose();
+            this.StoryboardTimelineEditorViewModel?.Dispose();
             this.CanvasAudioPropertiesViewModel = null;
             this.EdgeBlendPropertiesViewModel = null;
             this.AudioPropertiesViewModel = null;
@@ -2060,6 +2061,11 @@ namespace ObsaLix.Core.ViewModels
                     _previousRightPaneSelectedTabIndex = _rightPaneSelectedTabIndex;
                     this.RightPaneSelectedTabIndex = 1;
                     this.Configuration.Operation = Model.Operation.AnimationValue;
+                    if (this.StoryboardTimelineEditorViewModel == null)
+                    {
+                        this.StoryboardTimelineEditorViewModel = ObjectCreator.CreateAndStart<StoryboardTimelineEditorViewModel>(new { Canvas = WallCanvas });
+                        this.RaisePropertyChanged(() => StoryboardTimelineEditorViewModel);
+                    }
                 }
                 this.RaisePropertyChanged(() => ShowTimelineEditor);
             }

@@ -91,6 +91,8 @@ namespace ObsaLix.Core.Devices.Controllers
 			// Deserialise the xml to settings
 			var xml = Device.MakeXElement("CORIOmax", resp);
             Device.Configuration.SystemSettings.Deserialise(xml, Device, Device.Configuration);
+            // Cached replies are kept per firmware version.
+            MessageProcessor.CachedMessageHandler.FirmwareVersion = Device.Configuration.SystemSettings.Software_Version;
         }
 
         /// <summary>

@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using MvvmCross.Platform;
+using ObsaLix.Core.Devices;
+using ObsaLix.Core.Model;
+using ObsaLix.Core.Providers;
+using ObsaLix.Core.Services;
+using ObsaLix.Core.Services.Products;
+using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Dialogs;
+using Xunit;
+
+namespace ObsaLix.Tests
+{
+    /// <summary>Jobs 27-34: presets and storyboards, the dashboards, standby and help, from the program's start.</summary>
+    public class PresetDashboardJobsTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
+        private readonly string _seed = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        private readonly StandInDevice _device;
+
+        /// <summary>
+        /// The stand-in's seed plus what these jobs need of a device: the input's set resolution,
+        /// and the preset "Morning" that turns Window1 round.
+        /// </summary>
+        public PresetDashboardJobsTests()
+        {
+            File.WriteAllLines(_seed, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "seed.txt")).Concat(new[]
+            {
+                "Slot2.In1.Set_Resolution = 1920x1080p60",
+                "Stbds.Stbd1.Name = \"Morning\"",
+                "Stbds.Stbd1.Canvas = Canvas1",
+                "Stbds.Stbd1.Kfrms.Kfrm1 = (Window1.RotateDeg,0,90,Linear)",
+            }));
+            _device = new StandInDevice(seedPath: _seed);
+        }
+
+        public void Dispose()
+        {
+            _device.Dispose();
+            File.Delete(_file);
+            File.Delete(_seed);
+        }
+
+        /// <summary>A C3-540 configuration, as edited, saved to the file; then the program started on it.</summary>
+        private async Task<ProgramHarness> StartOnFileAsync(Action<CORIOmaster> edit)
+        {
+            new ProgramHarness();
+            var configuration = (CORIOmaster)new C3540ProductServiceVariant().CreateConfiguration();
+            edit(configuration);
+            await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
+            await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
+
+            var program = new ProgramHarness();
+            var landing = program.Views.WaitForAsync<IMvxPageViewModel>();
+            program.Start(_file);
+            await landing;
+            return program;
+        }
+
+        /// <summary>
+        /// The program started, then the user's login to the stand-in (whose address the settings
+        /// keep from an earlier login) and Read; returns on the landing page.
+        /// </summary>
+        private async Task<ProgramHarness> StartConnectedAsync()
+        {
+            var program = new ProgramHarness();
+            _device.Start();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
+            program.Start();
+            program.Dialogs.Answer = async dialog =>
+            {
+                if (dialog is LoginToDeviceDialogViewModel login)
+                {
+                    login.Username = StandInDevice.DefaultUser;
+                    login.Password = StandInDevice.DefaultPassword;
+                    await login.RunAsync("Login");
+                }
+                else
+                {
+                    await dialog.RunAsync("Read");
+                    System.IO.File.WriteAllText("/tmp/h12_err.txt", ((ConnectToDeviceDialogViewModel)dialog).ErrorMessage ?? "none");
+                }
+            };
+            var landing = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            await ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            await landing;
+            return program;
+        }
+
+        /// <summary>An HDMI input card in slot 2, as the configuration editor puts it there.</summary>
+        private static void AddInputCard(CORIOmaster c) =>
+            c.Slots[1].Card = ObjectCreator.Create<HDMI4K2InputCard>(new { Configuration = c, Slot = c.Slots[1] });
+
+        [Fact]
+        public async Task RecordedRotationIsTakenPlayedOnTheDeviceAndItsKeyframeRemoved()
+        {
+            var program = await StartConnectedAsync();
+            var page = (WallEditorPageViewModel)program.Views.CurrentPage;
+            var wall = page.CurrentVideoWall;
+
+            wall.ShowTimelineEditor = true;
+            var editor = wall.StoryboardTimelineEditorViewModel;
+            editor.SelectedItem = editor.StoryboardViewModels.Single(s => s.Storyboard.Number == 2);
+            var storyboard = editor.SelectedItem.Storyboard;
+            storyboard.Name = "Evening";
+            wall.RecordingEnabled = true;
+            wall.Sources.Single().Rotation = 180;
+            wall.RecordingEnabled = false;
+
+            var animation = Assert.Single(storyboard.Animations);
+            Assert.Equal("RotateDeg", animation.TargetProperty);
+            await page.RunAsync("Take");
+            Assert.Equal("(Window1.RotateDeg,0,180,Linear)", _device.Get("Stbds.Stbd2.Kfrms.Kfrm1"));
+            Assert.Equal("0", _device.Get("Window1.RotateDeg"));
+
+            await editor.SelectedItem.RunAsync("Play");
+            Assert.Equal("180", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd2", _device.Get("Canvas1.StbdCurrent"));
+
+            storyboard.SelectedKeyframeAnimation = animation;
+            storyboard.SelectedKeyFrame = animation.Keyframes[0];
+            await editor.SelectedItem.RunAsync("RemoveKeyFrame");
+            Assert.Empty(animation.Keyframes);
+        }
+    }
+}
