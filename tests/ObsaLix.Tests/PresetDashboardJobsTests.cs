@@ -126,5 +126,28 @@ namespace ObsaLix.Tests
             await editor.SelectedItem.RunAsync("RemoveKeyFrame");
             Assert.Empty(animation.Keyframes);
         }
+
+        [Fact]
+        public async Task PresetManagementListsTakesAndDeletesPresets()
+        {
+            var program = await StartConnectedAsync();
+            await ((WallEditorPageViewModel)program.Views.CurrentPage).RunAsync("PresetManagement");
+            var page = Assert.IsType<PresetManagmentViewModel>(program.Views.CurrentPage);
+            var morning = Assert.Single(page.Presets);
+            Assert.Equal("Morning", morning.Name);
+
+            await page.RunAsync("TakePreset", morning);
+            Assert.Same(morning, page.PresetManagerProvider.ActivePreset);
+            Assert.Equal("90", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd1", _device.Get("Canvas1.StbdCurrent"));
+
+            await page.RunAsync("DeletePreset", morning);
+            Assert.Empty(page.Presets);
+            Assert.Null(page.PresetManagerProvider.ActivePreset);
+            // Back on the wall, the editor resumes immediate mode and sends the configuration.
+            await program.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoWallEditor");
+            await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
+            Assert.Null(_device.Get("Stbds.Stbd1.Name"));
+        }
     }
 }
