@@ -91,6 +91,8 @@ namespace ObsaLix.Tests
             return program;
         }
 
+        private static HeaderViewModel Header(ProgramHarness program) => program.Views.Shown.OfType<HeaderViewModel>().Single();
+
         /// <summary>An HDMI input card in slot 2, as the configuration editor puts it there.</summary>
         private static void AddInputCard(CORIOmaster c) =>
             c.Slots[1].Card = ObjectCreator.Create<HDMI4K2InputCard>(new { Configuration = c, Slot = c.Slots[1] });
@@ -145,9 +147,51 @@ namespace ObsaLix.Tests
             Assert.Empty(page.Presets);
             Assert.Null(page.PresetManagerProvider.ActivePreset);
             // Back on the wall, the editor resumes immediate mode and sends the configuration.
-            await program.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoWallEditor");
+            await Header(program).RunAsync("GoWallEditor");
             await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
             Assert.Null(_device.Get("Stbds.Stbd1.Name"));
+        }
+
+        [Fact]
+        public async Task DashboardRecallsAPresetOnTheDevice()
+        {
+            var program = await StartConnectedAsync();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DashboardExecutionMode = DashboardExecutionMode.Synchronised;
+            await Header(program).RunAsync("GoDashboard");
+            var dashboard = ((DashboardPageViewModel)program.Views.CurrentPage).SelectedDashboardViewModel;
+            var morning = Assert.Single(dashboard.Presets);
+
+            await dashboard.RunAsync("SelectPreset", morning);
+
+            Assert.Equal(PresetState.Current, morning.CurrentState);
+            Assert.Equal(90, dashboard.Sources.Single().Window.RotateDeg);
+            Assert.Equal("90", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd1", _device.Get("Canvas1.StbdCurrent"));
+        }
+
+        [Fact]
+        public async Task DashboardSwitchesAWindowsInputOnTakeThenAtOnce()
+        {
+            var program = await StartConnectedAsync();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DashboardExecutionMode = DashboardExecutionMode.Synchronised;
+            await Header(program).RunAsync("GoDashboard");
+            var page = (DashboardPageViewModel)program.Views.CurrentPage;
+            var window = page.SelectedDashboardViewModel.Sources.Single();
+            var camera = window.Inputs.Single(i => i.Input.Alias == "Camera");
+
+            await window.RunAsync("SelectInput", camera);
+            Assert.Equal(0, camera.CurrentState);
+            Assert.Equal("Slot2.In1", _device.Get("Window1.Input"));
+            await page.SelectedDashboardViewModel.RunAsync("Take");
+            Assert.Equal("Slot2.In2", _device.Get("Window1.Input"));
+
+            page.IsInImmediateMode = true;
+            var laptop = window.Inputs.Single(i => i.Input.Alias == "Laptop");
+            await window.RunAsync("SelectInput", laptop);
+            Assert.Equal(1, laptop.CurrentState);
+            for (var i = 0; i < 50 && _device.Get("Window1.Input") != "Slot2.In1"; i++)
+                await Task.Delay(100);
+            Assert.Equal("Slot2.In1", _device.Get("Window1.Input"));
         }
     }
 }
