@@ -10,6 +10,7 @@ using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.ConfigurationEditor;
 using ObsaLix.Core.ViewModels.Dialogs;
 using Xunit;
 
@@ -18,7 +19,6 @@ namespace ObsaLix.Tests
     /// <summary>Jobs 27-34: presets and storyboards, the dashboards, standby and help, from the program's start.</summary>
     public class PresetDashboardJobsTests : IDisposable
     {
-        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
         private readonly string _seed = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
         private readonly StandInDevice _device;
 
@@ -41,24 +41,23 @@ namespace ObsaLix.Tests
         public void Dispose()
         {
             _device.Dispose();
-            File.Delete(_file);
             File.Delete(_seed);
         }
 
-        /// <summary>A C3-540 configuration, as edited, saved to the file; then the program started on it.</summary>
-        private async Task<ProgramHarness> StartOnFileAsync(Action<CORIOmaster> edit)
+        /// <summary>The program started, and a new MWP configuration made in the configuration editor.</summary>
+        private static async Task<MWPDashboardPageViewModel> StartOnNewMwpConfigurationAsync()
         {
-            new ProgramHarness();
-            var configuration = (CORIOmaster)new C3540ProductServiceVariant().CreateConfiguration();
-            edit(configuration);
-            await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
-            await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
-
             var program = new ProgramHarness();
-            var landing = program.Views.WaitForAsync<IMvxPageViewModel>();
-            program.Start(_file);
-            await landing;
-            return program;
+            program.Start();
+            await ((HomePageViewModel)program.Views.CurrentPage).RunAsync("ConfigurationNew");
+            var editor = (ConfigurationEditorPageViewModel)program.Views.CurrentPage;
+            editor.Current = editor.Configurations.OfType<MWPViewModel>().Single();
+            var slot = editor.Current.SlotViewModels[0];
+            slot.Card = slot.SupportedCards.OfType<HDMI4K2InputCard>().Single();
+            Assert.False(editor.HasError);
+            var landing = program.Views.WaitForAsync<MWPDashboardPageViewModel>();
+            await editor.RunAsync("Accept");
+            return await landing;
         }
 
         /// <summary>
@@ -92,10 +91,6 @@ namespace ObsaLix.Tests
         }
 
         private static HeaderViewModel Header(ProgramHarness program) => program.Views.Shown.OfType<HeaderViewModel>().Single();
-
-        /// <summary>An HDMI input card in slot 2, as the configuration editor puts it there.</summary>
-        private static void AddInputCard(CORIOmaster c) =>
-            c.Slots[1].Card = ObjectCreator.Create<HDMI4K2InputCard>(new { Configuration = c, Slot = c.Slots[1] });
 
         [Fact]
         public async Task RecordedRotationIsTakenPlayedOnTheDeviceAndItsKeyframeRemoved()
@@ -192,6 +187,18 @@ namespace ObsaLix.Tests
             for (var i = 0; i < 50 && _device.Get("Window1.Input") != "Slot2.In1"; i++)
                 await Task.Delay(100);
             Assert.Equal("Slot2.In1", _device.Get("Window1.Input"));
+        }
+
+        [Fact]
+        public async Task MwpDashboardTakesAStoryboard()
+        {
+            var storyboards = (await StartOnNewMwpConfigurationAsync()).StoryBoardsViewModel;
+            Assert.Equal("Dual", storyboards.LoadedStoryboardViewModel.Storyboard.Name);
+            var single = storyboards.StoryboardViewModels.Single(s => s.Storyboard.Name == "Single");
+
+            await single.RunAsync("Take");
+
+            Assert.Same(single, storyboards.LoadedStoryboardViewModel);
         }
     }
 }
