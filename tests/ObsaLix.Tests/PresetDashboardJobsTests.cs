@@ -4,11 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using MvvmCross.Platform;
-using ObsaLix.Core.Devices;
+using ObsaLix.Core.Contexts.DeviceStates;
 using ObsaLix.Core.Model;
-using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
-using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
 using ObsaLix.Core.ViewModels.ConfigurationEditor;
 using ObsaLix.Core.ViewModels.Dialogs;
@@ -23,8 +21,9 @@ namespace ObsaLix.Tests
         private readonly StandInDevice _device;
 
         /// <summary>
-        /// The stand-in's seed plus what these jobs need of a device: the input's set resolution,
-        /// and the preset "Morning" that turns Window1 round.
+        /// The stand-in's seed plus the preset "Morning" that turns Window1 round, and the set
+        /// resolution of Window1's input (the wall editor otherwise sizes it from the default 4K
+        /// source, whose resolution is not found: the wall editor fails to open).
         /// </summary>
         public PresetDashboardJobsTests()
         {
@@ -79,15 +78,21 @@ namespace ObsaLix.Tests
                     await login.RunAsync("Login");
                 }
                 else
-                {
                     await dialog.RunAsync("Read");
-                    System.IO.File.WriteAllText("/tmp/h12_err.txt", ((ConnectToDeviceDialogViewModel)dialog).ErrorMessage ?? "none");
-                }
             };
             var landing = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            await ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
             await landing;
+            await connecting;
             return program;
+        }
+
+        /// <summary>Waits up to 5 s for what a command started without awaiting it.</summary>
+        private static async Task WaitUntilAsync(Func<bool> condition)
+        {
+            for (var i = 0; i < 50 && !condition(); i++)
+                await Task.Delay(100);
+            Assert.True(condition());
         }
 
         private static HeaderViewModel Header(ProgramHarness program) => program.Views.Shown.OfType<HeaderViewModel>().Single();
@@ -184,9 +189,7 @@ namespace ObsaLix.Tests
             var laptop = window.Inputs.Single(i => i.Input.Alias == "Laptop");
             await window.RunAsync("SelectInput", laptop);
             Assert.Equal(1, laptop.CurrentState);
-            for (var i = 0; i < 50 && _device.Get("Window1.Input") != "Slot2.In1"; i++)
-                await Task.Delay(100);
-            Assert.Equal("Slot2.In1", _device.Get("Window1.Input"));
+            await WaitUntilAsync(() => _device.Get("Window1.Input") == "Slot2.In1");
         }
 
         [Fact]
@@ -199,6 +202,66 @@ namespace ObsaLix.Tests
             await single.RunAsync("Take");
 
             Assert.Same(single, storyboards.LoadedStoryboardViewModel);
+        }
+
+        [Fact]
+        public async Task MwpDashboardExchangesRegionSourcesAndShowsSettings()
+        {
+            var page = await StartOnNewMwpConfigurationAsync();
+            var properties = page.PropertiesViewModel;
+            var regionA = page.RegionsViewModel.Regions[0];
+            var regionB = page.RegionsViewModel.Regions[1];
+            var windowA = regionA.VideoSource;
+
+            await regionB.RunAsync("ShowSettings");
+            Assert.Same(regionB.VideoSource, ((EditorItem)properties.SelectedVideoSource).Item);
+            Assert.True(properties.ShowPropertiesPane);
+
+            // Region A is to show B's window: the exchange is announced and the settings follow region B.
+            await regionA.RunAsync("Expand");
+            await regionA.RunAsync("SelectVideoSource", regionB.VideoSource.Number);
+            Assert.False(regionA.IsExpanded);
+            Assert.Same(windowA, ((EditorItem)properties.SelectedVideoSource).Item);
+
+            await page.OutputsViewModel.SPDIFOutputViewModel.RunAsync("ShowOutputSettings");
+            Assert.Same(page.OutputsViewModel.SPDIFOutputViewModel.Output, properties.SelectedVideoSource);
+            await properties.RunAsync("HideSettings");
+            Assert.False(properties.ShowPropertiesPane);
+        }
+
+        [Fact]
+        public async Task StandbyOnAndOffFollowTheDevicesSystemEvents()
+        {
+            var program = await StartConnectedAsync();
+            var header = Header(program);
+            var settings = Mvx.Resolve<IConfigurationService>().Configuration.SystemSettings;
+
+            await header.RunAsync("ToggleStandbyMode");
+            Assert.True(header.ShowConfirmStandby);
+            await header.RunAsync("EnterStandby");
+            await WaitUntilAsync(() => settings.StandbyMode == StandbyMode.On);
+            Assert.Equal("On", _device.Get("System.StandbyMode"));
+
+            await header.RunAsync("ToggleStandbyMode");
+            await WaitUntilAsync(() => settings.StandbyMode == StandbyMode.Off);
+            Assert.Equal("Off", _device.Get("System.StandbyMode"));
+            Assert.Equal(new[] { "Entering standby", "Exiting standby" },
+                program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Select(d => d.Title).Where(t => t.Contains("standby")));
+            Assert.IsType<DeviceLoggedInState>(Mvx.Resolve<IDeviceManagerService>().DeviceContext.State);
+        }
+
+        [Fact]
+        public async Task HelpChooserClosesAndAMissingDocumentOpensNothing()
+        {
+            var program = new ProgramHarness();
+            program.Start();
+            var header = Header(program);
+            Assert.False(File.Exists("ObsaLix_Help\\Default.htm"));
+
+            await header.RunAsync("GoHelp");
+            Assert.True(header.ShowChooseHelp);
+            await header.RunAsync("GoHelpCG");
+            Assert.False(header.ShowChooseHelp);
         }
     }
 }

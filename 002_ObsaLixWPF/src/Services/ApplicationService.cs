@@ -100,8 +100,9 @@ namespace ObsaLix.WPF.Services
         public void OpenHelp(string pathToHelpFile)
         {
             FileInfo fi = new FileInfo(pathToHelpFile);
+            // On .NET (unlike .NET Framework) only shell execution opens a document with its program.
             if (fi.Exists)
-                Process.Start(fi.FullName);
+                Process.Start(new ProcessStartInfo(fi.FullName) { UseShellExecute = true });
         }
     }
 }
