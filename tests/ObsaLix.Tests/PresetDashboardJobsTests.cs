@@ -1,0 +1,267 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using MvvmCross.Platform;
+using ObsaLix.Core.Contexts.DeviceStates;
+using ObsaLix.Core.Model;
+using ObsaLix.Core.Services;
+using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.ConfigurationEditor;
+using ObsaLix.Core.ViewModels.Dialogs;
+using Xunit;
+
+namespace ObsaLix.Tests
+{
+    /// <summary>Jobs 27-34: presets and storyboards, the dashboards, standby and help, from the program's start.</summary>
+    public class PresetDashboardJobsTests : IDisposable
+    {
+        private readonly string _seed = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+        private readonly StandInDevice _device;
+
+        /// <summary>
+        /// The stand-in's seed plus the preset "Morning" that turns Window1 round, and the set
+        /// resolution of Window1's input (the wall editor otherwise sizes it from the default 4K
+        /// source, whose resolution is not found: the wall editor fails to open).
+        /// </summary>
+        public PresetDashboardJobsTests()
+        {
+            File.WriteAllLines(_seed, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "seed.txt")).Concat(new[]
+            {
+                "Slot2.In1.Set_Resolution = 1920x1080p60",
+                "Stbds.Stbd1.Name = \"Morning\"",
+                "Stbds.Stbd1.Canvas = Canvas1",
+                "Stbds.Stbd1.Kfrms.Kfrm1 = (Window1.RotateDeg,0,90,Linear)",
+            }));
+            _device = new StandInDevice(seedPath: _seed);
+        }
+
+        public void Dispose()
+        {
+            _device.Dispose();
+            File.Delete(_seed);
+        }
+
+        /// <summary>The program started, and a new MWP configuration made in the configuration editor.</summary>
+        private static async Task<MWPDashboardPageViewModel> StartOnNewMwpConfigurationAsync()
+        {
+            var program = new ProgramHarness();
+            program.Start();
+            await ((HomePageViewModel)program.Views.CurrentPage).RunAsync("ConfigurationNew");
+            var editor = (ConfigurationEditorPageViewModel)program.Views.CurrentPage;
+            editor.Current = editor.Configurations.OfType<MWPViewModel>().Single();
+            var slot = editor.Current.SlotViewModels[0];
+            slot.Card = slot.SupportedCards.OfType<HDMI4K2InputCard>().Single();
+            Assert.False(editor.HasError);
+            var landing = program.Views.WaitForAsync<MWPDashboardPageViewModel>();
+            await editor.RunAsync("Accept");
+            return await landing;
+        }
+
+        /// <summary>
+        /// The program started, then the user's login to the stand-in (whose address the settings
+        /// keep from an earlier login) and Read; returns on the landing page.
+        /// </summary>
+        private async Task<ProgramHarness> StartConnectedAsync()
+        {
+            var program = new ProgramHarness();
+            _device.Start();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
+            program.Start();
+            program.Dialogs.Answer = async dialog =>
+            {
+                if (dialog is LoginToDeviceDialogViewModel login)
+                {
+                    login.Username = StandInDevice.DefaultUser;
+                    login.Password = StandInDevice.DefaultPassword;
+                    await login.RunAsync("Login");
+                }
+                else
+                    await dialog.RunAsync("Read");
+            };
+            var landing = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            await landing;
+            await connecting;
+            return program;
+        }
+
+        /// <summary>Waits up to 5 s for what a command started without awaiting it.</summary>
+        private static async Task WaitUntilAsync(Func<bool> condition)
+        {
+            for (var i = 0; i < 50 && !condition(); i++)
+                await Task.Delay(100);
+            Assert.True(condition());
+        }
+
+        private static HeaderViewModel Header(ProgramHarness program) => program.Views.Shown.OfType<HeaderViewModel>().Single();
+
+        [Fact]
+        public async Task RecordedRotationIsTakenPlayedOnTheDeviceAndItsKeyframeRemoved()
+        {
+            var program = await StartConnectedAsync();
+            var page = (WallEditorPageViewModel)program.Views.CurrentPage;
+            var wall = page.CurrentVideoWall;
+
+            wall.ShowTimelineEditor = true;
+            var editor = wall.StoryboardTimelineEditorViewModel;
+            editor.SelectedItem = editor.StoryboardViewModels.Single(s => s.Storyboard.Number == 2);
+            var storyboard = editor.SelectedItem.Storyboard;
+            storyboard.Name = "Evening";
+            wall.RecordingEnabled = true;
+            wall.Sources.Single().Rotation = 180;
+            wall.RecordingEnabled = false;
+
+            var animation = Assert.Single(storyboard.Animations);
+            Assert.Equal("RotateDeg", animation.TargetProperty);
+            await page.RunAsync("Take");
+            Assert.Equal("(Window1.RotateDeg,0,180,Linear)", _device.Get("Stbds.Stbd2.Kfrms.Kfrm1"));
+            Assert.Equal("0", _device.Get("Window1.RotateDeg"));
+
+            await editor.SelectedItem.RunAsync("Play");
+            Assert.Equal("180", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd2", _device.Get("Canvas1.StbdCurrent"));
+
+            storyboard.SelectedKeyframeAnimation = animation;
+            storyboard.SelectedKeyFrame = animation.Keyframes[0];
+            await editor.SelectedItem.RunAsync("RemoveKeyFrame");
+            Assert.Empty(animation.Keyframes);
+        }
+
+        [Fact]
+        public async Task PresetManagementListsTakesAndDeletesPresets()
+        {
+            var program = await StartConnectedAsync();
+            await ((WallEditorPageViewModel)program.Views.CurrentPage).RunAsync("PresetManagement");
+            var page = Assert.IsType<PresetManagmentViewModel>(program.Views.CurrentPage);
+            var morning = Assert.Single(page.Presets);
+            Assert.Equal("Morning", morning.Name);
+
+            await page.RunAsync("TakePreset", morning);
+            Assert.Same(morning, page.PresetManagerProvider.ActivePreset);
+            Assert.Equal("90", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd1", _device.Get("Canvas1.StbdCurrent"));
+
+            await page.RunAsync("DeletePreset", morning);
+            Assert.Empty(page.Presets);
+            Assert.Null(page.PresetManagerProvider.ActivePreset);
+            // Back on the wall, the editor resumes immediate mode and sends the configuration.
+            await Header(program).RunAsync("GoWallEditor");
+            await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
+            Assert.Null(_device.Get("Stbds.Stbd1.Name"));
+        }
+
+        [Fact]
+        public async Task DashboardRecallsAPresetOnTheDevice()
+        {
+            var program = await StartConnectedAsync();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DashboardExecutionMode = DashboardExecutionMode.Synchronised;
+            await Header(program).RunAsync("GoDashboard");
+            var dashboard = ((DashboardPageViewModel)program.Views.CurrentPage).SelectedDashboardViewModel;
+            var morning = Assert.Single(dashboard.Presets);
+
+            await dashboard.RunAsync("SelectPreset", morning);
+
+            Assert.Equal(PresetState.Current, morning.CurrentState);
+            Assert.Equal(90, dashboard.Sources.Single().Window.RotateDeg);
+            Assert.Equal("90", _device.Get("Window1.RotateDeg"));
+            Assert.Equal("Stbd1", _device.Get("Canvas1.StbdCurrent"));
+        }
+
+        [Fact]
+        public async Task DashboardSwitchesAWindowsInputOnTakeThenAtOnce()
+        {
+            var program = await StartConnectedAsync();
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DashboardExecutionMode = DashboardExecutionMode.Synchronised;
+            await Header(program).RunAsync("GoDashboard");
+            var page = (DashboardPageViewModel)program.Views.CurrentPage;
+            var window = page.SelectedDashboardViewModel.Sources.Single();
+            var camera = window.Inputs.Single(i => i.Input.Alias == "Camera");
+
+            await window.RunAsync("SelectInput", camera);
+            Assert.Equal(0, camera.CurrentState);
+            Assert.Equal("Slot2.In1", _device.Get("Window1.Input"));
+            await page.SelectedDashboardViewModel.RunAsync("Take");
+            Assert.Equal("Slot2.In2", _device.Get("Window1.Input"));
+
+            page.IsInImmediateMode = true;
+            var laptop = window.Inputs.Single(i => i.Input.Alias == "Laptop");
+            await window.RunAsync("SelectInput", laptop);
+            Assert.Equal(1, laptop.CurrentState);
+            await WaitUntilAsync(() => _device.Get("Window1.Input") == "Slot2.In1");
+        }
+
+        [Fact]
+        public async Task MwpDashboardTakesAStoryboard()
+        {
+            var storyboards = (await StartOnNewMwpConfigurationAsync()).StoryBoardsViewModel;
+            Assert.Equal("Dual", storyboards.LoadedStoryboardViewModel.Storyboard.Name);
+            var single = storyboards.StoryboardViewModels.Single(s => s.Storyboard.Name == "Single");
+
+            await single.RunAsync("Take");
+
+            Assert.Same(single, storyboards.LoadedStoryboardViewModel);
+        }
+
+        [Fact]
+        public async Task MwpDashboardExchangesRegionSourcesAndShowsSettings()
+        {
+            var page = await StartOnNewMwpConfigurationAsync();
+            var properties = page.PropertiesViewModel;
+            var regionA = page.RegionsViewModel.Regions[0];
+            var regionB = page.RegionsViewModel.Regions[1];
+            var windowA = regionA.VideoSource;
+
+            await regionB.RunAsync("ShowSettings");
+            Assert.Same(regionB.VideoSource, ((EditorItem)properties.SelectedVideoSource).Item);
+            Assert.True(properties.ShowPropertiesPane);
+
+            // Region A is to show B's window: the exchange is announced and the settings follow region B.
+            await regionA.RunAsync("Expand");
+            await regionA.RunAsync("SelectVideoSource", regionB.VideoSource.Number);
+            Assert.False(regionA.IsExpanded);
+            Assert.Same(windowA, ((EditorItem)properties.SelectedVideoSource).Item);
+
+            await page.OutputsViewModel.SPDIFOutputViewModel.RunAsync("ShowOutputSettings");
+            Assert.Same(page.OutputsViewModel.SPDIFOutputViewModel.Output, properties.SelectedVideoSource);
+            await properties.RunAsync("HideSettings");
+            Assert.False(properties.ShowPropertiesPane);
+        }
+
+        [Fact]
+        public async Task StandbyOnAndOffFollowTheDevicesSystemEvents()
+        {
+            var program = await StartConnectedAsync();
+            var header = Header(program);
+            var settings = Mvx.Resolve<IConfigurationService>().Configuration.SystemSettings;
+
+            await header.RunAsync("ToggleStandbyMode");
+            Assert.True(header.ShowConfirmStandby);
+            await header.RunAsync("EnterStandby");
+            await WaitUntilAsync(() => settings.StandbyMode == StandbyMode.On);
+            Assert.Equal("On", _device.Get("System.StandbyMode"));
+
+            await header.RunAsync("ToggleStandbyMode");
+            await WaitUntilAsync(() => settings.StandbyMode == StandbyMode.Off);
+            Assert.Equal("Off", _device.Get("System.StandbyMode"));
+            Assert.Equal(new[] { "Entering standby", "Exiting standby" },
+                program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Select(d => d.Title).Where(t => t.Contains("standby")));
+            Assert.IsType<DeviceLoggedInState>(Mvx.Resolve<IDeviceManagerService>().DeviceContext.State);
+        }
+
+        [Fact]
+        public async Task HelpChooserClosesAndAMissingDocumentOpensNothing()
+        {
+            var program = new ProgramHarness();
+            program.Start();
+            var header = Header(program);
+            Assert.False(File.Exists("ObsaLix_Help\\Default.htm"));
+
+            await header.RunAsync("GoHelp");
+            Assert.True(header.ShowChooseHelp);
+            await header.RunAsync("GoHelpCG");
+            Assert.False(header.ShowChooseHelp);
+        }
+    }
+}
