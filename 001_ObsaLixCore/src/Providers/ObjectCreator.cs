@@ -14,7 +14,7 @@ namespace ObsaLix.Core.Providers
     /// wrapper values by position. The values go to the created type's own public Create method, the
     /// overload with the most parameters that can all be filled: a parameter takes the value of the same
     /// name (case ignored), else the first unused value its type accepts. Values left over are set on
-    /// the public property of the same name, else (if the type has none of that name) on one whose type
+    /// the public property of the same name, else (if the type has no read-only one of that name) on one whose type
     /// accepts them (the same type first).
     /// </summary>
     public static class ObjectCreator
@@ -44,7 +44,7 @@ namespace ObsaLix.Core.Providers
                 if (used[i]) continue;
                 var value = values[i];
                 // A value named for a property it cannot set (a read-only one) is not put on another.
-                var named = type.GetRuntimeProperties().Any(p => string.Equals(p.Name, value.Name, StringComparison.OrdinalIgnoreCase));
+                var named = type.GetRuntimeProperties().Any(p => string.Equals(p.Name, value.Name, StringComparison.OrdinalIgnoreCase) && !p.CanWrite);
                 var property = properties.FirstOrDefault(p => string.Equals(p.Name, value.Name, StringComparison.OrdinalIgnoreCase) && p.PropertyType.IsAssignableFrom(value.Type))
                     ?? (named ? null : properties.Where(p => p.PropertyType.IsAssignableFrom(value.Type)).OrderBy(p => p.PropertyType != value.Type).FirstOrDefault());
                 property?.SetValue(instance, value.Value);
