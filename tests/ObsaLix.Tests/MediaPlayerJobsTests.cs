@@ -1,9 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using MvvmCross.Platform;
+using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.Services;
+using ObsaLix.Core.Stores.IO;
 using ObsaLix.Core.ViewModels;
 using ObsaLix.Core.ViewModels.ConfigurationEditor;
 using ObsaLix.Core.ViewModels.Dialogs;
@@ -22,6 +25,9 @@ namespace ObsaLix.Tests
         public MediaPlayerJobsTests()
         {
             _device.Start();
+            // The device's playlist slots are read through the reply cache: drop what earlier runs cached.
+            foreach (var cache in Directory.GetDirectories(Mvx.Resolve<IFileStore>().GetOrCreateDirectoryInMyDocuments(""), "Cache*"))
+                Directory.Delete(cache, true);
         }
 
         public void Dispose()
@@ -50,12 +56,20 @@ namespace ObsaLix.Tests
             return await landing;
         }
 
+        /// <summary>Plays the user in the dialogs opened from the manager (message dialogs: the affirmative button).</summary>
+        private Func<BaseDialogViewModel, Task> _answer = d => d.RunAsync("Affirmative");
+
         /// <summary>Runs the command that opens the manager; the user works in it (use), then closes it.</summary>
         private async Task<ManagePlaylistsDialogViewModel> ManageAsync(Func<Task> open, Func<ManagePlaylistsDialogViewModel, Task> use)
         {
             ManagePlaylistsDialogViewModel manager = null;
             _app.Dialogs.Answer = async d =>
             {
+                if (!(d is ManagePlaylistsDialogViewModel))
+                {
+                    await _answer(d);
+                    return;
+                }
                 manager = (ManagePlaylistsDialogViewModel)d;
                 await use(manager);
                 await manager.RunAsync("Close");
@@ -114,6 +128,97 @@ namespace ObsaLix.Tests
             var fromCard = await ManageAsync(() => slot.RunAsync("ManagePlayer", "1"), manager => manager.RunAsync("RebootModule"));
             Assert.Equal("Slot3.In1", fromCard.Channel.FullName);
             Assert.Contains("Slot3.Update.Reboot()", _device.Received);
+        }
+
+        /// <summary>A play queue of two files on Slot3.In1, as the device holds it before the login.</summary>
+        private void SeedQueue()
+        {
+            _device.Set("Slot3.In1.QueueItems.Item1", "(8,\"intro\",\"/usr0/clips/intro.mp4\",10,0,0,0,0,0)");
+            _device.Set("Slot3.In1.QueueItems.Item2", "(4,\"logo\",\"/usr0/logo.png\",5,0,0,0,0,0)");
+        }
+
+        [Fact]
+        public async Task QueueTransportControlsDriveThePlayer()
+        {
+            SeedQueue();
+
+            await ManageChannel1Async(async manager =>
+            {
+                var queue = manager.ActiveQueueViewModel;
+                await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2);
+                async Task Press(string command, string text, int index)
+                {
+                    await queue.RunAsync(command);
+                    await Until(() => queue.PlayingText == text && queue.ActiveQueueCurrentIndex == index);
+                }
+                await Press("ActiveQueuePlay", "playing", 0);
+                await Press("ActiveQueueNext", "playing", 1);
+                await Press("ActiveQueuePrevious", "playing", 0);
+                await Press("ActiveQueuePause", "paused", 0);
+                await Press("ActiveQueuePlay", "playing", 0);
+                await Press("ActiveQueueStop", "stopped", 0);
+            });
+
+            Assert.Equal(new[] { "Play()", "SkipForward()", "SkipBackward()", "Pause()", "Play()", "Stop()" },
+                _device.Received.Where(c => c.StartsWith("Slot3.In1.ActiveQueue.") && c.EndsWith("()") && !c.Contains("List")).Select(c => c.Substring(22)));
+            Assert.Equal("Idle", _device.Get("Slot3.In1.ActiveQueue.Status"));
+        }
+
+        [Fact]
+        public async Task QueueItemsAreInsertedMovedEditedRemovedSavedAndCleared()
+        {
+            SeedQueue();
+            _answer = async d =>
+            {
+                if (d is EditQueueItemDialogViewModel edit)
+                {
+                    edit.ItemDuration = TimeSpan.FromSeconds(30);
+                    await edit.RunAsync("Update");
+                }
+                else if (d is SaveQueueAsPlaylistDialogViewModel save)
+                {
+                    save.Name = "Saved";
+                    await save.RunAsync("Accept");
+                }
+            };
+
+            await ManageChannel1Async(async manager =>
+            {
+                var queue = manager.ActiveQueueViewModel;
+                string[] Queue() => queue.ActiveQueue.Items.OrderBy(i => i.Index).Select(i => i.Name).ToArray();
+                await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2 && Names(manager.MediaBrowser.SelectedItem).Length == 1);
+
+                // Drag the USB drive's video to the end of the queue, then to its top.
+                var video = (IPlaylistDroppableItem)((dynamic)manager.MediaBrowser.SelectedItem).Items[0];
+                queue.PreviewDropCommand.Execute(new ActiveQueueDropContext { ActiveQueueItem = video, InsertIndex = 2, PlaylistItemDragBehviour = PlaylistItemDragBehviour.Insert });
+                await Until(() => Queue().SequenceEqual(new[] { "intro.mp4", "logo.png", "promo.mp4" }));
+                queue.PreviewDropCommand.Execute(new ActiveQueueDropContext { ActiveQueueItem = (IPlaylistDroppableItem)queue.ActiveQueue.Items.Single(i => i.Index == 3), InsertIndex = 0, PlaylistItemDragBehviour = PlaylistItemDragBehviour.Move });
+                await Until(() => Queue().SequenceEqual(new[] { "promo.mp4", "intro.mp4", "logo.png" }));
+
+                queue.SelectedItems.Add(queue.ActiveQueue.Items.Single(i => i.Index == 3));
+                await queue.RunAsync("ActiveQueueRemoveItem");
+                Assert.Equal(new[] { "promo.mp4", "intro.mp4" }, Queue());
+
+                queue.SelectedItems.Clear();
+                queue.SelectedItems.Add(queue.ActiveQueue.Items.Single(i => i.Index == 1));
+                await queue.RunAsync("ActiveQueueEditSelectedItem");
+                Assert.Equal(30, queue.ActiveQueue.Items.Single(i => i.Index == 1).Duration);
+
+                await queue.RunAsync("ActiveQueueSaveAsPlaylist");
+                var playlists = manager.MediaBrowser.ProvidersViewModels.OfType<PlaylistsMediaProviderViewModel>().Single();
+                await Until(() => Names(playlists).Contains("Saved") && _device.Get("Playlists.Playlist2.Items.Item2") != null);
+
+                await queue.RunAsync("ActiveQueueClearQueue");
+                Assert.Empty(Queue());
+            });
+
+            Assert.Contains("Slot3.In1.ActiveQueue.InsertItem(3,8,\"NULL\",\"file:///usb0/promo.mp4\",20,Auto,0,0)", _device.Received);
+            Assert.Contains("Slot3.In1.ActiveQueue.MoveItem(3,1)", _device.Received);
+            Assert.Contains("Slot3.In1.ActiveQueue.RemoveItem(3)", _device.Received);
+            Assert.Contains("Slot3.In1.ActiveQueue.ReplaceItem(1,8,\"NULL\",\"file:///usb0/promo.mp4\",30,Auto,0,0)", _device.Received);
+            Assert.Equal("Saved", _device.Get("Playlists.Playlist2.Name"));
+            Assert.Contains("Playlists.Playlist2.Save()", _device.Received);
+            Assert.Null(_device.Get("Slot3.In1.QueueItems.Item1"));
         }
     }
 }

@@ -6,6 +6,7 @@ using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Resources;
 using ObsaLix.Core.Stores.IO;
+using MvvmCross.Plugins.Messenger;
 
 namespace ObsaLix.Core.Services
 {
@@ -25,8 +26,9 @@ namespace ObsaLix.Core.Services
 
         private readonly IFileStore _fileStore;
         private readonly IConfigurationService _configurationService;
+        private readonly MvxSubscriptionToken _configurationChangedToken;
 
-        public EquipmentManagerService(IFileStore fileStore, IConfigurationService configurationService)
+        public EquipmentManagerService(IFileStore fileStore, IConfigurationService configurationService, IMvxMessenger messenger)
         {
             _fileStore = fileStore;
             _configurationService = configurationService;
@@ -43,6 +45,14 @@ namespace ObsaLix.Core.Services
                     CreateDefault(CreateDefaultEquipmentSource("Default 16:9 Source")),
                     CreateDefault(CreateDefaultEquipmentSource("Default 4K 16:9 Source"), "3840x2160p60")
                 });
+
+            // An item's SelectedResolution is one of the loaded configuration's resolutions, so it is
+            // looked up again by name in each configuration loaded.
+            _configurationChangedToken = messenger.Subscribe<ConfigurationChangedMesssage>(m =>
+            {
+                foreach (var item in DisplaysInventory.Cast<EquipmentBase>().Concat(SourcesInventory))
+                    item.Resolution = item.Resolution;
+            });
         }
 
         public SortableObservableCollection<EquipmentDisplay> DisplaysInventory { get; }

@@ -96,6 +96,24 @@ namespace ObsaLix.Core.Contexts.DeviceStates
             }
         }
 
+        public override async Task RebootModuleAsync(Card card)
+        {
+            try
+            {
+                await DeviceContext.Device.Controllers.Get<ISlotController>().RebootModule(card);
+            }
+            catch (TimeoutException timeoutException)
+            {
+                await DeviceContext.ChangeStateAsync(
+                    new DeviceDisconnectedWithReasonState(this, new TimeoutReason(timeoutException), true), nameof(RebootModuleAsync));
+            }
+            catch (Exception exception)
+            {
+                await DeviceContext.ChangeStateAsync(
+                    new DeviceDisconnectedWithReasonState(this, new GeneralReason(exception), true), nameof(RebootModuleAsync));
+            }
+        }
+
         #endregion
 
         #region Network Settings

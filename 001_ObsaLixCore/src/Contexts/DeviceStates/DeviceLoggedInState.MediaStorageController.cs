@@ -8,7 +8,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 {
     public partial class DeviceLoggedInState
     {
-        // The media storage operations and the module reboot go straight to their controllers; a
+        // The media storage operations go straight to the storage controller; a
         // StorageOperationFailedException or TimeoutException reaches the media browser, which shows it.
         public override Task<IList<string>> ListDirectoriesAsync(Media4KInputCard card, string providerPath, string path, int filter, int offset, int pageSize, CancellationToken ct) =>
             DeviceContext.Device.Controllers.Get<IMediaStorageController>().ListDirectoriesAsync(card, providerPath, path, filter, offset, pageSize, ct);
@@ -27,7 +27,5 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 
         public override Task AvipCreateDirectory(Media4KInputCard card, string providerPath, string folderPath) =>
             DeviceContext.Device.Controllers.Get<IMediaStorageController>().CreateDirectory(card, providerPath, folderPath);
-
-        public override Task RebootModuleAsync(Card card) => DeviceContext.Device.Controllers.Get<ISlotController>().RebootModule(card);
     }
 }

@@ -100,8 +100,7 @@ namespace ObsaLix.Core.Model.Equipment
         [XmlIgnore]
         public Resolution SelectedResolution
         {
-            // An item made before the configuration held its resolution (the inventory loads at start-up) looks it up now.
-            get { return _resolution ?? Mvx.Resolve<IConfigurationService>().Configuration?.Resources.Resolutions.FirstOrDefault(r => r.Name == Resolution); }
+            get { return _resolution; }
             set
             {
                 // Routes through the Resolution string setter so the lookup and the pixel sizes
