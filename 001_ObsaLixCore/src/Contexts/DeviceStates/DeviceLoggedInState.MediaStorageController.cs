@@ -8,7 +8,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 {
     public partial class DeviceLoggedInState
     {
-        // The media storage operations go straight to their controllers; a
+        // The media storage operations go straight to the storage controller; a
         // StorageOperationFailedException or TimeoutException reaches the media browser, which shows it.
         public override Task<IList<string>> ListDirectoriesAsync(Media4KInputCard card, string providerPath, string path, int filter, int offset, int pageSize, CancellationToken ct) =>
             DeviceContext.Device.Controllers.Get<IMediaStorageController>().ListDirectoriesAsync(card, providerPath, path, filter, offset, pageSize, ct);
