@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Providers;
@@ -25,8 +26,9 @@ namespace ObsaLix.Core.Services
 
         private readonly IFileStore _fileStore;
         private readonly IConfigurationService _configurationService;
+        private readonly MvxSubscriptionToken _configurationChangedToken;
 
-        public EquipmentManagerService(IFileStore fileStore, IConfigurationService configurationService)
+        public EquipmentManagerService(IFileStore fileStore, IConfigurationService configurationService, IMvxMessenger messenger)
         {
             _fileStore = fileStore;
             _configurationService = configurationService;
@@ -43,6 +45,13 @@ namespace ObsaLix.Core.Services
                     CreateDefault(CreateDefaultEquipmentSource("Default 16:9 Source")),
                     CreateDefault(CreateDefaultEquipmentSource("Default 4K 16:9 Source"), "3840x2160p60")
                 });
+            // An item's resolution is looked up by name in the configuration loaded when it is set
+            // (EquipmentBase.Resolution), so each load looks the names up again.
+            _configurationChangedToken = messenger.Subscribe<ConfigurationChangedMesssage>(m =>
+            {
+                foreach (var item in DisplaysInventory.Cast<EquipmentBase>().Concat(SourcesInventory))
+                    item.Resolution = item.Resolution;
+            });
         }
 
         public SortableObservableCollection<EquipmentDisplay> DisplaysInventory { get; }

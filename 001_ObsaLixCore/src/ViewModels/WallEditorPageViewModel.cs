@@ -46,6 +46,8 @@ namespace ObsaLix.Core.ViewModels
             // Undo history is recorded only while this editor is open and is switched off again on
             // leaving.
             ConfigurationService.Configuration.IsCapturingUndoHistory = true;
+            // Revision 0 files no undo step, so the edits made here start a new revision.
+            ConfigurationService.Configuration.IncrementRevision();
             ConfigurationService.Configuration.SelectionState.PropertyChanged += SelectionState_PropertyChanged;
             DeviceManagerService.DeviceContext.PropertyChanged += DeviceContext_PropertyChanged;
             // Setting CurrentVideoWall writes the index back to SelectionState, which raises this

@@ -20,6 +20,11 @@ namespace ObsaLix.Core.ViewModels.EdgeBlend
 			
 		}
 
+		public void Create(EdgeBlendOverlapPair overlappingArea)
+		{
+			EdgeBlendOverlapPair = overlappingArea;
+		}
+
 		public EdgeBlendOverlapPair EdgeBlendOverlapPair
 		{
 			get

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using ObsaLix.Core.Devices;
+using ObsaLix.Core.Model;
+using ObsaLix.Core.Services;
+using ObsaLix.Core.Services.Products;
+using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Dialogs;
+using Xunit;
+
+namespace ObsaLix.Tests
+{
+    /// <summary>The wall editor's jobs, on a configuration file and on the device stand-in's configuration.</summary>
+    public class WallEditorJobsTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
+        private StandInDevice _device;
+
+        public void Dispose()
+        {
+            _device?.Dispose();
+            File.Delete(_file);
+        }
+
+        /// <summary>A C3-540 file with a 4-output HDMI card and a 2-input DVI card, the program started on it.</summary>
+        private async Task<WallEditorPageViewModel> StartOfflineAsync()
+        {
+            new ProgramHarness();
+            var configuration = (CORIOmaster)new C3540ProductServiceVariant().CreateConfiguration();
+            configuration.Name = "Lobby";
+            configuration.Slots[0].Card = configuration.ModelBuilder.Create<HDMI2K4OutputCard>(new { configuration });
+            configuration.Slots[1].Card = configuration.ModelBuilder.Create<DVIU2InputCard>(new { configuration });
+            await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
+            await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
+
+            var program = new ProgramHarness();
+            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            program.Start(_file);
+            return await page;
+        }
+
+        /// <summary>The program started, logged in to the stand-in from Home, its configuration read.</summary>
+        private async Task<(ProgramHarness, WallEditorPageViewModel)> StartOnDeviceAsync()
+        {
+            _device = new StandInDevice();
+            _device.Start();
+            var program = new ProgramHarness();
+            program.Start();
+            program.Dialogs.Answer = async d =>
+            {
+                if (d is LoginToDeviceDialogViewModel login)
+                {
+                    login.Host = "127.0.0.1";
+                    login.Username = StandInDevice.DefaultUser;
+                    login.Password = StandInDevice.DefaultPassword;
+                    await login.RunAsync("Login");
+                }
+                else if (d is ConnectToDeviceDialogViewModel connect)
+                    await connect.RunAsync("Read");
+            };
+            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            var shown = await page;
+            await connecting;
+            return (program, shown);
+        }
+
+        /// <summary>Drops the output, then a window for the input, in the middle of the editor (the drag and drop of the trays).</summary>
+        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall, int output = 0, int input = 0)
+        {
+            wall.GetNewOutput(wall.AvailableOutputs[output], 100000, 100000);
+            wall.GetNewWindowforInput(wall.Inputs[input], 100000, 100000);
+            return (wall.Displays.Last(), wall.Sources.Last());
+        }
+
+        /// <summary>A click on the items, as the editor view sends it.</summary>
+        private static void Select(params EditorItem[] items) =>
+            Mvx.Resolve<IMvxMessenger>().Publish(new EditorItemSelectionChangedMessage(items[0], SelectionChangedAction.Add, null, items.ToList()));
+
+        /// <summary>Waits past the 300 ms that group quick edits into one undo step.</summary>
+        private static Task EditSettlesAsync() => Task.Delay(500);
+
+        [Fact]
+        public async Task PickTheWallThenAddADisplayAndAWindow()
+        {
+            var page = await StartOfflineAsync();
+            var configuration = Mvx.Resolve<IConfigurationService>().Configuration;
+
+            page.CurrentVideoWall = page.VideoWalls[1];
+            Assert.Equal(1, configuration.SelectionState.SelectedVideoWallIndex);
+            var wall = page.CurrentVideoWall;
+            await wall.RunAsync("ToggleNewDisplays");
+            Assert.True(wall.ShowingNewDisplay);
+
+            var output = wall.AvailableOutputs[0];
+            wall.GetNewOutput(output, 100000, 100000);
+            var input = wall.Inputs[0];
+            wall.GetNewWindowforInput(input, 100000, 100000);
+
+            Assert.Same(output, wall.WallLayout.OutputList.Single());
+            Assert.Equal(output.DefaultEquipmentName, output.Equipment);
+            Assert.True(output.PhysicalWidth > 0);
+            var window = wall.WallCanvas.WindowList.Single();
+            Assert.Same(input, window.Input);
+            Assert.Same(wall.WallCanvas, window.Canvas);
+            // The best quality left on this wall up to the input's wish.
+            Assert.Equal(input.DesiredWindowQuality, window.WDPQ);
+            Assert.Equal(wall.Sources.Single().Width, EquipmentWidth(input));
+            Assert.True(wall.UsedBandwithValue > 0);
+        }
+
+        private static int EquipmentWidth(VideoInputConnector input) =>
+            Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
+    }
+}
