@@ -115,6 +115,94 @@ namespace ObsaLix.Tests
             Assert.True(wall.UsedBandwithValue > 0);
         }
 
+        [Fact]
+        public async Task MoveResizeRotateLockHideAndRelabelAWindow()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (_, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+            Select(item);
+            var centre = window.CanXCentre;
+
+            // Ten display pixels to the right (the editor works in microns).
+            wall.TopLeftX = item.Left + (int)(10 * window.WallXPixelSize);
+            Assert.Equal(centre + 10, window.CanXCentre);
+            wall.WidthWithBezels = item.WidthWithBezels / 2;
+            wall.ItemRotation = 45;
+            window.Alias = "Lectern";
+
+            Assert.Equal(window.PhysicalWidth, item.Width);
+            Assert.Equal(item.Width * item.AspectRatio, item.Height, 0);
+            Assert.Equal(45, window.RotateDeg);
+            Assert.Equal("Lectern", item.Alias);
+
+            // A label longer than 20 characters is refused and the window keeps its label.
+            item.WindowLabel.LabelText = "Main";
+            item.WindowLabel.LabelText = "A label that is far too long";
+            Assert.Equal("Main", window.LabelText);
+            Assert.True(item.WindowLabel.HasErrors);
+
+            // A locked or hidden item leaves the selection and cannot be picked again.
+            item.Locked = true;
+            Assert.Empty(wall.SelectedItems);
+            Assert.True(wall.AllSourcesLocked);
+            item.Locked = false;
+            item.Visible = false;
+            await wall.RunAsync("SelectAll");
+            Assert.DoesNotContain(item, wall.SelectedItems);
+            Assert.False(wall.AllSourcesVisible);
+        }
+
+        [Fact]
+        public async Task AlignDistributeMatchSizeAndCentreSelectedItems()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (display, first) = AddDisplayAndWindow(wall);
+            wall.GetNewWindowforInput(wall.Inputs[1], 100000, 100000);
+            var second = wall.Sources.Last();
+            Select(first);
+            wall.TopLeftX = first.Left - 300000;
+            wall.WidthWithBezels = first.Width / 2;
+            await wall.RunAsync("DeSelectAll");
+
+            Select(first, second);
+            Assert.True(wall.IsAlignAndDistributeEnabled);
+            await wall.RunAsync("AlignLeft");
+            Assert.Equal(first.Left, second.Left);
+            await wall.RunAsync("MatchSize");
+            Assert.Equal((first.Width, first.Height), (second.Width, second.Height));
+            await wall.RunAsync("MoveToCenter");
+            Assert.All(new[] { first, second }, i => Assert.Equal(-i.Width / 2, i.Left));
+
+            Select(display);
+            display.SetLeft(display.Left - 400000);
+            second.SetLeft(second.Left + 400000);
+            first.SetLeft(first.Left + 100000);
+            await wall.RunAsync("DistributeCenter");
+            var centres = wall.SelectedItems.Select(i => i.LeftNoBezel + i.Width / 2).OrderBy(c => c).ToList();
+            Assert.InRange(centres[1], (centres[0] + centres[2]) / 2 - 1, (centres[0] + centres[2]) / 2 + 1);
+        }
+
+        [Fact]
+        public async Task ZoomInOutAndFit()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            AddDisplayAndWindow(wall);
+            ZoomToFitChangedMessage fit = null;
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<ZoomToFitChangedMessage>(m => fit = m);
+            var zoom = wall.Zoom;
+
+            await wall.RunAsync("ZoomIn");
+            Assert.Equal(zoom / 0.7, wall.Zoom, 6);
+            await wall.RunAsync("ZoomIn");
+            Assert.Equal(1, wall.Zoom);
+            await wall.RunAsync("ZoomOut");
+            Assert.Equal(0.7, wall.Zoom, 6);
+            await wall.RunAsync("ZoomToFit");
+            var boxes = wall.Displays.Concat(wall.Sources).Select(i => i.GetBoundingBox(false)).ToList();
+            Assert.Equal(((int)boxes.Min(b => b.Left), (int)boxes.Max(b => b.Bottom)), (fit.Left, fit.Top + fit.Height));
+        }
+
         private static int EquipmentWidth(VideoInputConnector input) =>
             Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
     }
