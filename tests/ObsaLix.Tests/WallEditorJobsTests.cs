@@ -203,6 +203,33 @@ namespace ObsaLix.Tests
             Assert.Equal(((int)boxes.Min(b => b.Left), (int)boxes.Max(b => b.Bottom)), (fit.Left, fit.Top + fit.Height));
         }
 
+        [Fact]
+        public async Task SelectDeselectUndoAndRedo()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (display, window) = AddDisplayAndWindow(wall);
+            await EditSettlesAsync();
+
+            await wall.RunAsync("SelectAll");
+            Assert.Equal(new[] { display, window }, wall.SelectedItems);
+            Assert.True(window.IsSelected);
+            await wall.RunAsync("DeSelectAll");
+            Assert.Empty(wall.SelectedItems);
+            Assert.False(window.IsSelected);
+
+            Select(window);
+            var left = window.Left;
+            wall.TopLeftX = left + 200000;
+            await EditSettlesAsync();
+            Assert.Equal(left + 200000, window.Left);
+
+            await wall.RunAsync("Undo");
+            Assert.Equal(left, window.Left);
+            Assert.Same(window, wall.SelectedItem);
+            await wall.RunAsync("Redo");
+            Assert.Equal(left + 200000, window.Left);
+        }
+
         private static int EquipmentWidth(VideoInputConnector input) =>
             Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
     }
