@@ -230,6 +230,42 @@ namespace ObsaLix.Tests
             Assert.Equal(left + 200000, window.Left);
         }
 
+        [Fact]
+        public async Task DeletingAWindowThatAPresetUsesAsksFirst()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var dialogs = (TestInteractionService)Mvx.Resolve<IInteractionService>();
+            var (display, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+            // A preset recorded earlier on this wall moves the window.
+            var configuration = wall.Configuration;
+            var preset = configuration.Storyboards[0];
+            preset.Name = "Opening";
+            preset.Canvas = wall.WallCanvas;
+            var keyframe = configuration.ModelBuilder.Create<Keyframe>(With.Parameters.Create(configuration));
+            keyframe.StringList = $"({window.FullName}.CanWidth,1000,960,Linear)";
+            preset.Animations.Add(keyframe);
+
+            var answer = "Negative";
+            dialogs.Answer = d => d.RunAsync(answer);
+            await item.RunAsync("DeleteItem");
+            Assert.Contains(window, wall.WallCanvas.WindowList);
+            Assert.Equal(1, preset.Animations.Count);
+
+            answer = "Affirmative";
+            await item.RunAsync("DeleteItem");
+            Assert.Equal(2, dialogs.Shown.Count);
+            Assert.DoesNotContain(window, wall.WallCanvas.WindowList);
+            Assert.Equal(0, preset.Animations.Count);
+            Assert.Same(Canvas.NoCanvas, window.Canvas);
+            Assert.Empty(wall.Sources);
+
+            // A display goes without asking.
+            await display.RunAsync("DeleteItem");
+            Assert.Empty(wall.WallLayout.OutputList);
+            Assert.Equal(2, dialogs.Shown.Count);
+        }
+
         private static int EquipmentWidth(VideoInputConnector input) =>
             Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
     }
