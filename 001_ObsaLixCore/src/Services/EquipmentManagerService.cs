@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Providers;

@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using ObsaLix.Core.Devices;
+using ObsaLix.Core.Model;
+using ObsaLix.Core.Services;
+using ObsaLix.Core.Services.Products;
+using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Dialogs;
+using Xunit;
+
+namespace ObsaLix.Tests
+{
+    /// <summary>The wall editor's jobs, on a configuration file and on the device stand-in's configuration.</summary>
+    public class WallEditorJobsTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
+        private StandInDevice _device;
+
+        public void Dispose()
+        {
+            _device?.Dispose();
+            File.Delete(_file);
+        }
+
+        /// <summary>A C3-540 file with a 4-output HDMI card and a 2-input DVI card, the program started on it.</summary>
+        private async Task<WallEditorPageViewModel> StartOfflineAsync()
+        {
+            new ProgramHarness();
+            var configuration = (CORIOmaster)new C3540ProductServiceVariant().CreateConfiguration();
+            configuration.Name = "Lobby";
+            configuration.Slots[0].Card = configuration.ModelBuilder.Create<HDMI2K4OutputCard>(new { configuration });
+            configuration.Slots[1].Card = configuration.ModelBuilder.Create<DVIU2InputCard>(new { configuration });
+            await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
+            await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
+
+            var program = new ProgramHarness();
+            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            program.Start(_file);
+            return await page;
+        }
+
+        /// <summary>The program started, logged in to the stand-in from Home, its configuration read.</summary>
+        private async Task<(ProgramHarness, WallEditorPageViewModel)> StartOnDeviceAsync()
+        {
+            _device = new StandInDevice();
+            _device.Start();
+            var program = new ProgramHarness();
+            program.Start();
+            program.Dialogs.Answer = async d =>
+            {
+                if (d is LoginToDeviceDialogViewModel login)
+                {
+                    login.Host = "127.0.0.1";
+                    login.Username = StandInDevice.DefaultUser;
+                    login.Password = StandInDevice.DefaultPassword;
+                    await login.RunAsync("Login");
+                }
+                else if (d is ConnectToDeviceDialogViewModel connect)
+                    await connect.RunAsync("Read");
+            };
+            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
+            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            var shown = await page;
+            await connecting;
+            return (program, shown);
+        }
+
+        /// <summary>Drops the output, then a window for the input, in the middle of the editor (the drag and drop of the trays).</summary>
+        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall, int output = 0, int input = 0)
+        {
+            wall.GetNewOutput(wall.AvailableOutputs[output], 100000, 100000);
+            wall.GetNewWindowforInput(wall.Inputs[input], 100000, 100000);
+            return (wall.Displays.Last(), wall.Sources.Last());
+        }
+
+        /// <summary>A click on the items, as the editor view sends it.</summary>
+        private static void Select(params EditorItem[] items) =>
+            Mvx.Resolve<IMvxMessenger>().Publish(new EditorItemSelectionChangedMessage(items[0], SelectionChangedAction.Add, null, items.ToList()));
+
+        /// <summary>Waits past the 300 ms that group quick edits into one undo step.</summary>
+        private static Task EditSettlesAsync() => Task.Delay(500);
+
+        [Fact]
+        public async Task PickTheWallThenAddADisplayAndAWindow()
+        {
+            var page = await StartOfflineAsync();
+            var configuration = Mvx.Resolve<IConfigurationService>().Configuration;
+
+            page.CurrentVideoWall = page.VideoWalls[1];
+            Assert.Equal(1, configuration.SelectionState.SelectedVideoWallIndex);
+            var wall = page.CurrentVideoWall;
+            await wall.RunAsync("ToggleNewDisplays");
+            Assert.True(wall.ShowingNewDisplay);
+
+            var output = wall.AvailableOutputs[0];
+            wall.GetNewOutput(output, 100000, 100000);
+            var input = wall.Inputs[0];
+            wall.GetNewWindowforInput(input, 100000, 100000);
+
+            Assert.Same(output, wall.WallLayout.OutputList.Single());
+            Assert.Equal(output.DefaultEquipmentName, output.Equipment);
+            Assert.True(output.PhysicalWidth > 0);
+            var window = wall.WallCanvas.WindowList.Single();
+            Assert.Same(input, window.Input);
+            Assert.Same(wall.WallCanvas, window.Canvas);
+            // The best quality left on this wall up to the input's wish.
+            Assert.Equal(input.DesiredWindowQuality, window.WDPQ);
+            Assert.Equal(wall.Sources.Single().Width, EquipmentWidth(input));
+            Assert.True(wall.UsedBandwithValue > 0);
+        }
+
+        [Fact]
+        public async Task MoveResizeRotateLockHideAndRelabelAWindow()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (_, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+            Select(item);
+            var centre = window.CanXCentre;
+
+            // Ten display pixels to the right (the editor works in microns).
+            wall.TopLeftX = item.Left + (int)(10 * window.WallXPixelSize);
+            Assert.Equal(centre + 10, window.CanXCentre);
+            wall.WidthWithBezels = item.WidthWithBezels / 2;
+            wall.ItemRotation = 45;
+            window.Alias = "Lectern";
+
+            Assert.Equal(window.PhysicalWidth, item.Width);
+            Assert.Equal(item.Width * item.AspectRatio, item.Height, 0);
+            Assert.Equal(45, window.RotateDeg);
+            Assert.Equal("Lectern", item.Alias);
+
+            // A label longer than 20 characters is refused and the window keeps its label.
+            item.WindowLabel.LabelText = "Main";
+            item.WindowLabel.LabelText = "A label that is far too long";
+            Assert.Equal("Main", window.LabelText);
+            Assert.True(item.WindowLabel.HasErrors);
+
+            // A locked or hidden item leaves the selection and cannot be picked again.
+            item.Locked = true;
+            Assert.Empty(wall.SelectedItems);
+            Assert.True(wall.AllSourcesLocked);
+            item.Locked = false;
+            item.Visible = false;
+            await wall.RunAsync("SelectAll");
+            Assert.DoesNotContain(item, wall.SelectedItems);
+            Assert.False(wall.AllSourcesVisible);
+        }
+
+        [Fact]
+        public async Task AlignDistributeMatchSizeAndCentreSelectedItems()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (display, first) = AddDisplayAndWindow(wall);
+            wall.GetNewWindowforInput(wall.Inputs[1], 100000, 100000);
+            var second = wall.Sources.Last();
+            Select(first);
+            wall.TopLeftX = first.Left - 300000;
+            wall.WidthWithBezels = first.Width / 2;
+            await wall.RunAsync("DeSelectAll");
+
+            Select(first, second);
+            Assert.True(wall.IsAlignAndDistributeEnabled);
+            await wall.RunAsync("AlignLeft");
+            Assert.Equal(first.Left, second.Left);
+            await wall.RunAsync("MatchSize");
+            Assert.Equal((first.Width, first.Height), (second.Width, second.Height));
+            await wall.RunAsync("MoveToCenter");
+            Assert.All(new[] { first, second }, i => Assert.Equal(-i.Width / 2, i.Left));
+
+            Select(display);
+            display.SetLeft(display.Left - 400000);
+            second.SetLeft(second.Left + 400000);
+            first.SetLeft(first.Left + 100000);
+            await wall.RunAsync("DistributeCenter");
+            var centres = wall.SelectedItems.Select(i => i.LeftNoBezel + i.Width / 2).OrderBy(c => c).ToList();
+            Assert.InRange(centres[1], (centres[0] + centres[2]) / 2 - 1, (centres[0] + centres[2]) / 2 + 1);
+        }
+
+        [Fact]
+        public async Task ZoomInOutAndFit()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            AddDisplayAndWindow(wall);
+            ZoomToFitChangedMessage fit = null;
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<ZoomToFitChangedMessage>(m => fit = m);
+            var zoom = wall.Zoom;
+
+            await wall.RunAsync("ZoomIn");
+            Assert.Equal(zoom / 0.7, wall.Zoom, 6);
+            await wall.RunAsync("ZoomIn");
+            Assert.Equal(1, wall.Zoom);
+            await wall.RunAsync("ZoomOut");
+            Assert.Equal(0.7, wall.Zoom, 6);
+            await wall.RunAsync("ZoomToFit");
+            var boxes = wall.Displays.Concat(wall.Sources).Select(i => i.GetBoundingBox(false)).ToList();
+            Assert.Equal(((int)boxes.Min(b => b.Left), (int)boxes.Max(b => b.Bottom)), (fit.Left, fit.Top + fit.Height));
+        }
+
+        [Fact]
+        public async Task SelectDeselectUndoAndRedo()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var (display, window) = AddDisplayAndWindow(wall);
+            await EditSettlesAsync();
+
+            await wall.RunAsync("SelectAll");
+            Assert.Equal(new[] { display, window }, wall.SelectedItems);
+            Assert.True(window.IsSelected);
+            await wall.RunAsync("DeSelectAll");
+            Assert.Empty(wall.SelectedItems);
+            Assert.False(window.IsSelected);
+
+            Select(window);
+            var left = window.Left;
+            wall.TopLeftX = left + 200000;
+            await EditSettlesAsync();
+            Assert.Equal(left + 200000, window.Left);
+
+            await wall.RunAsync("Undo");
+            Assert.Equal(left, window.Left);
+            Assert.Same(window, wall.SelectedItem);
+            await wall.RunAsync("Redo");
+            Assert.Equal(left + 200000, window.Left);
+        }
+
+        [Fact]
+        public async Task DeletingAWindowThatAPresetUsesAsksFirst()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var dialogs = (TestInteractionService)Mvx.Resolve<IInteractionService>();
+            var (display, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+            // A preset recorded earlier on this wall moves the window.
+            var configuration = wall.Configuration;
+            var preset = configuration.Storyboards[0];
+            preset.Name = "Opening";
+            preset.Canvas = wall.WallCanvas;
+            var keyframe = configuration.ModelBuilder.Create<Keyframe>(With.Parameters.Create(configuration));
+            keyframe.StringList = $"({window.FullName}.CanWidth,1000,960,Linear)";
+            preset.Animations.Add(keyframe);
+
+            var answer = "Negative";
+            dialogs.Answer = d => d.RunAsync(answer);
+            await item.RunAsync("DeleteItem");
+            Assert.Contains(window, wall.WallCanvas.WindowList);
+            Assert.Equal(1, preset.Animations.Count);
+
+            answer = "Affirmative";
+            await item.RunAsync("DeleteItem");
+            Assert.Equal(2, dialogs.Shown.Count);
+            Assert.DoesNotContain(window, wall.WallCanvas.WindowList);
+            Assert.Equal(0, preset.Animations.Count);
+            Assert.Same(Canvas.NoCanvas, window.Canvas);
+            Assert.Empty(wall.Sources);
+
+            // A display goes without asking.
+            await display.RunAsync("DeleteItem");
+            Assert.Empty(wall.WallLayout.OutputList);
+            Assert.Equal(2, dialogs.Shown.Count);
+        }
+
+        private static int EquipmentWidth(VideoInputConnector input) =>
+            Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
+    }
+}
