@@ -266,6 +266,54 @@ namespace ObsaLix.Tests
             Assert.Equal(2, dialogs.Shown.Count);
         }
 
+        [Fact]
+        public async Task TakeSendsTheEditedWallToTheDevice()
+        {
+            var (program, page) = await StartOnDeviceAsync();
+            var wall = page.CurrentVideoWall;
+            var item = wall.Sources.Single();
+            var window = (Window)item.Item;
+            Select(item);
+            wall.TopLeftX = item.Left + (int)(10 * window.WallXPixelSize);
+            window.Alias = "Lectern";
+            Assert.Equal("MainWindow", _device.Get("Window1.Alias"));
+
+            Assert.True(page.CanExecuteTake);
+            await page.RunAsync("Take");
+
+            Assert.Equal("Lectern", _device.Get("Window1.Alias"));
+            Assert.Equal("2058", _device.Get("Window1.CanXCentre"));
+            Assert.IsType<ProgressDialogViewModel>(program.Dialogs.Shown.Last());
+        }
+
+        [Fact]
+        public async Task ImmediateModeSendsEditsCutToBlackAndTestPatternAsTheyAreMade()
+        {
+            var (program, page) = await StartOnDeviceAsync();
+            var wall = page.CurrentVideoWall;
+            var window = (Window)wall.Sources.Single().Item;
+
+            // Entering immediate mode sends the configuration first (its progress dialog closes when done).
+            wall.IsInImmediateMode = true;
+            await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
+            Assert.True(wall.IsInImmediateMode);
+
+            window.Alias = "Live";
+            await UntilAsync(() => _device.Get("Window1.Alias") == "Live");
+            await wall.RunAsync("CutToBlack");
+            await UntilAsync(() => _device.Get("Slot1.Out1.CutToBlack") == "On" && _device.Get("Canvas1.AudioMute") == "On");
+            await wall.RunAsync("TestPatternGlobalToggle");
+            await UntilAsync(() => _device.Get("Slot2.In1.TPG") == "TPG1" && _device.Get("Slot3.In2.TPG") == "TPG1");
+            Assert.True(wall.IsTestPatternGlobalEnabled);
+        }
+
+        private static async Task UntilAsync(Func<bool> done)
+        {
+            for (var i = 0; i < 100 && !done(); i++)
+                await Task.Delay(50);
+            Assert.True(done());
+        }
+
         private static int EquipmentWidth(VideoInputConnector input) =>
             Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
     }
