@@ -21,6 +21,7 @@ namespace ObsaLix.Tests
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
         private StandInDevice _device;
+        private ProgramHarness _program;
 
         public void Dispose()
         {
@@ -28,7 +29,7 @@ namespace ObsaLix.Tests
             File.Delete(_file);
         }
 
-        /// <summary>A C3-540 file with a 4-output HDMI card and a 2-input DVI card, the program started on it.</summary>
+        /// <summary>A C3-540 file with a 4-output HDMI card, a 2-input DVI card and a 1-output 4K card, the program started on it.</summary>
         private async Task<WallEditorPageViewModel> StartOfflineAsync()
         {
             new ProgramHarness();
@@ -36,23 +37,24 @@ namespace ObsaLix.Tests
             configuration.Name = "Lobby";
             configuration.Slots[0].Card = configuration.ModelBuilder.Create<HDMI2K4OutputCard>(new { configuration });
             configuration.Slots[1].Card = configuration.ModelBuilder.Create<DVIU2InputCard>(new { configuration });
+            configuration.Slots[2].Card = configuration.ModelBuilder.Create<HDMI4K1OutputCard>(new { configuration });
             await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
             await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
 
-            var program = new ProgramHarness();
-            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            program.Start(_file);
+            _program = new ProgramHarness();
+            var page = _program.Views.WaitForAsync<WallEditorPageViewModel>();
+            _program.Start(_file);
             return await page;
         }
 
         /// <summary>The program started, logged in to the stand-in from Home, its configuration read.</summary>
-        private async Task<(ProgramHarness, WallEditorPageViewModel)> StartOnDeviceAsync()
+        private async Task<WallEditorPageViewModel> StartOnDeviceAsync()
         {
             _device = new StandInDevice();
             _device.Start();
-            var program = new ProgramHarness();
-            program.Start();
-            program.Dialogs.Answer = async d =>
+            _program = new ProgramHarness();
+            _program.Start();
+            _program.Dialogs.Answer = async d =>
             {
                 if (d is LoginToDeviceDialogViewModel login)
                 {
@@ -64,11 +66,11 @@ namespace ObsaLix.Tests
                 else if (d is ConnectToDeviceDialogViewModel connect)
                     await connect.RunAsync("Read");
             };
-            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            var page = _program.Views.WaitForAsync<WallEditorPageViewModel>();
+            var connecting = ((HomePageViewModel)_program.Views.CurrentPage).RunAsync("Connect");
             var shown = await page;
             await connecting;
-            return (program, shown);
+            return shown;
         }
 
         /// <summary>Drops the output, then a window for the input, in the middle of the editor (the drag and drop of the trays).</summary>
@@ -234,7 +236,7 @@ namespace ObsaLix.Tests
         public async Task DeletingAWindowThatAPresetUsesAsksFirst()
         {
             var wall = (await StartOfflineAsync()).CurrentVideoWall;
-            var dialogs = (TestInteractionService)Mvx.Resolve<IInteractionService>();
+            var dialogs = _program.Dialogs;
             var (display, item) = AddDisplayAndWindow(wall);
             var window = (Window)item.Item;
             // A preset recorded earlier on this wall moves the window.
@@ -269,7 +271,7 @@ namespace ObsaLix.Tests
         [Fact]
         public async Task TakeSendsTheEditedWallToTheDevice()
         {
-            var (program, page) = await StartOnDeviceAsync();
+            var page = await StartOnDeviceAsync();
             var wall = page.CurrentVideoWall;
             var item = wall.Sources.Single();
             var window = (Window)item.Item;
@@ -283,19 +285,19 @@ namespace ObsaLix.Tests
 
             Assert.Equal("Lectern", _device.Get("Window1.Alias"));
             Assert.Equal("2058", _device.Get("Window1.CanXCentre"));
-            Assert.IsType<ProgressDialogViewModel>(program.Dialogs.Shown.Last());
+            Assert.IsType<ProgressDialogViewModel>(_program.Dialogs.Shown.Last());
         }
 
         [Fact]
         public async Task ImmediateModeSendsEditsCutToBlackAndTestPatternAsTheyAreMade()
         {
-            var (program, page) = await StartOnDeviceAsync();
+            var page = await StartOnDeviceAsync();
             var wall = page.CurrentVideoWall;
             var window = (Window)wall.Sources.Single().Item;
 
             // Entering immediate mode sends the configuration first (its progress dialog closes when done).
             wall.IsInImmediateMode = true;
-            await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
+            await _program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
             Assert.True(wall.IsInImmediateMode);
 
             window.Alias = "Live";
@@ -305,6 +307,30 @@ namespace ObsaLix.Tests
             await wall.RunAsync("TestPatternGlobalToggle");
             await UntilAsync(() => _device.Get("Slot2.In1.TPG") == "TPG1" && _device.Get("Slot3.In2.TPG") == "TPG1");
             Assert.True(wall.IsTestPatternGlobalEnabled);
+        }
+
+        [Fact]
+        public async Task CutOneWallThenAllWallsToBlack()
+        {
+            var page = await StartOfflineAsync();
+            var first = page.CurrentVideoWall;
+            AddDisplayAndWindow(first);
+            page.CurrentVideoWall = page.VideoWalls[1];
+            var second = page.CurrentVideoWall;
+            second.GetNewOutput(second.AvailableOutputs.Single(), 100000, 100000);
+
+            await second.RunAsync("CutToBlack");
+            Assert.Equal(CutToBlack.On, second.WallLayout.OutputList.Single().CutToBlack);
+            Assert.Equal(AudioMute.On, second.WallCanvas.AudioMute);
+            Assert.Equal(CutToBlack.Off, first.WallLayout.OutputList.Single().CutToBlack);
+
+            var header = _program.Views.Shown.OfType<HeaderViewModel>().Single();
+            await header.RunAsync("GoDashboard");
+            var dashboard = (DashboardPageViewModel)header.CurrentPage;
+            await dashboard.RunAsync("CutAllToBlack");
+            var configuration = Mvx.Resolve<IConfigurationService>().Configuration;
+            Assert.All(configuration.Layouts.SelectMany(l => l.OutputList), o => Assert.Equal(CutToBlack.On, o.CutToBlack));
+            Assert.All(configuration.Canvases, c => Assert.Equal(AudioMute.On, c.AudioMute));
         }
 
         private static async Task UntilAsync(Func<bool> done)
