@@ -333,6 +333,49 @@ namespace ObsaLix.Tests
             Assert.All(configuration.Canvases, c => Assert.Equal(AudioMute.On, c.AudioMute));
         }
 
+        [Fact]
+        public async Task EdgeBlendTwoOverlappingProjectors()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            // Two projectors from the equipment library, the second dropped to overlap the first's right fifth.
+            var equipment = Mvx.Resolve<IEquipmentManagerService>();
+            var projector = equipment.CreateDefaultEquipmentDisplay("Projector");
+            projector.TypeOfDisplay = DisplayType.Projector;
+            foreach (var output in wall.AvailableOutputs.Take(2).ToList())
+            {
+                wall.GetNewOutput(output, 100000, 100000);
+                equipment.AssignEquipmentDisplay(projector, output);
+            }
+            var (left, right) = (wall.Displays[0], wall.Displays[1]);
+            right.SetLeft(left.Left + left.Width * 4 / 5);
+
+            await wall.RunAsync("ToggleProjectorAlignment");
+            Assert.True(wall.IsEdgeBlendModeEnabled);
+            Assert.True(wall.IsInImmediateMode);
+            var pair = wall.OverlapAreas.Single();
+            await pair.RunAsync("AddEdgeBlend");
+            var (o1, o2) = ((VideoOutputConnector)left.Item, (VideoOutputConnector)right.Item);
+            Assert.True(pair.IsEdgeBlendEnabled);
+            Assert.True(o1.RightOverlap > 0);
+            Assert.Equal(o1.RightOverlap, o2.LeftOverlap);
+
+            Select(left, right);
+            wall.EdgeBlendPropertiesViewModel.SCurve = 2.0;
+            wall.EdgeBlendPropertiesViewModel.GammaRed = 1.5;
+            Assert.Equal((2.0, 1.5), (o2.SCurve, o2.GammaRed));
+            await wall.EdgeBlendPropertiesViewModel.RunAsync("ResetEdgeBlend");
+            Assert.Equal((1.0, 1.0, 0), (o2.SCurve, o2.GammaRed, o2.LeftOverlap));
+
+            await pair.RunAsync("AddEdgeBlend");
+            await pair.RunAsync("RemoveEdgeBlend");
+            Assert.False(pair.IsEdgeBlendEnabled);
+            Assert.Equal((0, 0), (o1.RightOverlap, o2.LeftOverlap));
+
+            await wall.RunAsync("ToggleProjectorAlignment");
+            Assert.False(wall.IsEdgeBlendModeEnabled);
+            Assert.Empty(wall.OverlapAreas);
+        }
+
         private static async Task UntilAsync(Func<bool> done)
         {
             for (var i = 0; i < 100 && !done(); i++)
