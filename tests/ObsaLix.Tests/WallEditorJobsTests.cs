@@ -11,6 +11,7 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Audio;
 using ObsaLix.Core.ViewModels.Dialogs;
 using Xunit;
 
@@ -374,6 +375,34 @@ namespace ObsaLix.Tests
             await wall.RunAsync("ToggleProjectorAlignment");
             Assert.False(wall.IsEdgeBlendModeEnabled);
             Assert.Empty(wall.OverlapAreas);
+        }
+
+        [Fact]
+        public async Task RouteTheWallsAudioFromASourceOrAWindow()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var audio = wall.CanvasAudioPropertiesViewModel;
+            var canvas = wall.WallCanvas;
+            Assert.True(audio.SupportsAudio);
+            var (_, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+
+            var input = wall.Inputs[1];
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<FromSourceAudioInputViewModel>().Single(a => a.Channel == input);
+            Assert.Equal((CanvasAudioMode.FromSource, (InputConnector)input), (canvas.AudioMode, canvas.AudioSource));
+
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<FollowWindowAudioInputViewModel>().Single(a => a.Window == window);
+            Assert.Equal((CanvasAudioMode.FollowWindow, window.Number), (canvas.AudioMode, canvas.AudioFollowWindow));
+            Assert.True(window.IsAudioFollowed);
+
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<NoneAudioInputViewModel>().Single();
+            Assert.Same(InputConnector.NoInputConnector, canvas.AudioSource);
+            Assert.False(window.IsAudioFollowed);
+
+            // The window's own command picks it again, and the list follows.
+            await item.RunAsync("SelectWindowToFollow");
+            Assert.Equal(window.Number, canvas.AudioFollowWindow);
+            Assert.Same(window, ((FollowWindowAudioInputViewModel)audio.SelectedItem).Window);
         }
 
         private static async Task UntilAsync(Func<bool> done)
