@@ -13,6 +13,7 @@ using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
 using ObsaLix.Core.ViewModels.Audio;
 using ObsaLix.Core.ViewModels.Dialogs;
+using ObsaLix.Core.ViewModels.Equipment;
 using Xunit;
 
 namespace ObsaLix.Tests
@@ -403,6 +404,65 @@ namespace ObsaLix.Tests
             await item.RunAsync("SelectWindowToFollow");
             Assert.Equal(window.Number, canvas.AudioFollowWindow);
             Assert.Same(window, ((FollowWindowAudioInputViewModel)audio.SelectedItem).Window);
+        }
+
+        [Fact]
+        public async Task EquipmentLibraryCreatesEditsAssignsAndDeletesDisplaysAndSources()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var equipment = Mvx.Resolve<IEquipmentManagerService>();
+            var name = "Projector " + Guid.NewGuid();
+            await wall.RunAsync("AddDisplay");
+            var displays = (EquipmentDisplayListViewModel)_program.Views.Shown.Last();
+
+            await displays.RunAsync("CreateEquipment");
+            var details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name;
+            details.Item.TypeOfDisplay = DisplayType.Projector;
+            await details.RunAsync("Save");
+            var row = displays.DisplaysInventory.Single(r => r.Item.DeviceName == name);
+
+            // A second display under a name already in use is not kept.
+            await displays.RunAsync("CreateEquipment");
+            details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name;
+            await details.RunAsync("Save");
+            Assert.Single(equipment.DisplaysInventory, d => d.DeviceName == name);
+
+            await row.RunAsync("AssignDevice");
+            var assign = (AddDisplayViewModel)_program.Views.Shown.Last();
+            var output = wall.Outputs[3];
+            assign.SelectedSlot = output;
+            await assign.RunAsync("AddEquipment");
+            Assert.Equal((name, DisplayType.Projector), (output.Equipment, output.DisplayType));
+
+            await row.RunAsync("EditDevice");
+            details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name + " B";
+            await details.RunAsync("Save");
+            Assert.Equal(name + " B", output.Equipment);
+
+            _program.Dialogs.Confirm = message => true;
+            await row.RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.DisplaysInventory, d => d.DeviceName.StartsWith(name));
+            Assert.Equal("Off", output.Equipment);
+
+            await wall.RunAsync("AddSource");
+            var sources = (EquipmentSourcesListViewModel)_program.Views.Shown.Last();
+            await sources.RunAsync("CreateEquipment");
+            var source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.DeviceName = name;
+            await source.RunAsync("Save");
+            var sourceRow = sources.SourcesInventory.Single(r => r.Item.DeviceName == name);
+            await sourceRow.RunAsync("AssignDevice");
+            var assignSource = (AddSourceViewModel)_program.Views.Shown.Last();
+            var input = wall.Inputs[1];
+            assignSource.SelectedSlot = input;
+            await assignSource.RunAsync("AddEquipment");
+            Assert.Equal(name, input.Equipment);
+            await sourceRow.RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName == name);
+            await sources.RunAsync("Close");
         }
 
         private static async Task UntilAsync(Func<bool> done)
