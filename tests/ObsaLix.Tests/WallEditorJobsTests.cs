@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -76,10 +75,10 @@ namespace ObsaLix.Tests
         }
 
         /// <summary>Drops the output, then a window for the input, in the middle of the editor (the drag and drop of the trays).</summary>
-        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall, int output = 0, int input = 0)
+        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall)
         {
-            wall.GetNewOutput(wall.AvailableOutputs[output], 100000, 100000);
-            wall.GetNewWindowforInput(wall.Inputs[input], 100000, 100000);
+            wall.GetNewOutput(wall.AvailableOutputs[0], 100000, 100000);
+            wall.GetNewWindowforInput(wall.Inputs[0], 100000, 100000);
             return (wall.Displays.Last(), wall.Sources.Last());
         }
 
@@ -115,7 +114,7 @@ namespace ObsaLix.Tests
             Assert.Same(wall.WallCanvas, window.Canvas);
             // The best quality left on this wall up to the input's wish.
             Assert.Equal(input.DesiredWindowQuality, window.WDPQ);
-            Assert.Equal(wall.Sources.Single().Width, EquipmentWidth(input));
+            Assert.Equal(Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width, wall.Sources.Single().Width);
             Assert.True(wall.UsedBandwithValue > 0);
         }
 
@@ -456,13 +455,11 @@ namespace ObsaLix.Tests
             var sourceRow = sources.SourcesInventory.Single(r => r.Item.DeviceName == name);
             await sourceRow.RunAsync("AssignDevice");
             var assignSource = (AddSourceViewModel)_program.Views.Shown.Last();
-            var input = wall.Inputs[1];
-            assignSource.SelectedSlot = input;
+            assignSource.SelectedSlot = wall.Inputs[1];
             await assignSource.RunAsync("AddEquipment");
-            Assert.Equal(name, input.Equipment);
+            Assert.Equal(name, wall.Inputs[1].Equipment);
             await sourceRow.RunAsync("DeleteDevice");
             Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName == name);
-            await sources.RunAsync("Close");
         }
 
         private static async Task UntilAsync(Func<bool> done)
@@ -471,8 +468,5 @@ namespace ObsaLix.Tests
                 await Task.Delay(50);
             Assert.True(done());
         }
-
-        private static int EquipmentWidth(VideoInputConnector input) =>
-            Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
     }
 }
