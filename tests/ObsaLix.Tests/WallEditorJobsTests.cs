@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -11,7 +10,9 @@ using ObsaLix.Core.Model;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.Core.ViewModels.Audio;
 using ObsaLix.Core.ViewModels.Dialogs;
+using ObsaLix.Core.ViewModels.Equipment;
 using Xunit;
 
 namespace ObsaLix.Tests
@@ -21,6 +22,7 @@ namespace ObsaLix.Tests
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cmc");
         private StandInDevice _device;
+        private ProgramHarness _program;
 
         public void Dispose()
         {
@@ -28,7 +30,7 @@ namespace ObsaLix.Tests
             File.Delete(_file);
         }
 
-        /// <summary>A C3-540 file with a 4-output HDMI card and a 2-input DVI card, the program started on it.</summary>
+        /// <summary>A C3-540 file with a 4-output HDMI card, a 2-input DVI card and a 1-output 4K card, the program started on it.</summary>
         private async Task<WallEditorPageViewModel> StartOfflineAsync()
         {
             new ProgramHarness();
@@ -36,23 +38,24 @@ namespace ObsaLix.Tests
             configuration.Name = "Lobby";
             configuration.Slots[0].Card = configuration.ModelBuilder.Create<HDMI2K4OutputCard>(new { configuration });
             configuration.Slots[1].Card = configuration.ModelBuilder.Create<DVIU2InputCard>(new { configuration });
+            configuration.Slots[2].Card = configuration.ModelBuilder.Create<HDMI4K1OutputCard>(new { configuration });
             await Mvx.Resolve<IConfigurationService>().LoadAsync(configuration);
             await Mvx.Resolve<IConfigurationService>().SaveAsync(_file);
 
-            var program = new ProgramHarness();
-            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            program.Start(_file);
+            _program = new ProgramHarness();
+            var page = _program.Views.WaitForAsync<WallEditorPageViewModel>();
+            _program.Start(_file);
             return await page;
         }
 
         /// <summary>The program started, logged in to the stand-in from Home, its configuration read.</summary>
-        private async Task<(ProgramHarness, WallEditorPageViewModel)> StartOnDeviceAsync()
+        private async Task<WallEditorPageViewModel> StartOnDeviceAsync()
         {
             _device = new StandInDevice();
             _device.Start();
-            var program = new ProgramHarness();
-            program.Start();
-            program.Dialogs.Answer = async d =>
+            _program = new ProgramHarness();
+            _program.Start();
+            _program.Dialogs.Answer = async d =>
             {
                 if (d is LoginToDeviceDialogViewModel login)
                 {
@@ -64,18 +67,18 @@ namespace ObsaLix.Tests
                 else if (d is ConnectToDeviceDialogViewModel connect)
                     await connect.RunAsync("Read");
             };
-            var page = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
+            var page = _program.Views.WaitForAsync<WallEditorPageViewModel>();
+            var connecting = ((HomePageViewModel)_program.Views.CurrentPage).RunAsync("Connect");
             var shown = await page;
             await connecting;
-            return (program, shown);
+            return shown;
         }
 
         /// <summary>Drops the output, then a window for the input, in the middle of the editor (the drag and drop of the trays).</summary>
-        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall, int output = 0, int input = 0)
+        private static (EditorItem, EditorItem) AddDisplayAndWindow(VideoWallViewModel wall)
         {
-            wall.GetNewOutput(wall.AvailableOutputs[output], 100000, 100000);
-            wall.GetNewWindowforInput(wall.Inputs[input], 100000, 100000);
+            wall.GetNewOutput(wall.AvailableOutputs[0], 100000, 100000);
+            wall.GetNewWindowforInput(wall.Inputs[0], 100000, 100000);
             return (wall.Displays.Last(), wall.Sources.Last());
         }
 
@@ -111,7 +114,7 @@ namespace ObsaLix.Tests
             Assert.Same(wall.WallCanvas, window.Canvas);
             // The best quality left on this wall up to the input's wish.
             Assert.Equal(input.DesiredWindowQuality, window.WDPQ);
-            Assert.Equal(wall.Sources.Single().Width, EquipmentWidth(input));
+            Assert.Equal(Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width, wall.Sources.Single().Width);
             Assert.True(wall.UsedBandwithValue > 0);
         }
 
@@ -234,7 +237,7 @@ namespace ObsaLix.Tests
         public async Task DeletingAWindowThatAPresetUsesAsksFirst()
         {
             var wall = (await StartOfflineAsync()).CurrentVideoWall;
-            var dialogs = (TestInteractionService)Mvx.Resolve<IInteractionService>();
+            var dialogs = _program.Dialogs;
             var (display, item) = AddDisplayAndWindow(wall);
             var window = (Window)item.Item;
             // A preset recorded earlier on this wall moves the window.
@@ -266,7 +269,204 @@ namespace ObsaLix.Tests
             Assert.Equal(2, dialogs.Shown.Count);
         }
 
-        private static int EquipmentWidth(VideoInputConnector input) =>
-            Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width;
+        [Fact]
+        public async Task TakeSendsTheEditedWallToTheDevice()
+        {
+            var page = await StartOnDeviceAsync();
+            var wall = page.CurrentVideoWall;
+            var item = wall.Sources.Single();
+            var window = (Window)item.Item;
+            Select(item);
+            wall.TopLeftX = item.Left + (int)(10 * window.WallXPixelSize);
+            window.Alias = "Lectern";
+            Assert.Equal("MainWindow", _device.Get("Window1.Alias"));
+
+            Assert.True(page.CanExecuteTake);
+            await page.RunAsync("Take");
+
+            Assert.Equal("Lectern", _device.Get("Window1.Alias"));
+            Assert.Equal("2058", _device.Get("Window1.CanXCentre"));
+            Assert.IsType<ProgressDialogViewModel>(_program.Dialogs.Shown.Last());
+        }
+
+        [Fact]
+        public async Task ImmediateModeSendsEditsCutToBlackAndTestPatternAsTheyAreMade()
+        {
+            var page = await StartOnDeviceAsync();
+            var wall = page.CurrentVideoWall;
+            var window = (Window)wall.Sources.Single().Item;
+
+            // Entering immediate mode sends the configuration first (its progress dialog closes when done).
+            wall.IsInImmediateMode = true;
+            await _program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
+            Assert.True(wall.IsInImmediateMode);
+
+            window.Alias = "Live";
+            await UntilAsync(() => _device.Get("Window1.Alias") == "Live");
+            await wall.RunAsync("CutToBlack");
+            await UntilAsync(() => _device.Get("Slot1.Out1.CutToBlack") == "On" && _device.Get("Canvas1.AudioMute") == "On");
+            await wall.RunAsync("TestPatternGlobalToggle");
+            await UntilAsync(() => _device.Get("Slot2.In1.TPG") == "TPG1" && _device.Get("Slot3.In2.TPG") == "TPG1");
+            Assert.True(wall.IsTestPatternGlobalEnabled);
+        }
+
+        [Fact]
+        public async Task CutOneWallThenAllWallsToBlack()
+        {
+            var page = await StartOfflineAsync();
+            var first = page.CurrentVideoWall;
+            AddDisplayAndWindow(first);
+            page.CurrentVideoWall = page.VideoWalls[1];
+            var second = page.CurrentVideoWall;
+            second.GetNewOutput(second.AvailableOutputs.Single(), 100000, 100000);
+
+            await second.RunAsync("CutToBlack");
+            Assert.Equal(CutToBlack.On, second.WallLayout.OutputList.Single().CutToBlack);
+            Assert.Equal(AudioMute.On, second.WallCanvas.AudioMute);
+            Assert.Equal(CutToBlack.Off, first.WallLayout.OutputList.Single().CutToBlack);
+
+            var header = _program.Views.Shown.OfType<HeaderViewModel>().Single();
+            await header.RunAsync("GoDashboard");
+            var dashboard = (DashboardPageViewModel)header.CurrentPage;
+            await dashboard.RunAsync("CutAllToBlack");
+            var configuration = Mvx.Resolve<IConfigurationService>().Configuration;
+            Assert.All(configuration.Layouts.SelectMany(l => l.OutputList), o => Assert.Equal(CutToBlack.On, o.CutToBlack));
+            Assert.All(configuration.Canvases, c => Assert.Equal(AudioMute.On, c.AudioMute));
+        }
+
+        [Fact]
+        public async Task EdgeBlendTwoOverlappingProjectors()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            // Two projectors from the equipment library, the second dropped to overlap the first's right fifth.
+            var equipment = Mvx.Resolve<IEquipmentManagerService>();
+            var projector = equipment.CreateDefaultEquipmentDisplay("Projector");
+            projector.TypeOfDisplay = DisplayType.Projector;
+            foreach (var output in wall.AvailableOutputs.Take(2).ToList())
+            {
+                wall.GetNewOutput(output, 100000, 100000);
+                equipment.AssignEquipmentDisplay(projector, output);
+            }
+            var (left, right) = (wall.Displays[0], wall.Displays[1]);
+            right.SetLeft(left.Left + left.Width * 4 / 5);
+
+            await wall.RunAsync("ToggleProjectorAlignment");
+            Assert.True(wall.IsEdgeBlendModeEnabled);
+            Assert.True(wall.IsInImmediateMode);
+            var pair = wall.OverlapAreas.Single();
+            await pair.RunAsync("AddEdgeBlend");
+            var (o1, o2) = ((VideoOutputConnector)left.Item, (VideoOutputConnector)right.Item);
+            Assert.True(pair.IsEdgeBlendEnabled);
+            Assert.True(o1.RightOverlap > 0);
+            Assert.Equal(o1.RightOverlap, o2.LeftOverlap);
+
+            Select(left, right);
+            wall.EdgeBlendPropertiesViewModel.SCurve = 2.0;
+            wall.EdgeBlendPropertiesViewModel.GammaRed = 1.5;
+            Assert.Equal((2.0, 1.5), (o2.SCurve, o2.GammaRed));
+            await wall.EdgeBlendPropertiesViewModel.RunAsync("ResetEdgeBlend");
+            Assert.Equal((1.0, 1.0, 0), (o2.SCurve, o2.GammaRed, o2.LeftOverlap));
+
+            await pair.RunAsync("AddEdgeBlend");
+            await pair.RunAsync("RemoveEdgeBlend");
+            Assert.False(pair.IsEdgeBlendEnabled);
+            Assert.Equal((0, 0), (o1.RightOverlap, o2.LeftOverlap));
+
+            await wall.RunAsync("ToggleProjectorAlignment");
+            Assert.False(wall.IsEdgeBlendModeEnabled);
+            Assert.Empty(wall.OverlapAreas);
+        }
+
+        [Fact]
+        public async Task RouteTheWallsAudioFromASourceOrAWindow()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var audio = wall.CanvasAudioPropertiesViewModel;
+            var canvas = wall.WallCanvas;
+            Assert.True(audio.SupportsAudio);
+            var (_, item) = AddDisplayAndWindow(wall);
+            var window = (Window)item.Item;
+
+            var input = wall.Inputs[1];
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<FromSourceAudioInputViewModel>().Single(a => a.Channel == input);
+            Assert.Equal((CanvasAudioMode.FromSource, (InputConnector)input), (canvas.AudioMode, canvas.AudioSource));
+
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<FollowWindowAudioInputViewModel>().Single(a => a.Window == window);
+            Assert.Equal((CanvasAudioMode.FollowWindow, window.Number), (canvas.AudioMode, canvas.AudioFollowWindow));
+            Assert.True(window.IsAudioFollowed);
+
+            audio.SelectedItem = audio.AudioInputViewModels.OfType<NoneAudioInputViewModel>().Single();
+            Assert.Same(InputConnector.NoInputConnector, canvas.AudioSource);
+            Assert.False(window.IsAudioFollowed);
+
+            // The window's own command picks it again, and the list follows.
+            await item.RunAsync("SelectWindowToFollow");
+            Assert.Equal(window.Number, canvas.AudioFollowWindow);
+            Assert.Same(window, ((FollowWindowAudioInputViewModel)audio.SelectedItem).Window);
+        }
+
+        [Fact]
+        public async Task EquipmentLibraryCreatesEditsAssignsAndDeletesDisplaysAndSources()
+        {
+            var wall = (await StartOfflineAsync()).CurrentVideoWall;
+            var equipment = Mvx.Resolve<IEquipmentManagerService>();
+            var name = "Projector " + Guid.NewGuid();
+            await wall.RunAsync("AddDisplay");
+            var displays = (EquipmentDisplayListViewModel)_program.Views.Shown.Last();
+
+            await displays.RunAsync("CreateEquipment");
+            var details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name;
+            details.Item.TypeOfDisplay = DisplayType.Projector;
+            await details.RunAsync("Save");
+            var row = displays.DisplaysInventory.Single(r => r.Item.DeviceName == name);
+
+            // A second display under a name already in use is not kept.
+            await displays.RunAsync("CreateEquipment");
+            details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name;
+            await details.RunAsync("Save");
+            Assert.Single(equipment.DisplaysInventory, d => d.DeviceName == name);
+
+            await row.RunAsync("AssignDevice");
+            var assign = (AddDisplayViewModel)_program.Views.Shown.Last();
+            var output = wall.Outputs[3];
+            assign.SelectedSlot = output;
+            await assign.RunAsync("AddEquipment");
+            Assert.Equal((name, DisplayType.Projector), (output.Equipment, output.DisplayType));
+
+            await row.RunAsync("EditDevice");
+            details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name + " B";
+            await details.RunAsync("Save");
+            Assert.Equal(name + " B", output.Equipment);
+
+            _program.Dialogs.Confirm = message => true;
+            await row.RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.DisplaysInventory, d => d.DeviceName.StartsWith(name));
+            Assert.Equal("Off", output.Equipment);
+
+            await wall.RunAsync("AddSource");
+            var sources = (EquipmentSourcesListViewModel)_program.Views.Shown.Last();
+            await sources.RunAsync("CreateEquipment");
+            var source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.DeviceName = name;
+            await source.RunAsync("Save");
+            var sourceRow = sources.SourcesInventory.Single(r => r.Item.DeviceName == name);
+            await sourceRow.RunAsync("AssignDevice");
+            var assignSource = (AddSourceViewModel)_program.Views.Shown.Last();
+            assignSource.SelectedSlot = wall.Inputs[1];
+            await assignSource.RunAsync("AddEquipment");
+            Assert.Equal(name, wall.Inputs[1].Equipment);
+            await sourceRow.RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName == name);
+        }
+
+        private static async Task UntilAsync(Func<bool> done)
+        {
+            for (var i = 0; i < 100 && !done(); i++)
+                await Task.Delay(50);
+            Assert.True(done());
+        }
     }
 }
