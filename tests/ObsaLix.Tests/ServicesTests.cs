@@ -70,6 +70,8 @@ namespace ObsaLix.Tests
 
             Assert.Equal(Enumerable.Range(1, new C3540ProductVariant().NumberOfSlots), configuration.Slots.Select(s => s.Number));
             Assert.All(configuration.Slots, s => Assert.IsType<NoCard>(s.Card));
+            // The standard resolutions come from the embedded list, the 4K one the default 4K source needs among them.
+            Assert.Contains(configuration.Resources.Resolutions, r => r.Name == "3840x2160p60" && r.HTotal == 4400 && r.VTotal == 2250);
         }
 
         [Theory]
