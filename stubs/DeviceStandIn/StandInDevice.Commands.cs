@@ -81,6 +81,9 @@ namespace DeviceStandIn
                 case "ListFonts":
                     return Done(cmd, Children(_live, target).Where(c => c.Value != null).Select(c => c.Value));
                 case "ListResolutions":
+                    // A media channel that plays fewer resolutions names them under its own Resolutions node.
+                    if (Children(_live, target + ".Resolutions").Any())
+                        return Done(cmd, Children(_live, target + ".Resolutions").Select(c => c.Value));
                     return Done(cmd, Children(_live, "Resolutions").Select(c => Get($"Resolutions.{c.Name}.Name")).Where(n => n != null));
                 case "BackupToSDCard":
                     _backup = Copy(_live);

@@ -11,6 +11,7 @@ using ObsaLix.Core.ViewModels;
 using ObsaLix.Core.ViewModels.ConfigurationEditor;
 using ObsaLix.Core.ViewModels.Dialogs;
 using ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels;
+using ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewModels;
 using ObsaLix.Core.ViewModels.Settings;
 using Xunit;
 
@@ -219,6 +220,119 @@ namespace ObsaLix.Tests
             Assert.Equal("Saved", _device.Get("Playlists.Playlist2.Name"));
             Assert.Contains("Playlists.Playlist2.Save()", _device.Received);
             Assert.Null(_device.Get("Slot3.In1.QueueItems.Item1"));
+        }
+
+        /// <summary>The manager's playlist list, shown.</summary>
+        private static async Task<PlaylistsMediaProviderViewModel> PlaylistsAsync(ManagePlaylistsDialogViewModel manager)
+        {
+            var playlists = manager.MediaBrowser.ProvidersViewModels.OfType<PlaylistsMediaProviderViewModel>().Single();
+            manager.MediaBrowser.SelectedItem = playlists;
+            await Until(() => !playlists.IsLoading && Names(playlists).Length > 0);
+            return playlists;
+        }
+
+        [Fact]
+        public async Task StoredPlaylistsAreAddedEditedFilledSavedAndRemoved()
+        {
+            _answer = async d =>
+            {
+                if (d is AddEditPlaylistDialogViewModel playlist)
+                {
+                    playlist.Name = playlist.Editing ? "Renamed" : "Promo";
+                    await playlist.RunAsync("Accept");
+                }
+                else if (d is EditQueueItemDialogViewModel item)
+                {
+                    item.ItemDuration = TimeSpan.FromSeconds(15);
+                    await item.RunAsync("Update");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+            string[] names = null;
+
+            await ManageChannel1Async(async manager =>
+            {
+                var video = (IPlaylistDroppableItem)((dynamic)manager.MediaBrowser.SelectedItem).Items[0];
+                var playlists = await PlaylistsAsync(manager);
+                await playlists.RunAsync("AddPlaylist");
+                var promo = (PlaylistMediaBrowserItemViewModel)playlists.SelectedItem;
+                Assert.Equal(new[] { "Loop", "Promo" }, Names(playlists));
+                await promo.RunAsync("PlaylistEdit");
+                await Until(() => _device.Received.Count(c => c == "Playlists.Playlist2.Save()") == 2);
+
+                manager.ShowPlaylistDetails = false;
+                await promo.RunAsync("PlaylistShowDetails");
+                Assert.True(manager.ShowPlaylistDetails);
+
+                var items = promo.Item.Item.Items;
+                for (var i = 0; i < 2; i++)
+                    promo.PreviewDropCommand.Execute(new ActiveQueueDropContext { ActiveQueueItem = video, InsertIndex = i, PlaylistItemDragBehviour = PlaylistItemDragBehviour.Insert });
+                await Until(() => items.Count == 2);
+                promo.SelectedItem = items[0];
+                await promo.RunAsync("PlaylistEditSelectedItem");
+                Assert.Equal(15, items[0].Duration);
+                promo.SelectedItem = items[1];
+                await promo.RunAsync("PlaylistRemoveItem");
+                Assert.Single(items);
+                await promo.RunAsync("PlaylistClearItems");
+                Assert.Empty(items);
+                await promo.RunAsync("PlaylistSave");
+                Assert.False(promo.HasUnsavedChanges);
+
+                await promo.RunAsync("PlaylistRemove");
+                await Until(() => Names(playlists).Length == 1);
+                names = Names(playlists);
+            });
+
+            Assert.Equal(new[] { "Loop" }, names);
+            Assert.Equal(new[] { "Playlists.Playlist2.Name = Promo", "Playlists.Playlist2.Name = Renamed" }, _device.Received.Where(c => c.StartsWith("Playlists.Playlist2.Name")));
+            Assert.Contains("Playlists.Playlist2.ReplaceItem(1,8,\"promo.mp4\",\"file:///usb0/promo.mp4\",15,Auto,0,0)", _device.Received);
+            Assert.Contains("Playlists.Playlist2.RemoveItem(2)", _device.Received);
+            Assert.Contains("Playlists.Playlist2.ClearItems()", _device.Received);
+            Assert.Contains("Playlists.Playlist2.Remove()", _device.Received);
+            Assert.Null(_device.Get("Playlists.Playlist2.Name"));
+        }
+
+        [Fact]
+        public async Task LoadingAPlaylistWarnsOfAQueueInUseAndOfChannel2sResolutions()
+        {
+            SeedQueue();
+            _device.Set("Slot3.In1.ActiveQueue.Status", "Paused");
+            _device.Set("Slot3.In2.ActiveQueue.Resolutions.Resolution1", "1920x1080p60");
+            _device.Set("Playlists.Playlist2.Name", "UHD");
+            _device.Set("Playlists.Playlist2.Slot", "Slot3");
+            _device.Set("Playlists.Playlist2.Resolution", "3840x2160p30");
+            var warnings = new System.Collections.Generic.List<string>();
+            var reply = "Negative";
+            _answer = d =>
+            {
+                warnings.Add(d.Title);
+                return d.RunAsync(reply);
+            };
+            PlaylistMediaBrowserItemViewModel Playlist(PlaylistsMediaProviderViewModel list, string name) =>
+                list.Items.OfType<PlaylistMediaBrowserItemViewModel>().Single(p => p.Item.Name == name);
+
+            await ManageChannel1Async(async manager =>
+            {
+                var queue = manager.ActiveQueueViewModel;
+                await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2);
+                var loop = Playlist(await PlaylistsAsync(manager), "Loop");
+                await loop.RunAsync("PlaylistLoad");
+                reply = "Affirmative";
+                await loop.RunAsync("PlaylistLoadAndPlay");
+                await Until(() => queue.ActiveQueue.Items.Select(i => i.Name).SequenceEqual(new[] { "intro.mp4" }) && queue.PlayingText == "playing");
+            });
+            var slot = await Slot3Async();
+            await ManageAsync(() => slot.RunAsync("ManagePlayer", "2"), async manager =>
+            {
+                await Playlist(await PlaylistsAsync(manager), "UHD").RunAsync("PlaylistLoad");
+            });
+
+            Assert.Equal(new[] { "Load Playlist on Slot3.In1", "Load and Play Playlist on Slot3.In1", "Load Playlist on Channel 2" }, warnings);
+            Assert.Equal(new[] { "Slot3.In1.ActiveQueue.LoadPlaylist(Playlists.Playlist1)", "Slot3.In2.ActiveQueue.LoadPlaylist(Playlists.Playlist2)" },
+                _device.Received.Where(c => c.Contains("LoadPlaylist")));
+            Assert.Equal("Playing", _device.Get("Slot3.In1.ActiveQueue.Status"));
         }
     }
 }
