@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Model.Playlists;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Stores.IO;
@@ -26,6 +27,7 @@ namespace ObsaLix.Tests
         public MediaPlayerJobsTests()
         {
             _device.Start();
+            Mvx.RegisterSingleton<IClipboardService>(new Clipboard());
             // The device's playlist slots are read through the reply cache: drop what earlier runs cached.
             foreach (var cache in Directory.GetDirectories(Mvx.Resolve<IFileStore>().GetOrCreateDirectoryInMyDocuments(""), "Cache*"))
                 Directory.Delete(cache, true);
@@ -34,6 +36,21 @@ namespace ObsaLix.Tests
         public void Dispose()
         {
             _device.Dispose();
+        }
+
+        /// <summary>Stands for the WPF clipboard service (its IDs, its message on a change).</summary>
+        private class Clipboard : IClipboardService
+        {
+            private string _text = "";
+            public string CopyID => "CG2 COPY";
+            public string CutID => "CG2 MOVE";
+            public string GetText() => _text;
+
+            public void SetText(string value)
+            {
+                _text = value;
+                Mvx.Resolve<IMvxMessenger>().Publish(new ClipboardSetMessage(this));
+            }
         }
 
         /// <summary>Home, Connect: log in to 127.0.0.1 as admin and Read, which lands on the wall editor.</summary>
@@ -104,7 +121,9 @@ namespace ObsaLix.Tests
             Assert.True(condition());
         }
 
-        private static string[] Names(dynamic provider) => ((System.Collections.IEnumerable)provider.Items).Cast<dynamic>().Select(i => (string)i.Item.Name).ToArray();
+        /// <summary>The names a provider lists, in order.</summary>
+        private static string[] Names(dynamic provider) =>
+            ((System.Collections.IEnumerable)provider.Items).Cast<IMediaBrowserItemViewModel>().Select(i => i.Item.Name).OrderBy(n => n, StringComparer.Ordinal).ToArray();
 
         [Fact]
         public async Task ManagerOpensForAWindowsInputAndFromTheCardConfiguration()
@@ -333,6 +352,83 @@ namespace ObsaLix.Tests
             Assert.Equal(new[] { "Slot3.In1.ActiveQueue.LoadPlaylist(Playlists.Playlist1)", "Slot3.In2.ActiveQueue.LoadPlaylist(Playlists.Playlist2)" },
                 _device.Received.Where(c => c.Contains("LoadPlaylist")));
             Assert.Equal("Playing", _device.Get("Slot3.In1.ActiveQueue.Status"));
+        }
+
+        /// <summary>The media card's files in the stand-in's tree, as full paths.</summary>
+        private string[] Files() => Enumerable.Range(1, 50).Select(n => _device.Get($"Slot3.Storage.Files.File{n}")).Where(f => f != null)
+            .Select(f => f.Split(',')[1].Trim('"')).OrderBy(f => f).ToArray();
+
+        /// <summary>Shows the provider and waits for its listing.</summary>
+        private static async Task<T> ShowAsync<T>(ManagePlaylistsDialogViewModel manager, params string[] names) where T : IMediaProviderViewModel
+        {
+            var provider = manager.MediaBrowser.ProvidersViewModels.OfType<T>().Single();
+            manager.MediaBrowser.SelectedItem = provider;
+            await Until(() => Names(provider).SequenceEqual(names));
+            return provider;
+        }
+
+        private static BaseViewModel Item(object provider, string name) =>
+            ((System.Collections.IEnumerable)((dynamic)provider).Items).Cast<IMediaBrowserItemViewModel>().Single(i => i.Item.Name == name) as BaseViewModel;
+
+        [Fact]
+        public async Task InternalDriveFoldersAreMadeAndItemsCutPastedRenamedAndDeleted()
+        {
+            var folderName = "clips";
+            var errors = new System.Collections.Generic.List<string>();
+            _answer = async d =>
+            {
+                if (d is FileSystenItemDialogViewModel name)
+                {
+                    name.Text = folderName;
+                    await name.RunAsync("Accept");
+                }
+                else if (d is DeleteAllItemsDialogViewModel all)
+                {
+                    all.HasConfirmed = true;
+                    await all.RunAsync("Accept");
+                }
+                else
+                {
+                    if (d.Title != "Delete") errors.Add(((MessageDialogViewModel)d).Message);
+                    await d.RunAsync("Affirmative");
+                }
+            };
+
+            await ManageChannel1Async(async manager =>
+            {
+                var drive = await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "clips", "logo.png");
+                await drive.RunAsync("NewFolder");
+                Assert.Equal("The destination already contains a folder named '/usr0/clips'.\n\nRename the folder and try again.", errors.Single());
+                folderName = "stills";
+                await drive.RunAsync("NewFolder");
+                await Until(() => Names(drive).SequenceEqual(new[] { "clips", "logo.png", "stills" }));
+
+                await Item(drive, "logo.png").RunAsync("CutItemToClipboard");
+                await Item(drive, "stills").RunAsync("Navigate");
+                await Until(() => drive.Path == "/usr0/stills");
+                await drive.RunAsync("PasteFromClipboard");
+                await Until(() => Names(drive).SequenceEqual(new[] { "logo.png" }));
+                await drive.RunAsync("NavigateUp");
+                await Until(() => Names(drive).SequenceEqual(new[] { "clips", "stills" }));
+
+                folderName = "videos";
+                await Item(drive, "clips").RunAsync("RenameItem");
+                await Until(() => Names(drive).SequenceEqual(new[] { "stills", "videos" }));
+                await Item(drive, "stills").RunAsync("DeleteItem");
+                await Until(() => Names(drive).SequenceEqual(new[] { "videos" }));
+                Assert.Equal(new[] { "/usb0/promo.mp4", "/usr0/videos", "/usr0/videos/intro.mp4" }, Files());
+
+                await drive.RunAsync("DeleteAllItems");
+                await Until(() => Names(drive).Length == 0);
+            });
+
+            Assert.Equal(new[] { "/usb0/promo.mp4" }, Files());
+            Assert.Equal(new[]
+            {
+                "Slot3.Storage.Local.CreateDirectory(\"/usr0/clips\")", "Slot3.Storage.Local.CreateDirectory(\"/usr0/stills\")",
+                "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
+                "Slot3.Storage.Local.Delete(\"/usr0/stills\")", "Slot3.Storage.Local.Delete(\"/usr0/videos\")",
+            }, _device.Received.Where(c => c.StartsWith("Slot3.Storage.Local.") && !c.Contains("ListDirectory")));
         }
     }
 }
