@@ -121,9 +121,26 @@ namespace ObsaLix.Tests
             Assert.True(condition());
         }
 
-        /// <summary>The names a provider lists, in order.</summary>
-        private static string[] Names(dynamic provider) =>
-            ((System.Collections.IEnumerable)provider.Items).Cast<IMediaBrowserItemViewModel>().Select(i => i.Item.Name).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+        /// <summary>The names a provider lists, sorted.</summary>
+        private static string[] Names(object provider) =>
+            ((System.Collections.IEnumerable)((dynamic)provider).Items).Cast<IMediaBrowserItemViewModel>().Select(i => i.Item.Name).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+
+        /// <summary>The entry of that name in a provider's list.</summary>
+        private static BaseViewModel Item(object provider, string name) =>
+            ((System.Collections.IEnumerable)((dynamic)provider).Items).Cast<IMediaBrowserItemViewModel>().Single(i => i.Item.Name == name) as BaseViewModel;
+
+        /// <summary>Shows the provider and waits for its listing.</summary>
+        private static async Task<T> ShowAsync<T>(ManagePlaylistsDialogViewModel manager, params string[] names) where T : IMediaProviderViewModel
+        {
+            var provider = manager.MediaBrowser.ProvidersViewModels.OfType<T>().Single();
+            manager.MediaBrowser.SelectedItem = provider;
+            await Until(() => Names(provider).SequenceEqual(names));
+            return provider;
+        }
+
+        /// <summary>The media card's files in the stand-in's tree, as full paths.</summary>
+        private string[] Files() => Enumerable.Range(1, 50).Select(n => _device.Get($"Slot3.Storage.Files.File{n}")).Where(f => f != null)
+            .Select(f => f.Split(',')[1].Trim('"')).OrderBy(f => f, StringComparer.Ordinal).ToArray();
 
         [Fact]
         public async Task ManagerOpensForAWindowsInputAndFromTheCardConfiguration()
@@ -135,9 +152,9 @@ namespace ObsaLix.Tests
             var fromWindow = await ManageAsync(() => window.RunAsync("ManagePlaylists"), async manager =>
             {
                 // The browser opens on the USB drive; the internal drive lists its folders first.
-                await Until(() => Names(manager.MediaBrowser.SelectedItem).Length == 1);
-                manager.MediaBrowser.SelectedItem = manager.MediaBrowser.ProvidersViewModels.OfType<InternalStorageMediaProviderViewModel>().Single();
-                await Until(() => Names(manager.MediaBrowser.SelectedItem).Length == 2);
+                Assert.IsType<USBMediaProviderViewModel>(manager.MediaBrowser.SelectedItem);
+                await ShowAsync<USBMediaProviderViewModel>(manager, "promo.mp4");
+                await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "clips", "logo.png");
             });
             Assert.Equal("Slot3.In2", fromWindow.Channel.FullName);
             Assert.True(fromWindow.IsModuleReady);
@@ -206,10 +223,10 @@ namespace ObsaLix.Tests
             {
                 var queue = manager.ActiveQueueViewModel;
                 string[] Queue() => queue.ActiveQueue.Items.OrderBy(i => i.Index).Select(i => i.Name).ToArray();
-                await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2 && Names(manager.MediaBrowser.SelectedItem).Length == 1);
+                await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2);
 
                 // Drag the USB drive's video to the end of the queue, then to its top.
-                var video = (IPlaylistDroppableItem)((dynamic)manager.MediaBrowser.SelectedItem).Items[0];
+                var video = (IPlaylistDroppableItem)Item(await ShowAsync<USBMediaProviderViewModel>(manager, "promo.mp4"), "promo.mp4");
                 queue.PreviewDropCommand.Execute(new ActiveQueueDropContext { ActiveQueueItem = video, InsertIndex = 2, PlaylistItemDragBehviour = PlaylistItemDragBehviour.Insert });
                 await Until(() => Queue().SequenceEqual(new[] { "intro.mp4", "logo.png", "promo.mp4" }));
                 queue.PreviewDropCommand.Execute(new ActiveQueueDropContext { ActiveQueueItem = (IPlaylistDroppableItem)queue.ActiveQueue.Items.Single(i => i.Index == 3), InsertIndex = 0, PlaylistItemDragBehviour = PlaylistItemDragBehviour.Move });
@@ -226,7 +243,7 @@ namespace ObsaLix.Tests
 
                 await queue.RunAsync("ActiveQueueSaveAsPlaylist");
                 var playlists = manager.MediaBrowser.ProvidersViewModels.OfType<PlaylistsMediaProviderViewModel>().Single();
-                await Until(() => Names(playlists).Contains("Saved") && _device.Get("Playlists.Playlist2.Items.Item2") != null);
+                await Until(() => Names(playlists).SequenceEqual(new[] { "Loop", "Saved" }) && _device.Received.Count(c => c == "Playlists.Playlist2.Save()") == 2);
 
                 await queue.RunAsync("ActiveQueueClearQueue");
                 Assert.Empty(Queue());
@@ -237,17 +254,8 @@ namespace ObsaLix.Tests
             Assert.Contains("Slot3.In1.ActiveQueue.RemoveItem(3)", _device.Received);
             Assert.Contains("Slot3.In1.ActiveQueue.ReplaceItem(1,8,\"NULL\",\"file:///usb0/promo.mp4\",30,Auto,0,0)", _device.Received);
             Assert.Equal("Saved", _device.Get("Playlists.Playlist2.Name"));
-            Assert.Contains("Playlists.Playlist2.Save()", _device.Received);
+            Assert.NotNull(_device.Get("Playlists.Playlist2.Items.Item2"));
             Assert.Null(_device.Get("Slot3.In1.QueueItems.Item1"));
-        }
-
-        /// <summary>The manager's playlist list, shown.</summary>
-        private static async Task<PlaylistsMediaProviderViewModel> PlaylistsAsync(ManagePlaylistsDialogViewModel manager)
-        {
-            var playlists = manager.MediaBrowser.ProvidersViewModels.OfType<PlaylistsMediaProviderViewModel>().Single();
-            manager.MediaBrowser.SelectedItem = playlists;
-            await Until(() => !playlists.IsLoading && Names(playlists).Length > 0);
-            return playlists;
         }
 
         [Fact]
@@ -272,8 +280,8 @@ namespace ObsaLix.Tests
 
             await ManageChannel1Async(async manager =>
             {
-                var video = (IPlaylistDroppableItem)((dynamic)manager.MediaBrowser.SelectedItem).Items[0];
-                var playlists = await PlaylistsAsync(manager);
+                var video = (IPlaylistDroppableItem)Item(await ShowAsync<USBMediaProviderViewModel>(manager, "promo.mp4"), "promo.mp4");
+                var playlists = await ShowAsync<PlaylistsMediaProviderViewModel>(manager, "Loop");
                 await playlists.RunAsync("AddPlaylist");
                 var promo = (PlaylistMediaBrowserItemViewModel)playlists.SelectedItem;
                 Assert.Equal(new[] { "Loop", "Promo" }, Names(playlists));
@@ -329,14 +337,12 @@ namespace ObsaLix.Tests
                 warnings.Add(d.Title);
                 return d.RunAsync(reply);
             };
-            PlaylistMediaBrowserItemViewModel Playlist(PlaylistsMediaProviderViewModel list, string name) =>
-                list.Items.OfType<PlaylistMediaBrowserItemViewModel>().Single(p => p.Item.Name == name);
 
             await ManageChannel1Async(async manager =>
             {
                 var queue = manager.ActiveQueueViewModel;
                 await Until(() => !queue.IsLoading && queue.ActiveQueueItemsCount == 2);
-                var loop = Playlist(await PlaylistsAsync(manager), "Loop");
+                var loop = Item(await ShowAsync<PlaylistsMediaProviderViewModel>(manager, "Loop", "UHD"), "Loop");
                 await loop.RunAsync("PlaylistLoad");
                 reply = "Affirmative";
                 await loop.RunAsync("PlaylistLoadAndPlay");
@@ -345,7 +351,7 @@ namespace ObsaLix.Tests
             var slot = await Slot3Async();
             await ManageAsync(() => slot.RunAsync("ManagePlayer", "2"), async manager =>
             {
-                await Playlist(await PlaylistsAsync(manager), "UHD").RunAsync("PlaylistLoad");
+                await Item(await ShowAsync<PlaylistsMediaProviderViewModel>(manager, "Loop", "UHD"), "UHD").RunAsync("PlaylistLoad");
             });
 
             Assert.Equal(new[] { "Load Playlist on Slot3.In1", "Load and Play Playlist on Slot3.In1", "Load Playlist on Channel 2" }, warnings);
@@ -353,22 +359,6 @@ namespace ObsaLix.Tests
                 _device.Received.Where(c => c.Contains("LoadPlaylist")));
             Assert.Equal("Playing", _device.Get("Slot3.In1.ActiveQueue.Status"));
         }
-
-        /// <summary>The media card's files in the stand-in's tree, as full paths.</summary>
-        private string[] Files() => Enumerable.Range(1, 50).Select(n => _device.Get($"Slot3.Storage.Files.File{n}")).Where(f => f != null)
-            .Select(f => f.Split(',')[1].Trim('"')).OrderBy(f => f).ToArray();
-
-        /// <summary>Shows the provider and waits for its listing.</summary>
-        private static async Task<T> ShowAsync<T>(ManagePlaylistsDialogViewModel manager, params string[] names) where T : IMediaProviderViewModel
-        {
-            var provider = manager.MediaBrowser.ProvidersViewModels.OfType<T>().Single();
-            manager.MediaBrowser.SelectedItem = provider;
-            await Until(() => Names(provider).SequenceEqual(names));
-            return provider;
-        }
-
-        private static BaseViewModel Item(object provider, string name) =>
-            ((System.Collections.IEnumerable)((dynamic)provider).Items).Cast<IMediaBrowserItemViewModel>().Single(i => i.Item.Name == name) as BaseViewModel;
 
         [Fact]
         public async Task InternalDriveFoldersAreMadeAndItemsCutPastedRenamedAndDeleted()
@@ -429,6 +419,53 @@ namespace ObsaLix.Tests
                 "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
                 "Slot3.Storage.Local.Delete(\"/usr0/stills\")", "Slot3.Storage.Local.Delete(\"/usr0/videos\")",
             }, _device.Received.Where(c => c.StartsWith("Slot3.Storage.Local.") && !c.Contains("ListDirectory")));
+        }
+
+        [Fact]
+        public async Task UsbFilesAreCopiedToTheInternalDriveOrReplaceIt()
+        {
+            _answer = async d =>
+            {
+                if (d is ReplaceAllItemsDialogViewModel replace)
+                {
+                    replace.HasConfirmed = true;
+                    await replace.RunAsync("Accept");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+
+            await ManageChannel1Async(async manager =>
+            {
+                var usb = await ShowAsync<USBMediaProviderViewModel>(manager, "promo.mp4");
+                usb.SelectedItem = (IMediaBrowserItemViewModel)Item(usb, "promo.mp4");
+                await usb.RunAsync("CopyToClipboard");
+                await usb.RunAsync("RefreshItems");
+                await usb.RunAsync("NavigateUp");
+                await Until(() => Names(usb).SequenceEqual(new[] { "promo.mp4" }));
+
+                var drive = await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "clips", "logo.png");
+                await drive.RunAsync("PasteFromClipboard");
+                await Until(() => Names(drive).SequenceEqual(new[] { "clips", "logo.png", "promo.mp4" }));
+                await Item(drive, "clips").RunAsync("Navigate");
+                await Until(() => Names(drive).SequenceEqual(new[] { "intro.mp4" }));
+
+                // Copy to internal goes to the folder the internal drive shows.
+                usb = await ShowAsync<USBMediaProviderViewModel>(manager, "promo.mp4");
+                await Item(usb, "promo.mp4").RunAsync("CopyToInternal");
+                await Until(() => Files().Contains("/usr0/clips/promo.mp4"));
+
+                await usb.RunAsync("ReplaceAllItemsOnInternal");
+                await Until(() => Files().SequenceEqual(new[] { "/usb0/promo.mp4", "/usr0/promo.mp4" }));
+                await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "promo.mp4");
+            });
+
+            Assert.Equal(new[]
+            {
+                "Slot3.Storage.USB.Copy(\"/usb0/promo.mp4\",\"/usr0/promo.mp4\")", "Slot3.Storage.USB.Copy(\"/usb0/promo.mp4\",\"/usr0/clips/promo.mp4\")",
+                "Slot3.Storage.Local.Delete(\"/usr0/clips\")", "Slot3.Storage.Local.Delete(\"/usr0/logo.png\")", "Slot3.Storage.Local.Delete(\"/usr0/promo.mp4\")",
+                "Slot3.Storage.USB.Copy(\"/usb0/promo.mp4\",\"/usr0/promo.mp4\")",
+            }, _device.Received.Where(c => c.StartsWith("Slot3.Storage.") && c.EndsWith(")") && !c.Contains("ListDirectory")));
         }
     }
 }
