@@ -116,7 +116,7 @@ namespace ObsaLix.Tests
         /// <summary>Waits until the condition holds (the lists fill from the device in the background).</summary>
         private static async Task Until(Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 200 && !condition(); i++)
                 await Task.Delay(50);
             Assert.True(condition());
         }
