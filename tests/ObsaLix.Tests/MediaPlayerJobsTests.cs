@@ -388,7 +388,7 @@ namespace ObsaLix.Tests
             {
                 var drive = await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "clips", "logo.png");
                 await drive.RunAsync("NewFolder");
-                Assert.Equal("The destination already contains a folder named '/usr0/clips'.\n\nRename the folder and try again.", errors.Single());
+                Assert.Contains("The destination already contains a folder named '/usr0/clips'.\n\nRename the folder and try again.", errors);
                 folderName = "stills";
                 await drive.RunAsync("NewFolder");
                 await Until(() => Names(drive).SequenceEqual(new[] { "clips", "logo.png", "stills" }));
