@@ -54,25 +54,7 @@ namespace ObsaLix.Tests
         }
 
         /// <summary>Home, Connect: log in to 127.0.0.1 as admin and Read, which lands on the wall editor.</summary>
-        private async Task<WallEditorPageViewModel> LoginAndReadAsync()
-        {
-            Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
-            _app.Start();
-            _app.Dialogs.Answer = async d =>
-            {
-                if (d is LoginToDeviceDialogViewModel login)
-                {
-                    login.Username = StandInDevice.DefaultUser;
-                    login.Password = StandInDevice.DefaultPassword;
-                    await login.RunAsync("Login");
-                }
-                else
-                    await d.RunAsync("Read");
-            };
-            var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
-            await ((HomePageViewModel)_app.Views.CurrentPage).RunAsync("Connect");
-            return await landing;
-        }
+        private Task<WallEditorPageViewModel> LoginAndReadAsync() => _app.StartConnectedAndReadAsync();
 
         /// <summary>Plays the user in the dialogs opened from the manager (message dialogs: the affirmative button).</summary>
         private Func<BaseDialogViewModel, Task> _answer = d => d.RunAsync("Affirmative");

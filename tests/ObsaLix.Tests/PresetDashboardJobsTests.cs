@@ -67,23 +67,7 @@ namespace ObsaLix.Tests
         {
             var program = new ProgramHarness();
             _device.Start();
-            Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
-            program.Start();
-            program.Dialogs.Answer = async dialog =>
-            {
-                if (dialog is LoginToDeviceDialogViewModel login)
-                {
-                    login.Username = StandInDevice.DefaultUser;
-                    login.Password = StandInDevice.DefaultPassword;
-                    await login.RunAsync("Login");
-                }
-                else
-                    await dialog.RunAsync("Read");
-            };
-            var landing = program.Views.WaitForAsync<WallEditorPageViewModel>();
-            var connecting = ((HomePageViewModel)program.Views.CurrentPage).RunAsync("Connect");
-            await landing;
-            await connecting;
+            await program.StartConnectedAndReadAsync();
             return program;
         }
 

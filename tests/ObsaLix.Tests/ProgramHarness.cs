@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
+using DeviceStandIn;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
@@ -71,6 +72,30 @@ namespace ObsaLix.Tests
 
         /// <summary>The program's start with these command-line arguments.</summary>
         public void Start(params string[] args) => Mvx.Resolve<IMvxAppStart>().Start(args);
+
+        /// <summary>
+        /// The program started, then Home's Connect to the stand-in (whose address the settings keep from an
+        /// earlier login): the user logs in as the stand-in's user and Reads; returns on the landing wall editor.
+        /// </summary>
+        public async Task<WallEditorPageViewModel> StartConnectedAndReadAsync()
+        {
+            Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
+            Start();
+            Dialogs.Answer = async dialog =>
+            {
+                if (dialog is LoginToDeviceDialogViewModel login)
+                {
+                    login.Username = StandInDevice.DefaultUser;
+                    login.Password = StandInDevice.DefaultPassword;
+                    await login.RunAsync("Login");
+                }
+                else
+                    await dialog.RunAsync("Read");
+            };
+            var landing = Views.WaitForAsync<WallEditorPageViewModel>();
+            await ((HomePageViewModel)Views.CurrentPage).RunAsync("Connect");
+            return await landing;
+        }
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Providers;
 using ObsaLix.Core.Resources;
 using ObsaLix.Core.Stores.IO;
-using MvvmCross.Plugins.Messenger;
 
 namespace ObsaLix.Core.Services
 {
