@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using MvvmCross.Platform;
+using ObsaLix.Core.ViewModels.Dialogs;
 using MvvmCross.Wpf.Views;
 
 namespace ObsaLix.WPF.Views
@@ -54,9 +55,15 @@ namespace ObsaLix.WPF.Views
             };
             loginKeyHandler = (s, args) =>
             {
+                if (args.Key == Key.Enter)
+                {
+                    LoginButton.Command.Execute(Keyboard.Modifiers);
+                }
             };
 
             Unloaded += unloadedHandler;
+            // The password never goes through a binding; each change is handed to the view model.
+            PasswordBox.PasswordChanged += (s, args) => ((LoginToDeviceDialogViewModel)DataContext).Password = PasswordBox.Password;
             PasswordBox.KeyDown += loginKeyHandler;
             KeyDown += escapeKeyHandler;
 
