@@ -45,8 +45,6 @@ namespace System.Collections.Async
             public CancellationToken CancellationToken => _owner._token;
 
             public Task ReturnAsync(T item) => _owner.OnYield(item);
-
-            public void Break() => throw new OperationCanceledException();
         }
 
         private readonly Func<Yield, Task> _producer;

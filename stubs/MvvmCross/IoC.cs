@@ -38,12 +38,6 @@ namespace MvvmCross.Platform
             return instance;
         }
 
-        public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
-        {
-            var c = Container;
-            c.RegisterLazySingleton(() => c.IocConstruct(typeof(TType)), typeof(TInterface));
-        }
-
         public static T Resolve<T>() where T : class => (T)Container.Resolve(typeof(T));
 
         public static object Resolve(Type type) => Container.Resolve(type);

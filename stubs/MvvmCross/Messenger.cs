@@ -59,8 +59,6 @@ namespace MvvmCross.Plugins.Messenger
         void Publish<TMessage>(TMessage message) where TMessage : MvxMessage;
         /// <summary>Delivered to the subscribers of the message's runtime type.</summary>
         void Publish(MvxMessage message);
-        bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage;
-        int CountSubscriptionsFor<TMessage>() where TMessage : MvxMessage;
         bool HasSubscriptionsForTag<TMessage>(string tag) where TMessage : MvxMessage;
     }
 
@@ -83,10 +81,6 @@ namespace MvvmCross.Plugins.Messenger
         public void Publish<TMessage>(TMessage message) where TMessage : MvxMessage => Publish(message, typeof(TMessage));
 
         public void Publish(MvxMessage message) => Publish(message, message.GetType());
-
-        public bool HasSubscriptionsFor<TMessage>() where TMessage : MvxMessage => CountSubscriptionsFor<TMessage>() > 0;
-
-        public int CountSubscriptionsFor<TMessage>() where TMessage : MvxMessage => Live(typeof(TMessage)).Count();
 
         public bool HasSubscriptionsForTag<TMessage>(string tag) where TMessage : MvxMessage
             => Live(typeof(TMessage)).Any(s => s.Value.Tag == tag);

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -112,35 +111,12 @@ namespace MvvmCross.Core.ViewModels
         {
             ViewModelType = viewModelType;
             ParameterValuesObject = parameterValuesObject;
-            ParameterValues = SimpleProperties(parameterValuesObject);
         }
 
         public Type ViewModelType { get; private set; }
 
         /// <summary>The object given to ShowViewModel, as it was.</summary>
         public object ParameterValuesObject { get; private set; }
-
-        /// <summary>The object's simple-typed public properties, as invariant strings (names case-insensitive).</summary>
-        public IDictionary<string, string> ParameterValues { get; private set; }
-
-        internal static bool IsSimple(Type type)
-        {
-            type = Nullable.GetUnderlyingType(type) ?? type;
-            return type.GetTypeInfo().IsPrimitive || type.GetTypeInfo().IsEnum || type == typeof(string) || type == typeof(decimal);
-        }
-
-        private static IDictionary<string, string> SimpleProperties(object values)
-        {
-            var result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            if (values == null)
-                return result;
-            foreach (var property in values.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (property.GetIndexParameters().Length == 0 && property.GetMethod != null && IsSimple(property.PropertyType))
-                    result[property.Name] = Convert.ToString(property.GetValue(values), CultureInfo.InvariantCulture);
-            }
-            return result;
-        }
     }
 
     public class MvxPresentationHint
@@ -164,7 +140,7 @@ namespace MvvmCross.Core.ViewModels
 
     /// <summary>
     /// Builds the view model with IocConstruct, calls its public Init methods with the request's
-    /// parameters, then Start.
+    /// parameter object, then Start.
     /// </summary>
     public class MvxViewModelLoader : IMvxViewModelLoader
     {
@@ -177,37 +153,13 @@ namespace MvvmCross.Core.ViewModels
             return viewModel;
         }
 
-        /// <summary>
-        /// A single parameter that accepts the parameter object gets it; otherwise parameters are
-        /// matched by name with the request's string values.
-        /// </summary>
+        /// <summary>An Init parameter gets the object given to ShowViewModel, or a new one of its type when none was given.</summary>
         private static object[] InitArguments(ParameterInfo[] parameters, MvxViewModelRequest request)
         {
-            if (parameters.Length == 1 && parameters[0].ParameterType.IsInstanceOfType(request.ParameterValuesObject))
-                return new[] { request.ParameterValuesObject };
-            if (parameters.Length == 1 && !MvxViewModelRequest.IsSimple(parameters[0].ParameterType))
-                return new[] { FromValues(request.ParameterValues, parameters[0].ParameterType) };
-            return parameters.Select(p => request.ParameterValues.TryGetValue(p.Name, out var text) && MvxViewModelRequest.IsSimple(p.ParameterType)
-                    ? FromString(text, p.ParameterType)
-                    : p.HasDefaultValue ? p.DefaultValue
-                    : p.ParameterType.GetTypeInfo().IsValueType ? Activator.CreateInstance(p.ParameterType) : null)
+            return parameters.Select(p => p.ParameterType.IsInstanceOfType(request.ParameterValuesObject)
+                    ? request.ParameterValuesObject
+                    : Activator.CreateInstance(p.ParameterType))
                 .ToArray();
-        }
-
-        /// <summary>A complex parameter is built new and its simple properties filled from the request's values.</summary>
-        private static object FromValues(IDictionary<string, string> values, Type type)
-        {
-            var result = Activator.CreateInstance(type);
-            foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                if (property.SetMethod != null && MvxViewModelRequest.IsSimple(property.PropertyType) && values.TryGetValue(property.Name, out var text))
-                    property.SetValue(result, FromString(text, property.PropertyType));
-            return result;
-        }
-
-        private static object FromString(string text, Type type)
-        {
-            type = Nullable.GetUnderlyingType(type) ?? type;
-            return type.GetTypeInfo().IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
     }
 
