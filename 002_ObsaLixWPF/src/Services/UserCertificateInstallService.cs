@@ -64,7 +64,7 @@ namespace ObsaLix.WPF.Services
             try
             {
 
-                _updateStatus = UserCertUpdateStatus.FAIL;
+                _updateStatus = UserCertUpdateStatus.InProgress;
                 _updateStatusResult = UserCertUpdateStatusResult.NOT_SET;
 
                 Pkcs12Package pkcs12 = new Pkcs12Package(pkcs12FilePath, Pkcs12password);

@@ -5,6 +5,6 @@ namespace ObsaLix.Core.Devices.Events
     /// </summary>
     public enum UserCertUpdateStatus
     {
-        OK, FAIL
+        OK, FAIL, InProgress
     }
 }
