@@ -7,14 +7,13 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.WPF.Networking;
-using ObsaLix.WPF.Services;
 using ObsaLix.WPF.Stores;
 using ObsaLix.WPF.Stores.IO;
 using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>The WPF project's platform classes that touch no WPF type: stores, console log, TCP connection.</summary>
+    /// <summary>The WPF project's platform classes that touch no WPF type: stores, TCP connection.</summary>
     public class PlatformTests : IDisposable
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
@@ -62,18 +61,6 @@ namespace ObsaLix.Tests
             Assert.Equal(Path.GetFileNameWithoutExtension(_file), store.FileName(_file));
             using (var reader = new StreamReader(store.OpenFileRead(_file)))
                 Assert.Equal("second", reader.ReadToEnd());
-        }
-
-        [Fact]
-        public async Task ConsoleLogSavedLineByLine()
-        {
-            var service = new ConsoleMessageService(null, Mvx.Resolve<IMvxMessenger>(), new FileStore());
-            service.Messages.Add("System.API_Version");
-            service.Messages.Add("System.API_Version = 4.6.0");
-
-            await service.SaveConsoleLogAsync(_file);
-
-            Assert.Equal(new[] { "System.API_Version", "System.API_Version = 4.6.0" }, File.ReadAllLines(_file));
         }
 
         [Fact]

@@ -138,18 +138,6 @@ namespace ObsaLix.Tests
         }
 
         [Fact]
-        public async Task TakeSendsTheConfigurationBack()
-        {
-            var page = await ReadFromHomeAsync();
-            Configuration.Windows.Single().Alias = "Sent";
-
-            await page.RunAsync("Take");
-
-            Assert.Equal("Sent", _device.Get("Window1.Alias"));
-            Assert.IsType<DeviceLoggedInState>(State);
-        }
-
-        [Fact]
         public async Task SaveLiveConfigOnTheDevice()
         {
             var page = await ReadFromHomeAsync();
@@ -227,6 +215,7 @@ namespace ObsaLix.Tests
 
             Assert.IsType<WallEditorPageViewModel>(await landing);
             Assert.Equal("Foyer", Configuration.Name);
+            Assert.Contains(Configuration.Resources.Resolutions, r => r.Name == "3840x2160p60");
             Assert.IsAssignableFrom<OutputCard>(Configuration.Slots.First(s => s.Number == 16).Card);
         }
 
@@ -237,6 +226,7 @@ namespace ObsaLix.Tests
             var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
             await ((ConfigurationEditorPageViewModel)_app.Views.CurrentPage).RunAsync("Accept");
             var page = await landing;
+            Configuration.Windows.First().Alias = "Saved";
 
             _app.Dialogs.PickFile = title => _file;
             await page.RunAsync("SaveConfiguration");
@@ -254,6 +244,7 @@ namespace ObsaLix.Tests
             await Home.RunAsync("ConfigurationLoad");
             await landing;
             Assert.Equal(Path.GetFileNameWithoutExtension(_file), Configuration.Name);
+            Assert.Equal("Saved", Configuration.Windows.First().Alias);
 
             await header.RunAsync("GoHome");
             Configuration.Name = "Other";

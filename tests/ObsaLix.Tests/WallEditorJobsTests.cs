@@ -420,6 +420,7 @@ namespace ObsaLix.Tests
             details.Item.TypeOfDisplay = DisplayType.Projector;
             await details.RunAsync("Save");
             var row = displays.DisplaysInventory.Single(r => r.Item.DeviceName == name);
+            Assert.Contains(Mvx.IocConstruct<EquipmentManagerService>().DisplaysInventory, d => d.DeviceName == name);
 
             // A second display under a name already in use is not kept.
             await displays.RunAsync("CreateEquipment");
