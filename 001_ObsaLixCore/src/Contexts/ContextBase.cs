@@ -23,7 +23,7 @@ namespace ObsaLix.Core.Contexts
         /// </summary>
         public void ChangeState<T>(T state, [CallerMemberName] string methodName = null) where T : TState
         {
-            ChangeStateAsync(state, methodName).Forget();
+            this.ChangeStateAsync(state, methodName).Forget();
         }
 
         /// <summary>
@@ -32,13 +32,13 @@ namespace ObsaLix.Core.Contexts
         /// </summary>
         public async Task ChangeStateAsync<T>(T state, [CallerMemberName] string methodName = null) where T : TState
         {
-            var previous = State;
-            Mvx.TaggedTrace("state", $"{Name}: {previous} -> {state} ({methodName})");
+            var previous = this.State;
+            Mvx.TaggedTrace("state", $"{this.Name}: {previous} -> {state} ({methodName})");
 
             if (previous != null)
                 await previous.ExitAsync();
 
-            State = state;
+            this.State = state;
             // The flags a context forwards all depend on the state, so every property is reported.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
 

@@ -23,42 +23,52 @@ namespace ObsaLix.Core.Services
         private readonly IMvxMessenger _messenger;
         private MvxSubscriptionToken _wallPixelSizeChangedToken;
 
+        #region Constructors
+
         public ConfigurationService(IFileStore fileStore, IMvxMessenger messenger)
         {
             _fileStore = fileStore;
             _messenger = messenger;
-            Configuration = CreateBlank();
-            _wallPixelSizeChangedToken = _messenger.Subscribe<WallPixelSizeChangedMessage>(m => CurrentWallXPixelSize = m.XPixelSize);
+            this.Configuration = CreateBlank();
+            _wallPixelSizeChangedToken = _messenger.Subscribe<WallPixelSizeChangedMessage>(m => this.CurrentWallXPixelSize = m.XPixelSize);
         }
+
+        #endregion
+
+        #region Properties
 
         public CORIOmaster Configuration { get; private set; }
 
-        public Canvas SelectedCanvas => Configuration.SelectionState.SelectedCanvas;
+        public Canvas SelectedCanvas { get { return this.Configuration.SelectionState.SelectedCanvas; } }
 
         /// <summary>
         /// The editor area is a fixed square of wall pixels around the wall's centre.
         /// </summary>
-        public int EditorCanvasWidth => 200000;
+        public int EditorCanvasWidth { get { return 200000; } }
 
-        public int EditorCanvasHeight => 200000;
+        public int EditorCanvasHeight { get { return 200000; } }
 
-        public int CenterCrossWidth => 4000;
+        public int CenterCrossWidth { get { return 4000; } }
 
-        public int CenterCrossHeight => 4000;
+        public int CenterCrossHeight { get { return 4000; } }
 
         /// <summary>
         /// The pixel size of the wall the editor last reported.
         /// </summary>
         public double CurrentWallXPixelSize { get; private set; }
 
+        #endregion
+
+        #region Load and save
+
         public Task LoadBlankAsync()
         {
-            return LoadAsync(CreateBlank());
+            return this.LoadAsync(CreateBlank());
         }
 
         public Task LoadAsync(CORIOmaster configuration)
         {
-            Configuration = configuration;
+            this.Configuration = configuration;
             _messenger.Publish(new ConfigurationChangedMesssage(this, configuration));
             return Task.CompletedTask;
         }
@@ -83,16 +93,18 @@ namespace ObsaLix.Core.Services
 
             configuration.FileName = filename;
             Mvx.Resolve<IProductService>().SetupFor(model);
-            await LoadAsync(configuration);
+            await this.LoadAsync(configuration);
         }
 
         public async Task SaveAsync(string filename)
         {
             using (var stream = _fileStore.OpenFileWrite(filename))
             {
-                await ObjectCreator.Create<CORIOmasterSerializer>().SaveAsync(Configuration, stream, CancellationToken.None);
+                await ObjectCreator.Create<CORIOmasterSerializer>().SaveAsync(this.Configuration, stream, CancellationToken.None);
             }
         }
+
+        #endregion
 
         private static CORIOmaster CreateBlank()
         {

@@ -15,7 +15,7 @@ namespace ObsaLix.Core.Services.Products
     {
         private IAudioProvider _audioProvider;
 
-        public override string FileExtension => "cmc";
+        public override string FileExtension { get { return "cmc"; } }
 
         public override Type GetLandingPageForUserRole(UserRole userRole)
         {

@@ -15,7 +15,7 @@ namespace ObsaLix.Core.Services.Products
     {
         private IPresetProvider _presetProvider;
 
-        public override string FileExtension => "cvc";
+        public override string FileExtension { get { return "cvc"; } }
 
         public override IConfiguration CreateConfiguration()
         {
