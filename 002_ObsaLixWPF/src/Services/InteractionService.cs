@@ -131,6 +131,8 @@ namespace ObsaLix.WPF.Services
             // container.
             var viewType = Mvx.Resolve<IMvxViewsContainer>().GetViewType(viewmodel.GetType());
             var view = ObjectCreator.Create(viewType);
+            // The body is DialogView's logical child, so it would inherit the main view's DataContext.
+            ((FrameworkElement)view).DataContext = viewmodel;
             dv.DialogBody = view;
 
             return dv;
