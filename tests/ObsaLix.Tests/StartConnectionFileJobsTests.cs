@@ -100,7 +100,8 @@ namespace ObsaLix.Tests
             await Home.RunAsync("Connect");
 
             Assert.Equal("127.0.0.1", _app.Dialogs.Shown.OfType<LoginToDeviceDialogViewModel>().Single().Host);
-            Assert.Single(_app.Dialogs.Shown.OfType<ConnectToDeviceDialogViewModel>());
+            // The configuration is blank: there is nothing to Send.
+            Assert.False(_app.Dialogs.Shown.OfType<ConnectToDeviceDialogViewModel>().Single().Commands["Send"].CanExecute(null));
             Assert.IsType<DeviceLoggedInState>(State);
             Assert.Equal(StandInDevice.DefaultUser, Settings.ConnectToDeviceLastUsername);
             Assert.IsType<HomePageViewModel>(_app.Views.CurrentPage);

@@ -68,7 +68,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
             }
         }
 
-        [MvxCommand("Send")]
+        [MvxCommand("Send", "CanSendAsync")]
         public async Task SendAsync() {
             try {
                 UsageReporting.ReportUsage("ConnectToDeviceDialogButtons_Send", "");
