@@ -189,7 +189,7 @@ namespace ObsaLix.Tests
         /// <summary>On a device with a real-time clock (it reports its time instead of no value): the Time menu, once it has read the clock.</summary>
         private async Task<SettingsPageViewModel> OpenTimeSettingsAsync()
         {
-            Reseed(line => line.StartsWith("System.Time.Time") ? "System.Time.CurrentTime = \"2024/01/01 12:00:00\"" : line);
+            Reseed(line => line.StartsWith("System.Time.CurrentTime") ? "System.Time.CurrentTime = \"2024/01/01 12:00:00\"" : line);
             var settings = await OpenSettingsAsync();
             var clockRead = new TaskCompletionSource<bool>();
             settings.TimeSettingsViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "NewTime") clockRead.TrySetResult(true); };
@@ -212,6 +212,17 @@ namespace ObsaLix.Tests
             Assert.Equal("\"2025/06/01 08:30:00\"", _device.Get("System.Time.CurrentTime"));
             Assert.Equal("127.0.0.2", _device.Get("System.Time.Ntp.IPAddress"));
             Assert.Equal(new DateTime(2025, 6, 1, 8, 30, 0), time.CurrentTime);
+        }
+
+        [Fact]
+        public async Task TimeOnADeviceWithoutAClockSendsNoTime()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.Time);
+            Assert.False(settings.TimeSettingsViewModel.IsRtcPresent);
+
+            await settings.RunAsync("Save");
+
+            Assert.Equal("<No Value>", _device.Get("System.Time.CurrentTime"));
         }
 
         [Fact]

@@ -105,7 +105,7 @@ namespace ObsaLix.Core.Model
         {
             // An RTC counts as present only if the node has attributes and its Time value is not
             // NoValue.
-            IsRtcPresent = node.HasAttributes && node.Attribute(XName.Get("Time"))?.Value != NoValue;
+            IsRtcPresent = node.HasAttributes && node.Attribute(XName.Get("CurrentTime"))?.Value != NoValue;
 
             base.OnDeserialise(node, manager, parameters);
         }

@@ -96,7 +96,9 @@ namespace ObsaLix.Core.ViewModels.Settings
             // sets display granularity, not accuracy.
             _timer.Interval = TimeSpan.FromSeconds(5).TotalMilliseconds;
             _timer.Elapsed += _timer_Tick;
-            CurrentTime = DateTime.Parse(CopyTimeSettings.CurrentTime);
+            // A device without a clock reports no time to show.
+            if (IsRtcPresent)
+                CurrentTime = DateTime.Parse(CopyTimeSettings.CurrentTime);
         }
 
         /// <summary>
@@ -141,7 +143,8 @@ namespace ObsaLix.Core.ViewModels.Settings
 
         protected override void OnNavigatingTo()
         {
-            StartCurrentTimeTimer().Forget();
+            if (IsRtcPresent)
+                StartCurrentTimeTimer().Forget();
         }
 
         protected override void OnNavigatingFrom()
