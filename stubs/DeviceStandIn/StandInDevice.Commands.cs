@@ -78,7 +78,8 @@ namespace DeviceStandIn
 
         /// <summary>
         /// Recalls a storyboard: each keyframed property takes the value of its last keyframe, the canvas's
-        /// StbdCurrent names the storyboard, then PRESET TAKE and COMPLETE (number,canvas number,name) follow.
+        /// StbdCurrent names the storyboard (CANVAS STBDCURRENT_CHANGED), then PRESET TAKE and COMPLETE
+        /// (number,canvas number,name) follow.
         /// Keyframes are "(Target.Property,milliseconds,value,type)".
         /// </summary>
         private void TakePreset(string storyboard, List<(string, string)> events)
@@ -89,6 +90,7 @@ namespace DeviceStandIn
             var canvas = Get(storyboard + ".Canvas");
             SetPath(_live, canvas + ".StbdCurrent", storyboard.Substring("Stbds.".Length));
             var args = $"{storyboard.Substring("Stbds.Stbd".Length)},{canvas.Substring("Canvas".Length)},{Unquote(Get(storyboard + ".Name"))}";
+            events.Add(("CANVAS", $"STBDCURRENT_CHANGED,{canvas},{storyboard.Substring("Stbds.".Length)}"));
             events.Add(("PRESET", "TAKE," + args));
             events.Add(("PRESET", "COMPLETE," + args));
         }

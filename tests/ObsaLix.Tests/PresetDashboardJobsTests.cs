@@ -106,6 +106,7 @@ namespace ObsaLix.Tests
             await editor.SelectedItem.RunAsync("Play");
             Assert.Equal("180", _device.Get("Window1.RotateDeg"));
             Assert.Equal("Stbd2", _device.Get("Canvas1.StbdCurrent"));
+            await WaitUntilAsync(() => wall.WallCanvas.StbdCurrent == 2);
 
             storyboard.SelectedKeyframeAnimation = animation;
             storyboard.SelectedKeyFrame = animation.Keyframes[0];

@@ -416,6 +416,8 @@ namespace ObsaLix.Core.Devices
             EventManager.Register(ObjectCreator.Create<InputEvents>());
             EventManager.Register(ObjectCreator.Create<OutputEvents>());
             EventManager.Register(ObjectCreator.Create<WindowEvents>());
+            EventManager.Register(ObjectCreator.Create<CanvasEvents>());
+            EventManager.Register(ObjectCreator.Create<RegionEvents>());
             EventManager.Register(ObjectCreator.Create<SecurityEvents>());
             EventManager.Register(ObjectCreator.Create<SystemEvents>());
             _mp.RegisterMessageHandler(EventManager);
