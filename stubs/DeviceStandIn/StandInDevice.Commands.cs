@@ -249,7 +249,8 @@ namespace DeviceStandIn
         /// <summary>
         /// Item lists: a playlist's under "Playlists.PlaylistN.Items", a media input's play queue under
         /// "SlotN.InM.QueueItems" (its functions are called on "SlotN.InM.ActiveQueue"). Items are Item1..ItemN
-        /// holding (type,"name","path",duration,protocol,retries,status,result,lowlatency).
+        /// holding (type,"name","path",duration,protocol,retries,status,result,lowlatency). A position outside the
+        /// list (1..count, or count+1 to insert at the end) is answered with the device's -141 error.
         /// </summary>
         private List<string> Items(string cmd, string target, string method, List<string> args)
         {
@@ -259,8 +260,8 @@ namespace DeviceStandIn
             var value = args.Count == 8 ? $"({args[1]},{args[2]},{args[3]},{args[4]},{args[5]},{args[6]},0,0,{args[7]})" : null;
             switch (method)
             {
-                case "InsertItem" when value != null:
-                    items.Insert(Math.Clamp(index, 1, items.Count + 1) - 1, value);
+                case "InsertItem" when value != null && index >= 1 && index <= items.Count + 1:
+                    items.Insert(index - 1, value);
                     break;
                 case "ReplaceItem" when value != null && index >= 1 && index <= items.Count:
                     items[index - 1] = value;
@@ -268,10 +269,10 @@ namespace DeviceStandIn
                 case "RemoveItem" when index >= 1 && index <= items.Count:
                     items.RemoveAt(index - 1);
                     break;
-                case "MoveItem" when index >= 1 && index <= items.Count && args.Count == 2 && int.TryParse(args[1], out var to):
+                case "MoveItem" when index >= 1 && index <= items.Count && args.Count == 2 && int.TryParse(args[1], out var to) && to >= 1 && to <= items.Count:
                     var moved = items[index - 1];
                     items.RemoveAt(index - 1);
-                    items.Insert(Math.Clamp(to, 1, items.Count + 1) - 1, moved);
+                    items.Insert(to - 1, moved);
                     break;
                 case "ClearItems":
                 case "ClearAll":

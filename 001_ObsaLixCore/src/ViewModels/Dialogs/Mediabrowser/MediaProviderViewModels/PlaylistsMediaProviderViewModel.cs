@@ -307,10 +307,9 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
             //Insert items into playlist at device
             foreach (var item in obj.ActiveQueue.Items)
             {
-                // Queue indexes are zero-based and the device position is one-based, so queue
-                // index 0 goes to position 1. Inserts are awaited one by one so they reach the
-                // device in queue order.
-                await DeviceManagerService.PlaylistInsertItemAtAsync(playlistItemVM.Item.Item, item, item.Index + 1);
+                // Queue indexes are the device's one-based positions. Inserts are awaited one by
+                // one so they reach the device in queue order.
+                await DeviceManagerService.PlaylistInsertItemAtAsync(playlistItemVM.Item.Item, item, item.Index);
             }
 
             //Fetch playlist from device and update this.Items content
