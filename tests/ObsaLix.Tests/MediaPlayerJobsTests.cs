@@ -380,6 +380,9 @@ namespace ObsaLix.Tests
                 await Until(() => drive.Path == "/usr0/stills");
                 await drive.RunAsync("PasteFromClipboard");
                 await Until(() => Names(drive).SequenceEqual(new[] { "logo.png" }));
+                folderName = "raw";
+                await drive.RunAsync("NewFolder");
+                await Until(() => Names(drive).SequenceEqual(new[] { "logo.png", "raw" }));
                 await drive.RunAsync("NavigateUp");
                 await Until(() => Names(drive).SequenceEqual(new[] { "clips", "stills" }));
 
@@ -398,7 +401,8 @@ namespace ObsaLix.Tests
             Assert.Equal(new[]
             {
                 "Slot3.Storage.Local.CreateDirectory(\"/usr0/clips\")", "Slot3.Storage.Local.CreateDirectory(\"/usr0/stills\")",
-                "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
+                "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.CreateDirectory(\"/usr0/stills/raw\")",
+                "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
                 "Slot3.Storage.Local.Delete(\"/usr0/stills\")", "Slot3.Storage.Local.Delete(\"/usr0/videos\")",
             }, _device.Received.Where(c => c.StartsWith("Slot3.Storage.Local.") && !c.Contains("ListDirectory")));
         }

@@ -524,8 +524,8 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
             if (result == FileSystenItemDialogButtons.Cancel) return;
 
             var name = dialog.Text;
-            // New folders are always created at the drive root, whatever folder is currently open.
-            var path = $"{Provider.Root.Path}/{name}";
+            // The new folder goes into the open folder, as Paste does.
+            var path = $"{Path}/{name}";
 
             try
             {
