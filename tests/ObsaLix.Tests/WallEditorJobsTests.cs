@@ -7,6 +7,7 @@ using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
+using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
@@ -458,8 +459,21 @@ namespace ObsaLix.Tests
             assignSource.SelectedSlot = wall.Inputs[1];
             await assignSource.RunAsync("AddEquipment");
             Assert.Equal(name, wall.Inputs[1].Equipment);
-            await sourceRow.RunAsync("DeleteDevice");
-            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName == name);
+
+            // Edited (on a copy) under a new name, then under the same name: the edit replaces the definition.
+            await sourceRow.RunAsync("EditDevice");
+            source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.DeviceName = name + " B";
+            await source.RunAsync("Save");
+            sourceRow = sources.SourcesInventory.Single(r => r.Item.DeviceName.StartsWith(name));
+            Assert.Equal(name + " B", wall.Inputs[1].Equipment);
+            await sourceRow.RunAsync("EditDevice");
+            source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.PreviewVideoType = PreviewVideoType.Sports;
+            await source.RunAsync("Save");
+            Assert.Equal(PreviewVideoType.Sports, equipment.SourcesInventory.Single(d => d.DeviceName.StartsWith(name)).PreviewVideoType);
+            await sources.SourcesInventory.Single(r => r.Item.DeviceName.StartsWith(name)).RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName.StartsWith(name));
         }
 
         private static async Task UntilAsync(Func<bool> done)

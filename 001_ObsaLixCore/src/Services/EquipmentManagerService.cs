@@ -183,9 +183,12 @@ namespace ObsaLix.Core.Services
 
         private static bool Add<T>(SortableObservableCollection<T> inventory, T item) where T : EquipmentBase
         {
-            if (inventory.Any(i => i != item && i.DeviceName == item.DeviceName))
+            // An edit made on a copy replaces the definition under its previous name.
+            var previous = inventory.FirstOrDefault(i => i != item && i.DeviceName == item.PreviousEquipmentName);
+            if (inventory.Any(i => i != item && i != previous && i.DeviceName == item.DeviceName))
                 return false;
 
+            inventory.Remove(previous);
             if (!inventory.Contains(item))
                 inventory.Add(item);
 
