@@ -202,11 +202,13 @@ namespace ObsaLix.Tests
             Assert.Same(regionB.VideoSource, ((EditorItem)properties.SelectedVideoSource).Item);
             Assert.True(properties.ShowPropertiesPane);
 
-            // Region A is to show B's window: the exchange is announced and the settings follow region B.
+            // Region A is to show B's window: the two regions exchange their sources, and the settings stay on region A.
+            var windowB = regionB.VideoSource;
             await regionA.RunAsync("Expand");
-            await regionA.RunAsync("SelectVideoSource", regionB.VideoSource.Number);
+            await regionA.RunAsync("SelectVideoSource", windowB.Number);
             Assert.False(regionA.IsExpanded);
-            Assert.Same(windowA, ((EditorItem)properties.SelectedVideoSource).Item);
+            Assert.Equal((windowB, windowA), (regionA.VideoSource, regionB.VideoSource));
+            Assert.Same(windowB, ((EditorItem)properties.SelectedVideoSource).Item);
 
             await page.OutputsViewModel.SPDIFOutputViewModel.RunAsync("ShowOutputSettings");
             Assert.Same(page.OutputsViewModel.SPDIFOutputViewModel.Output, properties.SelectedVideoSource);

@@ -14,6 +14,7 @@ namespace ObsaLix.Core.Services.Products
     public class MWPProductServiceVariant : ProductServiceVariantBase
     {
         private IPresetProvider _presetProvider;
+        private IMWPRegionProvider _regionProvider;
 
         public override string FileExtension => "cvc";
 
@@ -39,11 +40,16 @@ namespace ObsaLix.Core.Services.Products
                 _presetProvider.Initialise();
                 return _presetProvider;
             });
+            // Nothing asks for the region provider: it only follows exchanges, so it starts here.
+            _regionProvider = ObjectCreator.Create<MWPRegionProvider>();
+            _regionProvider.Initialise();
+            Mvx.RegisterSingleton(_regionProvider);
         }
 
         public override void CleanUp()
         {
             _presetProvider?.Cleanup();
+            _regionProvider?.Cleanup();
         }
     }
 }
