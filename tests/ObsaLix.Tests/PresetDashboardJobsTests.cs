@@ -187,6 +187,10 @@ namespace ObsaLix.Tests
             await single.RunAsync("Take");
 
             Assert.Same(single, storyboards.LoadedStoryboardViewModel);
+            // The canvas, its region A and A's window follow: Single shows A on the whole 1920x1080 output.
+            Assert.Equal(single.Storyboard.Number, storyboards.Canvas.StbdCurrent);
+            var regionA = Mvx.Resolve<IConfigurationService>().Configuration.Regions[0];
+            Assert.Equal((1.0, 1920, 1080), (regionA.Width, regionA.VideoSource.CanWidth, regionA.VideoSource.CanHeight));
         }
 
         [Fact]

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using ObsaLix.Core.Devices;
+using ObsaLix.Core.Devices.Events;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Services;
 using MvvmCross.Core.ViewModels;
@@ -18,6 +21,7 @@ namespace ObsaLix.Core.Providers
         private readonly IDeviceManagerService _deviceManagerService;
         private readonly IMvxMessenger _messenger;
         private MvxSubscriptionToken _configurationChangedToken;
+        private MvxSubscriptionToken _stbdCurrentChangedToken;
 
         public StoryboardPresetProvider(IConfigurationService configurationService, IDeviceManagerService deviceManagerService, IMvxMessenger messenger)
         {
@@ -36,12 +40,31 @@ namespace ObsaLix.Core.Providers
         public void Initialise()
         {
             _configurationChangedToken = _messenger.Subscribe<ConfigurationChangedMesssage>(m => RefreshStoryboards());
+            _stbdCurrentChangedToken = _messenger.Subscribe<StbdCurrentChangedMessage>(OnStbdCurrentChanged);
             RefreshStoryboards();
         }
 
         public void Cleanup()
         {
             _messenger.Unsubscribe<ConfigurationChangedMesssage>(_configurationChangedToken);
+            _messenger.Unsubscribe<StbdCurrentChangedMessage>(_stbdCurrentChangedToken);
+        }
+
+        /// <summary>
+        /// A take (offline, or reported by the device) makes the storyboard the canvas's current one,
+        /// and its windows and regions take the storyboard's final values, as the device shows them.
+        /// </summary>
+        private void OnStbdCurrentChanged(StbdCurrentChangedMessage message)
+        {
+            var storyboard = _configurationService.Configuration.Storyboards.FirstOrDefault(s => s.Number == message.Storyboard);
+            if (message.Canvas == null || storyboard == null)
+                return;
+
+            using (new SuspendImmediateMode(_deviceManagerService.DeviceContext.Device))
+            {
+                message.Canvas.StbdCurrent = message.Storyboard;
+                storyboard.Evaluate(TimeSpan.MaxValue);
+            }
         }
 
         private void RefreshStoryboards()
