@@ -135,6 +135,8 @@ namespace ObsaLix.Tests
             await Header(program).RunAsync("GoWallEditor");
             await program.Dialogs.Shown.OfType<ProgressDialogViewModel>().Last().WaitForCompletionAsync();
             Assert.Null(_device.Get("Stbds.Stbd1.Name"));
+            // The display nobody edited is not sent.
+            Assert.DoesNotContain(_device.Received, c => c.StartsWith("Slot1.Out1.WidthInLayout"));
         }
 
         [Fact]
