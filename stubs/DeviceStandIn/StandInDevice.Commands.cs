@@ -51,7 +51,7 @@ namespace DeviceStandIn
                 return Call(session, cmd, m.Groups[1].Value, m.Groups[2].Value, SplitArgs(m.Groups[3].Value), events);
 
             if (TopLevelLists.TryGetValue(cmd, out var item))
-                return Done(cmd, _live.Where(kv => kv.Value == null && Regex.IsMatch(kv.Key, $"^{item}\\d+$"))
+                return Done(cmd, _live.Where(kv => kv.Value == null && Regex.IsMatch(kv.Key, item == "Region" ? "^Region[A-Z]$" : $"^{item}\\d+$"))
                                       .Select(kv => $"{cmd}.{kv.Key} = <...>"));
             if (_live.TryGetValue(cmd, out var value))
                 return value != null
@@ -73,6 +73,8 @@ namespace DeviceStandIn
                 events.Add(("SYSTEM", value == "On" ? "STANDBY" : "RESUME"));
             if (path == "Preset.Take")
                 TakePreset("Stbds.Stbd" + value, events);
+            if (Regex.IsMatch(path, @"^Window\d+\.Canvas$"))
+                PlaceWindow(path.Substring(0, path.IndexOf('.')), value);
             return Done(cmd, $"{path} = {value}");
         }
 
@@ -93,6 +95,18 @@ namespace DeviceStandIn
             events.Add(("CANVAS", $"STBDCURRENT_CHANGED,{canvas},{storyboard.Substring("Stbds.".Length)}"));
             events.Add(("PRESET", "TAKE," + args));
             events.Add(("PRESET", "COMPLETE," + args));
+        }
+
+        /// <summary>A window is listed in the WindowList ("Window1, Window2") of its canvas alone.</summary>
+        private void PlaceWindow(string window, string canvas)
+        {
+            foreach (var list in _live.Keys.Where(k => Regex.IsMatch(k, @"^Canvas\d+\.WindowList$")).ToList())
+            {
+                var windows = _live[list].Split(',').Select(w => w.Trim()).Where(w => w.Length > 0 && w != "NULL" && w != window).ToList();
+                if (list == canvas + ".WindowList")
+                    windows.Add(window);
+                _live[list] = windows.Count == 0 ? "NULL" : string.Join(", ", windows);
+            }
         }
 
         private List<string> Call(Session session, string cmd, string target, string method, List<string> args, List<(string, string)> events)
@@ -179,13 +193,37 @@ namespace DeviceStandIn
                 case "DeleteCert":
                     SetUserCertificate("<Empty>", "<Empty>", "<Empty>");
                     return Done(cmd);
+                case "Exchange" when _live.ContainsKey(target + ".VideoSource") && _live.ContainsKey(args[0] + ".VideoSource"):
+                    // Two regions swap their sources.
+                    var source = _live[target + ".VideoSource"];
+                    _live[target + ".VideoSource"] = _live[args[0] + ".VideoSource"];
+                    _live[args[0] + ".VideoSource"] = source;
+                    events.Add(("REGION", $"EXCHANGING,{target},{args[0]}"));
+                    events.Add(("REGION", $"EXCHANGED,{target},{args[0]}"));
+                    return Done(cmd);
+                case "Reboot" when target.EndsWith(".Update"):
+                    // The module boots again and is then ready.
+                    var module = target.Substring(0, target.Length - ".Update".Length);
+                    events.Add(("MODULE", $"STATUS,{module},BOOTING"));
+                    events.Add(("MODULE", $"STATUS,{module},READY"));
+                    return Done(cmd);
+                case "RemovePresetFiles":
+                    // Every storyboard slot is left empty, live and saved, and no canvas has a current one.
+                    foreach (var tree in new[] { _live, _saved })
+                    {
+                        foreach (var storyboard in Children(tree, "Stbds").Where(c => c.Value == null))
+                        {
+                            RemoveTree(tree, "Stbds." + storyboard.Name, keepRoot: true);
+                            SetPath(tree, $"Stbds.{storyboard.Name}.Name", "<Empty>");
+                        }
+                        foreach (var current in tree.Keys.Where(k => Regex.IsMatch(k, @"^Canvas\d+\.StbdCurrent$")).ToList())
+                            tree[current] = "NULL";
+                    }
+                    return Done(cmd);
                 case "StartBatch":
                 case "EndBatch":
                 case "RestartEthernet":
-                case "Reboot":
                 case "CurrentOperation":
-                case "RemovePresetFiles":
-                case "Exchange":
                     return Done(cmd);
                 default:
                     return Fail(cmd, -113, "Unrecognised field name");

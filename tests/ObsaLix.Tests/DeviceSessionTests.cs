@@ -65,7 +65,7 @@ namespace ObsaLix.Tests
             var configuration = Mvx.Resolve<IConfigurationService>().Configuration;
             Assert.Same(_service.DeviceContext.Device.Configuration, configuration);
             Assert.Equal(_device.Get("System.Unit_Description"), configuration.SystemSettings.Unit_Description);
-            Assert.Equal(_device.Get("Window1.Alias"), configuration.Windows.Single().Alias);
+            Assert.Equal(_device.Get("Window1.Alias"), configuration.Windows.First().Alias);
             Assert.IsType<DeviceLoggedInState>(_service.DeviceContext.State);
         }
 
@@ -75,7 +75,7 @@ namespace ObsaLix.Tests
             await LoginAsync();
             await _service.PullAsync();
 
-            Mvx.Resolve<IConfigurationService>().Configuration.Windows.Single().Alias = "Pushed";
+            Mvx.Resolve<IConfigurationService>().Configuration.Windows.First().Alias = "Pushed";
             await _service.PushAsync();
 
             Assert.Equal("Pushed", _device.Get("Window1.Alias"));

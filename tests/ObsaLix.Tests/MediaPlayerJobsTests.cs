@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -144,7 +145,14 @@ namespace ObsaLix.Tests
             Assert.Contains("Slot3.Storage.Local.ListDirectory(\"/usr0\",1,0,1)", _device.Received);
 
             var slot = await Slot3Async();
-            var fromCard = await ManageAsync(() => slot.RunAsync("ManagePlayer", "1"), manager => manager.RunAsync("RebootModule"));
+            var statuses = new List<string>();
+            var fromCard = await ManageAsync(() => slot.RunAsync("ManagePlayer", "1"), async manager =>
+            {
+                // The module boots again, then is ready.
+                manager.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(manager.ModuleStatus)) statuses.Add(manager.ModuleStatus); };
+                await manager.RunAsync("RebootModule");
+                await Until(() => statuses.SequenceEqual(new[] { "BOOTING...", "READY..." }));
+            });
             Assert.Equal("Slot3.In1", fromCard.Channel.FullName);
             Assert.Contains("Slot3.Update.Reboot()", _device.Received);
         }

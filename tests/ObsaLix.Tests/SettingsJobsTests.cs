@@ -146,6 +146,7 @@ namespace ObsaLix.Tests
         [Fact]
         public async Task FactoryResetClearsTheChosenPartsAndReturnsHome()
         {
+            Reseed(line => line.StartsWith("Stbds.Stbd1.Name") ? "Stbds.Stbd1.Name = \"Morning\"\nStbds.Stbd1.Canvas = Canvas1" : line);
             var settings = await OpenSettingsAsync();
             settings.GeneralSettingsViewModel.DeviceName = "Lobby";
             await settings.RunAsync("Save");
@@ -155,7 +156,7 @@ namespace ObsaLix.Tests
                 {
                     reset.ShouldResetSettings = reset.ShouldResetPresets = reset.ShouldResetPlaylists = reset.ShouldResetIPStreams = false;
                     Assert.False(reset.CanExecuteReset);
-                    reset.ShouldResetSettings = true;
+                    reset.ShouldResetSettings = reset.ShouldResetPresets = true;
                     await reset.RunAsync("Reset");
                 }
                 else
@@ -166,6 +167,7 @@ namespace ObsaLix.Tests
 
             Assert.True(settings.GeneralSettingsViewModel.FactoryResetSucceeded);
             Assert.Equal("StandIn", _device.Get("System.Unit_Description"));
+            Assert.Equal("<Empty>", _device.Get("Stbds.Stbd1.Name"));
             Assert.Equal("\"Loop\"", _device.Get("Playlists.Playlist1.Name"));
         }
 

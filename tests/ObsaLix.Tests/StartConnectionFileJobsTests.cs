@@ -127,7 +127,7 @@ namespace ObsaLix.Tests
 
             Assert.Same(page, _app.Views.CurrentPage);
             Assert.Equal(_device.Get("System.Unit_Description"), Configuration.SystemSettings.Unit_Description);
-            Assert.Equal(_device.Get("Window1.Alias"), Configuration.Windows.Single().Alias);
+            Assert.Equal(_device.Get("Window1.Alias"), Configuration.Windows.First().Alias);
 
             // Read again from Home.
             await _app.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoHome");
@@ -135,14 +135,14 @@ namespace ObsaLix.Tests
             var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
             await Home.RunAsync("Pull");
             await landing;
-            Assert.Equal("Again", Configuration.Windows.Single().Alias);
+            Assert.Equal("Again", Configuration.Windows.First().Alias);
         }
 
         [Fact]
         public async Task TakeSendsTheConfigurationBack()
         {
             var page = await ReadFromHomeAsync();
-            Configuration.Windows.Single().Alias = "Sent";
+            Configuration.Windows.First().Alias = "Sent";
 
             await page.RunAsync("Take");
 
@@ -176,7 +176,7 @@ namespace ObsaLix.Tests
             Assert.True(Home.CanExecuteConnect);
 
             // Edited offline, then sent on the next login.
-            Configuration.Windows.Single().Alias = "Offline";
+            Configuration.Windows.First().Alias = "Offline";
             Answer(StandInDevice.DefaultPassword, "Send");
             var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
             await Home.RunAsync("Connect");

@@ -309,6 +309,10 @@ namespace ObsaLix.Tests
             await wall.RunAsync("TestPatternGlobalToggle");
             await UntilAsync(() => _device.Get("Slot2.In1.TPG") == "TPG1" && _device.Get("Slot3.In2.TPG") == "TPG1");
             Assert.True(wall.IsTestPatternGlobalEnabled);
+
+            // A window dropped on the wall is one of the device's free windows, now on this wall.
+            wall.GetNewWindowforInput(wall.Inputs[1], 100000, 100000);
+            await UntilAsync(() => _device.Get("Canvas1.WindowList") == "Window1, Window2");
         }
 
         [Fact]
