@@ -18,7 +18,7 @@ namespace ObsaLix.Tests
     public class PresetDashboardJobsTests : IDisposable
     {
         private readonly string _seed = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-        private readonly StandInDevice _device;
+        private StandInDevice _device;
 
         /// <summary>
         /// The stand-in's seed plus the preset "Morning" that turns Window1 round, and the set
@@ -57,6 +57,37 @@ namespace ObsaLix.Tests
             var landing = program.Views.WaitForAsync<MWPDashboardPageViewModel>();
             await editor.RunAsync("Accept");
             return await landing;
+        }
+
+        /// <summary>
+        /// The stand-in as a multiviewer instead: an MWP with the HDMI input card, the HDMI output and the S/PDIF
+        /// output, 8 windows of which 1 and 2 show in regions A and B, and the storyboards "Single" (window 1 on
+        /// the whole output) and "Dual" (current); its own firmware version keeps the client's reply cache of the
+        /// C3-540's lists apart. Then the program's start, login and Read.
+        /// </summary>
+        private async Task<MWPDashboardPageViewModel> StartConnectedToMwpAsync()
+        {
+            _device.Dispose();
+            File.WriteAllLines(_seed, File.ReadAllLines(_seed)
+                .Where(l => !l.StartsWith("Slot3.") && !l.StartsWith("Stbds.") && !System.Text.RegularExpressions.Regex.IsMatch(l, @"^Window(9|\d\d)\."))
+                .Select(l => l.Replace("C3-540", "MWP-2").Replace("Software_Version = 4.6.0", "Software_Version = 4.6.1")
+                              .Replace("Window2.Canvas = NULL", "Window2.Canvas = Canvas1").Replace("Window2.Input = NULL", "Window2.Input = Slot2.In2")
+                              .Replace("Window2.WDPQ = 0", "Window2.WDPQ = 2048").Replace("Canvas1.WindowList = Window1", "Canvas1.WindowList = Window1, Window2")
+                              .Replace("Canvas1.StbdCurrent = NULL", "Canvas1.StbdCurrent = Stbd2"))
+                .Concat(new[]
+                {
+                    "Slot4.Cardtype = SPDIF 1-OUT", "Slot4.Status = READY", "Slot4.Out1.AudioEnable = On", "Slot4.Out1.AudioMute = Off", "Slot4.Out1.AudioFollowWindow = 1",
+                    "RegionA.VideoSource = Window1", "RegionA.Status = On", "RegionA.Width = 50%", "RegionA.Height = 50%", "RegionA.OutXCentre = 25%", "RegionA.OutYCentre = 50%",
+                    "RegionB.VideoSource = Window2", "RegionB.Status = On", "RegionB.Width = 50%", "RegionB.Height = 50%", "RegionB.OutXCentre = 75%", "RegionB.OutYCentre = 50%",
+                    "Stbds.Stbd1.Name = \"Single\"", "Stbds.Stbd1.Canvas = Canvas1",
+                    "Stbds.Stbd1.Kfrms.Kfrm1 = (Window1.CanWidth,500,1920,Linear)", "Stbds.Stbd1.Kfrms.Kfrm2 = (Window1.CanHeight,500,1080,Linear)",
+                    "Stbds.Stbd1.Kfrms.Kfrm3 = (Window1.CanXCentre,500,960,Linear)", "Stbds.Stbd1.Kfrms.Kfrm4 = (Window1.CanYCentre,500,540,Linear)",
+                    "Stbds.Stbd2.Name = \"Dual\"", "Stbds.Stbd2.Canvas = Canvas1",
+                    "Stbds.Stbd2.Kfrms.Kfrm1 = (Window1.CanWidth,500,2048,Linear)", "Stbds.Stbd2.Kfrms.Kfrm2 = (Window1.CanHeight,500,2048,Linear)",
+                }).ToList());
+            _device = new StandInDevice(seedPath: _seed);
+            _device.Start();
+            return await new ProgramHarness().StartConnectedAndReadAsync<MWPDashboardPageViewModel>();
         }
 
         /// <summary>
@@ -193,6 +224,28 @@ namespace ObsaLix.Tests
             Assert.Equal(single.Storyboard.Number, storyboards.Canvas.StbdCurrent);
             var regionA = Mvx.Resolve<IConfigurationService>().Configuration.Regions[0];
             Assert.Equal((1.0, 1920, 1080), (regionA.Width, regionA.VideoSource.CanWidth, regionA.VideoSource.CanHeight));
+        }
+
+        [Fact]
+        public async Task MwpDashboardTakesAStoryboardAndExchangesRegionsOnTheDevice()
+        {
+            var page = await StartConnectedToMwpAsync();
+            var storyboards = page.StoryBoardsViewModel;
+            Assert.Equal("Dual", storyboards.LoadedStoryboardViewModel.Storyboard.Name);
+            var single = storyboards.StoryboardViewModels.Single(s => s.Storyboard.Name == "Single");
+            var window1 = Mvx.Resolve<IConfigurationService>().Configuration.Windows.First();
+
+            await single.RunAsync("Take");
+            Assert.Equal("Stbd1", _device.Get("Canvas1.StbdCurrent"));
+            await WaitUntilAsync(() => storyboards.LoadedStoryboardViewModel == single && window1.CanWidth == 1920);
+            Assert.Equal(1, storyboards.Canvas.StbdCurrent);
+
+            var regionA = page.RegionsViewModel.Regions[0];
+            var regionB = page.RegionsViewModel.Regions[1];
+            var windowB = regionB.VideoSource;
+            await regionA.RunAsync("SelectVideoSource", windowB.Number);
+            await WaitUntilAsync(() => _device.Get("RegionA.VideoSource") == "Window2" && _device.Get("RegionB.VideoSource") == "Window1");
+            await WaitUntilAsync(() => regionA.VideoSource == windowB && regionB.VideoSource == window1);
         }
 
         [Fact]

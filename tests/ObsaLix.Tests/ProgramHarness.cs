@@ -77,7 +77,10 @@ namespace ObsaLix.Tests
         /// The program started, then Home's Connect to the stand-in (whose address the settings keep from an
         /// earlier login): the user logs in as the stand-in's user and Reads; returns on the landing wall editor.
         /// </summary>
-        public async Task<WallEditorPageViewModel> StartConnectedAndReadAsync()
+        public Task<WallEditorPageViewModel> StartConnectedAndReadAsync() => StartConnectedAndReadAsync<WallEditorPageViewModel>();
+
+        /// <summary>As StartConnectedAndReadAsync, for a device whose landing page is T.</summary>
+        public async Task<T> StartConnectedAndReadAsync<T>()
         {
             Mvx.Resolve<IApplicationService>().ApplicationSettings.DeviceLastConnectTo = "127.0.0.1";
             Start();
@@ -92,7 +95,7 @@ namespace ObsaLix.Tests
                 else
                     await dialog.RunAsync("Read");
             };
-            var landing = Views.WaitForAsync<WallEditorPageViewModel>();
+            var landing = Views.WaitForAsync<T>();
             await ((HomePageViewModel)Views.CurrentPage).RunAsync("Connect");
             return await landing;
         }
