@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -144,7 +145,14 @@ namespace ObsaLix.Tests
             Assert.Contains("Slot3.Storage.Local.ListDirectory(\"/usr0\",1,0,1)", _device.Received);
 
             var slot = await Slot3Async();
-            var fromCard = await ManageAsync(() => slot.RunAsync("ManagePlayer", "1"), manager => manager.RunAsync("RebootModule"));
+            var statuses = new List<string>();
+            var fromCard = await ManageAsync(() => slot.RunAsync("ManagePlayer", "1"), async manager =>
+            {
+                // The module boots again, then is ready.
+                manager.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(manager.ModuleStatus)) statuses.Add(manager.ModuleStatus); };
+                await manager.RunAsync("RebootModule");
+                await Until(() => statuses.SequenceEqual(new[] { "BOOTING...", "READY..." }));
+            });
             Assert.Equal("Slot3.In1", fromCard.Channel.FullName);
             Assert.Contains("Slot3.Update.Reboot()", _device.Received);
         }
@@ -380,6 +388,9 @@ namespace ObsaLix.Tests
                 await Until(() => drive.Path == "/usr0/stills");
                 await drive.RunAsync("PasteFromClipboard");
                 await Until(() => Names(drive).SequenceEqual(new[] { "logo.png" }));
+                folderName = "raw";
+                await drive.RunAsync("NewFolder");
+                await Until(() => Names(drive).SequenceEqual(new[] { "logo.png", "raw" }));
                 await drive.RunAsync("NavigateUp");
                 await Until(() => Names(drive).SequenceEqual(new[] { "clips", "stills" }));
 
@@ -398,7 +409,8 @@ namespace ObsaLix.Tests
             Assert.Equal(new[]
             {
                 "Slot3.Storage.Local.CreateDirectory(\"/usr0/clips\")", "Slot3.Storage.Local.CreateDirectory(\"/usr0/stills\")",
-                "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
+                "Slot3.Storage.Local.Move(\"/usr0/logo.png\",\"/usr0/stills/logo.png\")", "Slot3.Storage.Local.CreateDirectory(\"/usr0/stills/raw\")",
+                "Slot3.Storage.Local.Move(\"/usr0/clips\",\"/usr0/videos\")",
                 "Slot3.Storage.Local.Delete(\"/usr0/stills\")", "Slot3.Storage.Local.Delete(\"/usr0/videos\")",
             }, _device.Received.Where(c => c.StartsWith("Slot3.Storage.Local.") && !c.Contains("ListDirectory")));
         }

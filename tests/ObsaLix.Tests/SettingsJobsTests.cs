@@ -146,6 +146,7 @@ namespace ObsaLix.Tests
         [Fact]
         public async Task FactoryResetClearsTheChosenPartsAndReturnsHome()
         {
+            Reseed(line => line.StartsWith("Stbds.Stbd1.Name") ? "Stbds.Stbd1.Name = \"Morning\"\nStbds.Stbd1.Canvas = Canvas1" : line);
             var settings = await OpenSettingsAsync();
             settings.GeneralSettingsViewModel.DeviceName = "Lobby";
             await settings.RunAsync("Save");
@@ -155,7 +156,7 @@ namespace ObsaLix.Tests
                 {
                     reset.ShouldResetSettings = reset.ShouldResetPresets = reset.ShouldResetPlaylists = reset.ShouldResetIPStreams = false;
                     Assert.False(reset.CanExecuteReset);
-                    reset.ShouldResetSettings = true;
+                    reset.ShouldResetSettings = reset.ShouldResetPresets = true;
                     await reset.RunAsync("Reset");
                 }
                 else
@@ -166,6 +167,7 @@ namespace ObsaLix.Tests
 
             Assert.True(settings.GeneralSettingsViewModel.FactoryResetSucceeded);
             Assert.Equal("StandIn", _device.Get("System.Unit_Description"));
+            Assert.Equal("<Empty>", _device.Get("Stbds.Stbd1.Name"));
             Assert.Equal("\"Loop\"", _device.Get("Playlists.Playlist1.Name"));
         }
 
@@ -189,7 +191,7 @@ namespace ObsaLix.Tests
         /// <summary>On a device with a real-time clock (it reports its time instead of no value): the Time menu, once it has read the clock.</summary>
         private async Task<SettingsPageViewModel> OpenTimeSettingsAsync()
         {
-            Reseed(line => line.StartsWith("System.Time.Time") ? "System.Time.CurrentTime = \"2024/01/01 12:00:00\"" : line);
+            Reseed(line => line.StartsWith("System.Time.CurrentTime") ? "System.Time.CurrentTime = \"2024/01/01 12:00:00\"" : line);
             var settings = await OpenSettingsAsync();
             var clockRead = new TaskCompletionSource<bool>();
             settings.TimeSettingsViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "NewTime") clockRead.TrySetResult(true); };
@@ -212,6 +214,17 @@ namespace ObsaLix.Tests
             Assert.Equal("\"2025/06/01 08:30:00\"", _device.Get("System.Time.CurrentTime"));
             Assert.Equal("127.0.0.2", _device.Get("System.Time.Ntp.IPAddress"));
             Assert.Equal(new DateTime(2025, 6, 1, 8, 30, 0), time.CurrentTime);
+        }
+
+        [Fact]
+        public async Task TimeOnADeviceWithoutAClockSendsNoTime()
+        {
+            var settings = await OpenSettingsAsync(SettingTypes.Time);
+            Assert.False(settings.TimeSettingsViewModel.IsRtcPresent);
+
+            await settings.RunAsync("Save");
+
+            Assert.Equal("<No Value>", _device.Get("System.Time.CurrentTime"));
         }
 
         [Fact]
@@ -256,8 +269,8 @@ namespace ObsaLix.Tests
 
             users.User1Username = "1op";
             Assert.NotEmpty(users.GetErrors(nameof(users.User1Username)));
-            users.User1Password = "abc";
-            Assert.NotEmpty(users.GetErrors(nameof(users.User1Password)));
+            users.User1Password = "abcd";
+            Assert.Contains("at least 5 characters", users.GetErrors(nameof(users.User1Password)).Cast<string>().Single());
             users.User1Password = "secret1";
             users.User1ConfirmPassword = "secret2";
             Assert.NotEmpty(users.GetErrors(nameof(users.User1ConfirmPassword)));

@@ -100,7 +100,8 @@ namespace ObsaLix.Tests
             await Home.RunAsync("Connect");
 
             Assert.Equal("127.0.0.1", _app.Dialogs.Shown.OfType<LoginToDeviceDialogViewModel>().Single().Host);
-            Assert.Single(_app.Dialogs.Shown.OfType<ConnectToDeviceDialogViewModel>());
+            // The configuration is blank: there is nothing to Send.
+            Assert.False(_app.Dialogs.Shown.OfType<ConnectToDeviceDialogViewModel>().Single().Commands["Send"].CanExecute(null));
             Assert.IsType<DeviceLoggedInState>(State);
             Assert.Equal(StandInDevice.DefaultUser, Settings.ConnectToDeviceLastUsername);
             Assert.IsType<HomePageViewModel>(_app.Views.CurrentPage);
@@ -126,7 +127,7 @@ namespace ObsaLix.Tests
 
             Assert.Same(page, _app.Views.CurrentPage);
             Assert.Equal(_device.Get("System.Unit_Description"), Configuration.SystemSettings.Unit_Description);
-            Assert.Equal(_device.Get("Window1.Alias"), Configuration.Windows.Single().Alias);
+            Assert.Equal(_device.Get("Window1.Alias"), Configuration.Windows.First().Alias);
 
             // Read again from Home.
             await _app.Views.Shown.OfType<HeaderViewModel>().Single().RunAsync("GoHome");
@@ -134,7 +135,7 @@ namespace ObsaLix.Tests
             var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
             await Home.RunAsync("Pull");
             await landing;
-            Assert.Equal("Again", Configuration.Windows.Single().Alias);
+            Assert.Equal("Again", Configuration.Windows.First().Alias);
         }
 
         [Fact]
@@ -163,7 +164,7 @@ namespace ObsaLix.Tests
             Assert.True(Home.CanExecuteConnect);
 
             // Edited offline, then sent on the next login.
-            Configuration.Windows.Single().Alias = "Offline";
+            Configuration.Windows.First().Alias = "Offline";
             Answer(StandInDevice.DefaultPassword, "Send");
             var landing = _app.Views.WaitForAsync<WallEditorPageViewModel>();
             await Home.RunAsync("Connect");

@@ -7,6 +7,7 @@ using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
+using ObsaLix.Core.Model.Equipment;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
@@ -308,6 +309,10 @@ namespace ObsaLix.Tests
             await wall.RunAsync("TestPatternGlobalToggle");
             await UntilAsync(() => _device.Get("Slot2.In1.TPG") == "TPG1" && _device.Get("Slot3.In2.TPG") == "TPG1");
             Assert.True(wall.IsTestPatternGlobalEnabled);
+
+            // A window dropped on the wall is one of the device's free windows, now on this wall.
+            wall.GetNewWindowforInput(wall.Inputs[1], 100000, 100000);
+            await UntilAsync(() => _device.Get("Canvas1.WindowList") == "Window1, Window2");
         }
 
         [Fact]
@@ -459,8 +464,21 @@ namespace ObsaLix.Tests
             assignSource.SelectedSlot = wall.Inputs[1];
             await assignSource.RunAsync("AddEquipment");
             Assert.Equal(name, wall.Inputs[1].Equipment);
-            await sourceRow.RunAsync("DeleteDevice");
-            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName == name);
+
+            // Edited (on a copy) under a new name, then under the same name: the edit replaces the definition.
+            await sourceRow.RunAsync("EditDevice");
+            source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.DeviceName = name + " B";
+            await source.RunAsync("Save");
+            sourceRow = sources.SourcesInventory.Single(r => r.Item.DeviceName.StartsWith(name));
+            Assert.Equal(name + " B", wall.Inputs[1].Equipment);
+            await sourceRow.RunAsync("EditDevice");
+            source = (EquipmentSourceDetailsViewModel)_program.Views.Shown.Last();
+            source.Item.PreviewVideoType = PreviewVideoType.Sports;
+            await source.RunAsync("Save");
+            Assert.Equal(PreviewVideoType.Sports, equipment.SourcesInventory.Single(d => d.DeviceName.StartsWith(name)).PreviewVideoType);
+            await sources.SourcesInventory.Single(r => r.Item.DeviceName.StartsWith(name)).RunAsync("DeleteDevice");
+            Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName.StartsWith(name));
         }
 
         private static async Task UntilAsync(Func<bool> done)
