@@ -28,36 +28,46 @@ namespace ObsaLix.Core.Services
         private readonly IConfigurationService _configurationService;
         private readonly MvxSubscriptionToken _configurationChangedToken;
 
+        #region Constructors
+
         public EquipmentManagerService(IFileStore fileStore, IConfigurationService configurationService, IMvxMessenger messenger)
         {
             _fileStore = fileStore;
             _configurationService = configurationService;
 
-            DisplaysInventory = new SortableObservableCollection<EquipmentDisplay>(
-                Load<EquipmentDisplay>(DisplaysFileName) ?? new[]
+            this.DisplaysInventory = new SortableObservableCollection<EquipmentDisplay>(
+                this.Load<EquipmentDisplay>(DisplaysFileName) ?? new[]
                 {
-                    CreateDefault(CreateDefaultEquipmentDisplay("Default 46 inch 16:9 Display")),
-                    CreateDefault(CreateDefaultEquipmentDisplay("Default 4K 55 inch 16:9 Display"), "3840x2160p60", Width55Inch, Height55Inch)
+                    CreateDefault(this.CreateDefaultEquipmentDisplay("Default 46 inch 16:9 Display")),
+                    CreateDefault(this.CreateDefaultEquipmentDisplay("Default 4K 55 inch 16:9 Display"), "3840x2160p60", Width55Inch, Height55Inch)
                 });
-            SourcesInventory = new SortableObservableCollection<EquipmentSource>(
-                Load<EquipmentSource>(SourcesFileName) ?? new[]
+            this.SourcesInventory = new SortableObservableCollection<EquipmentSource>(
+                this.Load<EquipmentSource>(SourcesFileName) ?? new[]
                 {
-                    CreateDefault(CreateDefaultEquipmentSource("Default 16:9 Source")),
-                    CreateDefault(CreateDefaultEquipmentSource("Default 4K 16:9 Source"), "3840x2160p60")
+                    CreateDefault(this.CreateDefaultEquipmentSource("Default 16:9 Source")),
+                    CreateDefault(this.CreateDefaultEquipmentSource("Default 4K 16:9 Source"), "3840x2160p60")
                 });
 
             // An item's SelectedResolution is one of the loaded configuration's resolutions, so it is
             // looked up again by name in each configuration loaded.
             _configurationChangedToken = messenger.Subscribe<ConfigurationChangedMesssage>(m =>
             {
-                foreach (var item in DisplaysInventory.Cast<EquipmentBase>().Concat(SourcesInventory))
+                foreach (var item in this.DisplaysInventory.Cast<EquipmentBase>().Concat(this.SourcesInventory))
                     item.Resolution = item.Resolution;
             });
         }
 
-        public SortableObservableCollection<EquipmentDisplay> DisplaysInventory { get; }
+        #endregion
 
-        public SortableObservableCollection<EquipmentSource> SourcesInventory { get; }
+        #region Properties
+
+        public SortableObservableCollection<EquipmentDisplay> DisplaysInventory { get; private set; }
+
+        public SortableObservableCollection<EquipmentSource> SourcesInventory { get; private set; }
+
+        #endregion
+
+        #region Public Methods
 
         public EquipmentDisplay CreateDefaultEquipmentDisplay(string deviceName)
         {
@@ -77,45 +87,45 @@ namespace ObsaLix.Core.Services
         /// </summary>
         public bool AddDisplay(EquipmentDisplay display)
         {
-            if (!Add(DisplaysInventory, display))
+            if (!Add(this.DisplaysInventory, display))
                 return false;
 
             var outputs = _configurationService.Configuration.AllVideoOutputs;
             foreach (var output in outputs.Where(o => o.Equipment == display.PreviousEquipmentName))
                 output.Equipment = display.DeviceName;
 
-            SaveDisplays();
+            this.SaveDisplays();
             return true;
         }
 
         public bool AddSource(EquipmentSource sourceToAdd)
         {
-            if (!Add(SourcesInventory, sourceToAdd))
+            if (!Add(this.SourcesInventory, sourceToAdd))
                 return false;
 
             var inputs = _configurationService.Configuration.AllVideoInputs;
             foreach (var input in inputs.Where(i => i.Equipment == sourceToAdd.PreviousEquipmentName))
                 input.Equipment = sourceToAdd.DeviceName;
 
-            SaveSources();
+            this.SaveSources();
             return true;
         }
 
         public void RemoveDisplay(EquipmentDisplay itemToRemove)
         {
-            DisplaysInventory.Remove(itemToRemove);
-            SaveDisplays();
+            this.DisplaysInventory.Remove(itemToRemove);
+            this.SaveDisplays();
         }
 
         public void RemoveSource(EquipmentSource itemToRemove)
         {
-            SourcesInventory.Remove(itemToRemove);
-            SaveSources();
+            this.SourcesInventory.Remove(itemToRemove);
+            this.SaveSources();
         }
 
         public void SaveDisplays()
         {
-            Save(DisplaysFileName, DisplaysInventory, (d, x) => x.Add(
+            this.Save(DisplaysFileName, this.DisplaysInventory, (d, x) => x.Add(
                 new XElement(nameof(d.TypeOfDisplay), d.TypeOfDisplay),
                 new XElement(nameof(d.BezelTop), d.BezelTop),
                 new XElement(nameof(d.BezelRight), d.BezelRight),
@@ -126,7 +136,7 @@ namespace ObsaLix.Core.Services
 
         public void SaveSources()
         {
-            Save(SourcesFileName, SourcesInventory, (s, x) => x.Add(new XElement(nameof(s.PreviewVideoType), s.PreviewVideoType)));
+            this.Save(SourcesFileName, this.SourcesInventory, (s, x) => x.Add(new XElement(nameof(s.PreviewVideoType), s.PreviewVideoType)));
         }
 
         /// <summary>
@@ -159,6 +169,10 @@ namespace ObsaLix.Core.Services
             inputToAssignEquipment.Equipment = source.DeviceName;
             inputToAssignEquipment.PreviewVideoType = (int)source.PreviewVideoType;
         }
+
+        #endregion
+
+        #region Private Methods
 
         private static T CreateNew<T>(T item, string deviceName) where T : EquipmentBase
         {
@@ -207,7 +221,7 @@ namespace ObsaLix.Core.Services
         /// </summary>
         private IEnumerable<T> Load<T>(string fileName) where T : EquipmentBase
         {
-            var path = FilePath(fileName);
+            var path = this.FilePath(fileName);
             if (!_fileStore.FileExists(path))
                 return null;
 
@@ -244,10 +258,12 @@ namespace ObsaLix.Core.Services
                 root.Add(x);
             }
 
-            using (var stream = _fileStore.OpenFileWrite(FilePath(fileName)))
+            using (var stream = _fileStore.OpenFileWrite(this.FilePath(fileName)))
             {
                 new XDocument(root).Save(stream);
             }
         }
+
+        #endregion
     }
 }
