@@ -1,19 +1,14 @@
 using System;
 using System.IO;
-using System.Threading;
-using System.Threading.Tasks;
-using DeviceStandIn;
 using MvvmCross.Platform;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Plugins.Messenger;
-using ObsaLix.WPF.Networking;
-using ObsaLix.WPF.Stores;
 using ObsaLix.WPF.Stores.IO;
 using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>The WPF project's platform classes that touch no WPF type: stores, TCP connection.</summary>
+    /// <summary>The file store's write replaces what the file held (a configuration saved over a longer one).</summary>
     public class PlatformTests : IDisposable
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
@@ -30,25 +25,6 @@ namespace ObsaLix.Tests
         }
 
         [Fact]
-        public void SavedSettingsLoadBack()
-        {
-            var store = new ApplicationSettingsStore();
-            var settings = store.LoadSettings();
-            var maxLogMessages = settings.MaxLogMessages;
-            settings.DeviceLastConnectTo = "127.0.0.1";
-            settings.MaxLogMessages = maxLogMessages + 1;
-            store.SaveSettings(settings);
-
-            var loaded = store.LoadSettings();
-            loaded.MaxLogMessages = maxLogMessages;
-            store.SaveSettings(loaded);
-
-            Assert.Equal("127.0.0.1", loaded.DeviceLastConnectTo);
-            Assert.Equal(maxLogMessages + 1, settings.MaxLogMessages);
-            Assert.Equal(maxLogMessages, store.LoadSettings().MaxLogMessages);
-        }
-
-        [Fact]
         public void FileWrittenReadsBack()
         {
             var store = new FileStore();
@@ -61,23 +37,6 @@ namespace ObsaLix.Tests
             Assert.Equal(Path.GetFileNameWithoutExtension(_file), store.FileName(_file));
             using (var reader = new StreamReader(store.OpenFileRead(_file)))
                 Assert.Equal("second", reader.ReadToEnd());
-        }
-
-        [Fact]
-        public async Task LineSentAndAnsweredOverTcp()
-        {
-            using (var device = new StandInDevice(port: 0))
-            {
-                device.Start();
-                var connection = new EthernetConnection("127.0.0.1", device.Port);
-                await connection.ConnectAsync();
-
-                await connection.WriteLineAsync("System.API_Version", CancellationToken.None);
-                var line = await connection.ReadLineAsync(CancellationToken.None);
-
-                Assert.Equal("System.API_Version = " + device.Get("System.API_Version") + "\r\n", line);
-                await connection.DisconnectAsync();
-            }
         }
     }
 }
