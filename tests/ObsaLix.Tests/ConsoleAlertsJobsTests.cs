@@ -79,7 +79,8 @@ namespace ObsaLix.Tests
             var log = Mvx.Resolve<IConsoleMessageService>().Messages;
             // ConsoleMessageService's handler hops to WPF's dispatcher (System.Windows.Application, whose assembly
             // does not load here), so the test hands each console message on to the log as that hop would.
-            Mvx.Resolve<IMvxMessenger>().Subscribe<MessageProcessorConsoleMessage>(m => log.Add(m.ConsoleMessage), MvxReference.Strong);
+            Mvx.Resolve<IMvxMessenger>().Subscribe<MessageProcessorConsoleMessage>(m => { lock (log) log.Add(m.ConsoleMessage); }, MvxReference.Strong);
+            string[] Lines() { lock (log) return log.ToArray(); }
             await LogInAsync();
             _settings.MaxLogMessages = 3;
 
@@ -88,14 +89,14 @@ namespace ObsaLix.Tests
             Assert.Equal(3, console.Messages.Count);
             console.Command = "System.Unit_Description";
             await console.RunAsync("SendCommand");
-            await Until(() => log.ToArray().Any(l => l.EndsWith(">> !Done System.Unit_Description")));
+            await Until(() => Lines().Any(l => l.EndsWith(">> !Done System.Unit_Description")));
             Assert.Equal("", console.Command);
-            Assert.Contains(log, l => l.EndsWith("<< System.Unit_Description"));
-            Assert.Contains(log, l => l.EndsWith(">> System.Unit_Description = StandIn"));
+            Assert.Contains(Lines(), l => l.EndsWith("<< System.Unit_Description"));
+            Assert.Contains(Lines(), l => l.EndsWith(">> System.Unit_Description = StandIn"));
 
             _app.Dialogs.PickFile = title => _file;
             await console.RunAsync("ExportToLog");
-            Assert.Equal(log, File.ReadAllLines(_file));
+            Assert.Equal(Lines(), File.ReadAllLines(_file));
             await console.RunAsync("ClearLog");
             Assert.Empty(log);
         }
