@@ -43,7 +43,6 @@ namespace ObsaLix.Core.Services.Products
             // Nothing asks for the region provider: it only follows exchanges, so it starts here.
             _regionProvider = ObjectCreator.Create<MWPRegionProvider>();
             _regionProvider.Initialise();
-            Mvx.RegisterSingleton(_regionProvider);
         }
 
         public override void CleanUp()
