@@ -79,9 +79,9 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// Recalls a storyboard: each keyframed property takes the value of its last keyframe, the canvas's
-        /// StbdCurrent names the storyboard (CANVAS STBDCURRENT_CHANGED), then PRESET TAKE and COMPLETE
-        /// (number,canvas number,name) follow.
+        /// Recalls a storyboard: each keyframed property takes the value of its last keyframe, each region the
+        /// values the storyboard holds for it, the canvas's StbdCurrent names the storyboard (CANVAS
+        /// STBDCURRENT_CHANGED), then PRESET TAKE and COMPLETE (number,canvas number,name) follow.
         /// Keyframes are "(Target.Property,milliseconds,value,type)".
         /// </summary>
         private void TakePreset(string storyboard, List<(string, string)> events)
@@ -89,6 +89,9 @@ namespace DeviceStandIn
             foreach (var keyframe in Children(_live, storyboard + ".Kfrms").Where(c => c.Value != null)
                                          .Select(c => SplitArgs(c.Value.Trim('(', ')'))).OrderBy(f => int.Parse(f[1])))
                 SetPath(_live, keyframe[0], keyframe[2]);
+            // An MWP storyboard's regions (Stbds.StbdN.Regions.RegionX.*) are copied onto the live regions.
+            foreach (var leaf in _live.Where(kv => kv.Value != null && kv.Key.StartsWith(storyboard + ".Regions.")).ToList())
+                SetPath(_live, leaf.Key.Substring(storyboard.Length + ".Regions.".Length), leaf.Value);
             var canvas = Get(storyboard + ".Canvas");
             SetPath(_live, canvas + ".StbdCurrent", storyboard.Substring("Stbds.".Length));
             var args = $"{storyboard.Substring("Stbds.Stbd".Length)},{canvas.Substring("Canvas".Length)},{Unquote(Get(storyboard + ".Name"))}";

@@ -62,8 +62,9 @@ namespace ObsaLix.Tests
         /// <summary>
         /// The stand-in as a multiviewer instead: an MWP with the HDMI input card, the HDMI output and the S/PDIF
         /// output, 8 windows of which 1 and 2 show in regions A and B, and the storyboards "Single" (window 1 on
-        /// the whole output) and "Dual" (current); its own firmware version keeps the client's reply cache of the
-        /// C3-540's lists apart. Then the program's start, login and Read.
+        /// the whole output, region B off) and "Dual" (current, A and B side by side); its own firmware version
+        /// keeps the client's reply cache of the C3-540's lists apart. Then the program's start, login and Read, and
+        /// the landing page's push.
         /// </summary>
         private async Task<MWPDashboardPageViewModel> StartConnectedToMwpAsync()
         {
@@ -84,10 +85,21 @@ namespace ObsaLix.Tests
                     "Stbds.Stbd1.Kfrms.Kfrm3 = (Window1.CanXCentre,500,960,Linear)", "Stbds.Stbd1.Kfrms.Kfrm4 = (Window1.CanYCentre,500,540,Linear)",
                     "Stbds.Stbd2.Name = \"Dual\"", "Stbds.Stbd2.Canvas = Canvas1",
                     "Stbds.Stbd2.Kfrms.Kfrm1 = (Window1.CanWidth,500,2048,Linear)", "Stbds.Stbd2.Kfrms.Kfrm2 = (Window1.CanHeight,500,2048,Linear)",
+                    "Stbds.Stbd1.Regions.RegionA.Status = On", "Stbds.Stbd1.Regions.RegionA.Width = 100%", "Stbds.Stbd1.Regions.RegionA.Height = 100%",
+                    "Stbds.Stbd1.Regions.RegionA.OutXCentre = 50%", "Stbds.Stbd1.Regions.RegionA.OutYCentre = 50%",
+                    "Stbds.Stbd1.Regions.RegionB.Status = Off", "Stbds.Stbd1.Regions.RegionB.Width = 50%", "Stbds.Stbd1.Regions.RegionB.Height = 50%",
+                    "Stbds.Stbd1.Regions.RegionB.OutXCentre = 75%", "Stbds.Stbd1.Regions.RegionB.OutYCentre = 50%",
+                    "Stbds.Stbd2.Regions.RegionA.Status = On", "Stbds.Stbd2.Regions.RegionA.Width = 50%", "Stbds.Stbd2.Regions.RegionA.Height = 50%",
+                    "Stbds.Stbd2.Regions.RegionA.OutXCentre = 25%", "Stbds.Stbd2.Regions.RegionA.OutYCentre = 50%",
+                    "Stbds.Stbd2.Regions.RegionB.Status = On", "Stbds.Stbd2.Regions.RegionB.Width = 50%", "Stbds.Stbd2.Regions.RegionB.Height = 50%",
+                    "Stbds.Stbd2.Regions.RegionB.OutXCentre = 75%", "Stbds.Stbd2.Regions.RegionB.OutYCentre = 50%",
                 }).ToList());
             _device = new StandInDevice(seedPath: _seed);
             _device.Start();
-            return await new ProgramHarness().StartConnectedAndReadAsync<MWPDashboardPageViewModel>();
+            var page = await new ProgramHarness().StartConnectedAndReadAsync<MWPDashboardPageViewModel>();
+            // The page pushes and takes the current storyboard again; a take made while it pushes is not taken.
+            await WaitUntilAsync(() => _device.Received.Contains("EndBatch()") && Mvx.Resolve<IDeviceManagerService>().DeviceContext.State is DeviceLoggedInState);
+            return page;
         }
 
         /// <summary>
@@ -173,6 +185,8 @@ namespace ObsaLix.Tests
         [Fact]
         public async Task DashboardRecallsAPresetOnTheDevice()
         {
+            // An unnamed storyboard on the same canvas is no preset.
+            _device.Set("Stbds.Stbd2.Canvas", "Canvas1");
             var program = await StartConnectedAsync();
             Mvx.Resolve<IApplicationService>().ApplicationSettings.DashboardExecutionMode = DashboardExecutionMode.Synchronised;
             await Header(program).RunAsync("GoDashboard");
@@ -222,8 +236,12 @@ namespace ObsaLix.Tests
             Assert.Same(single, storyboards.LoadedStoryboardViewModel);
             // The canvas, its region A and A's window follow: Single shows A on the whole 1920x1080 output.
             Assert.Equal(single.Storyboard.Number, storyboards.Canvas.StbdCurrent);
-            var regionA = Mvx.Resolve<IConfigurationService>().Configuration.Regions[0];
-            Assert.Equal((1.0, 1920, 1080), (regionA.Width, regionA.VideoSource.CanWidth, regionA.VideoSource.CanHeight));
+            var regions = Mvx.Resolve<IConfigurationService>().Configuration.Regions;
+            Assert.Equal((1.0, 1920, 1080), (regions[0].Width, regions[0].VideoSource.CanWidth, regions[0].VideoSource.CanHeight));
+            // Single turns off region B, which Dual showed; Dual shows it again.
+            Assert.Equal(new[] { RegionStatus.On, RegionStatus.Off }, regions.Select(r => r.Status));
+            await storyboards.StoryboardViewModels.Single(s => s.Storyboard.Name == "Dual").RunAsync("Take");
+            Assert.Equal(new[] { RegionStatus.On, RegionStatus.On }, regions.Select(r => r.Status));
         }
 
         [Fact]
@@ -240,8 +258,11 @@ namespace ObsaLix.Tests
             await WaitUntilAsync(() => storyboards.LoadedStoryboardViewModel == single && window1.CanWidth == 1920);
             Assert.Equal(1, storyboards.Canvas.StbdCurrent);
 
+            // The regions follow on the device and in the model: Single shows region A alone, on the whole output.
             var regionA = page.RegionsViewModel.Regions[0];
             var regionB = page.RegionsViewModel.Regions[1];
+            Assert.Equal(("100%", "Off"), (_device.Get("RegionA.Width"), _device.Get("RegionB.Status")));
+            await WaitUntilAsync(() => regionA.Region.Width == 1.0 && regionB.Region.Status == RegionStatus.Off);
             var windowB = regionB.VideoSource;
             await regionA.RunAsync("SelectVideoSource", windowB.Number);
             await WaitUntilAsync(() => _device.Get("RegionA.VideoSource") == "Window2" && _device.Get("RegionB.VideoSource") == "Window1");
@@ -303,6 +324,8 @@ namespace ObsaLix.Tests
             program.Start();
             var header = Header(program);
             Assert.False(File.Exists("ObsaLix_Help\\Default.htm"));
+            // With no device, Standby can't be pressed.
+            Assert.False(header.Commands["ToggleStandbyMode"].CanExecute(null));
 
             await header.RunAsync("GoHelp");
             Assert.True(header.ShowChooseHelp);

@@ -22,6 +22,7 @@ using ObsaLix.Core.Devices.MessageHandlers;
 using ObsaLix.Core.Devices.Events;
 using ObsaLix.Core.Devices.Scoping;
 using ObsaLix.Core.Services;
+using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.Devices.CustomTypeConverters;
 
 namespace ObsaLix.Core.Devices
@@ -518,6 +519,10 @@ namespace ObsaLix.Core.Devices
 
         public async Task SetupForProduct()
         {
+            // An MWP's storyboards carry its regions, which only the MWP controller reads and takes.
+            Controllers.Unregister<IStoryboardController>();
+            Controllers.Register<IStoryboardController>(Mvx.Resolve<IProductService>().Product is MWPProductServiceVariant
+                ? ObjectCreator.Create<MWPStoryboardController>() : ObjectCreator.Create<StoryboardController>());
             await EventManager.SubscribeToEventCategoriesAsync();
         }
 
