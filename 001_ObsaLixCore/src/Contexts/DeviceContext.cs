@@ -66,6 +66,7 @@ namespace ObsaLix.Core.Contexts
         public bool CanFactoryResetAsync { get { return this.State.CanFactoryResetAsync; } }
         public bool CanManagePlaylists { get { return this.State.CanManagePlaylists; } }
         public bool CanSaveFrontPanelButtonMappingAsync { get { return this.State.CanSaveFrontPanelButtonMappingAsync; } }
+        public bool CanToggleStandbyAsync { get { return this.State.CanToggleStandbyAsync; } }
 
         #endregion Flags
 

@@ -99,7 +99,7 @@ namespace ObsaLix.Core.ViewModels
         
         #region Commands
 
-        [MvxCommand]
+        [MvxCommand("ToggleStandbyMode", "CanExecuteToggleStandbyMode")]
         public void ToggleStandbyMode()
         {
             UsageReporting.ReportUsage("Header_ToggleStandbyMode","");
@@ -120,6 +120,11 @@ namespace ObsaLix.Core.ViewModels
                 DeviceManagerService.DeviceContext.ExitStandbyAsync().Forget();
             }
         }
+
+        /// <summary>
+        /// Standby is toggled only while the device state allows it (logged in).
+        /// </summary>
+        public bool CanExecuteToggleStandbyMode => DeviceManagerService.DeviceContext.CanToggleStandbyAsync;
 
         [MvxCommand]
         public void EnterStandby()

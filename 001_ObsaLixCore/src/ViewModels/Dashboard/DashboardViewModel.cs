@@ -232,7 +232,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
         {
             this.Presets.Clear();
             foreach (var stb in
-                this.Configuration.Storyboards.Where(s => s.Canvas.Number == this.Canvas.Number))
+                this.Configuration.Storyboards.Where(s => s.Canvas.Number == this.Canvas.Number && !string.IsNullOrEmpty(s.Name)))
             {
                 this.Presets.Add(new PresetItem(stb));
             }
