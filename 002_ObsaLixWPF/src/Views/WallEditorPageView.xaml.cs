@@ -1,11 +1,13 @@
 using ObsaLix.Core.Model;
 using ObsaLix.Core.ViewModels;
+using ObsaLix.WPF.Controls.Wall.EdgeBlend;
 using MvvmCross.Plugins.Messenger;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Input;
 
 using Mvx = MvvmCross.Platform.Mvx;
@@ -257,6 +259,17 @@ namespace ObsaLix.WPF.Views
             if ((sender as FrameworkElement).DataContext is EditorItem && ((sender as FrameworkElement).DataContext as EditorItem).CanSelect)
             {
                 _messenger?.Publish(new EditorItemDoubleClickMessage(this));
+            }
+        }
+
+        private void EdgeBlendArea_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Each overlap area on the canvas carries the add and remove edge-blend buttons, once.
+            var area = sender as UIElement;
+            var layer = AdornerLayer.GetAdornerLayer(area);
+            if (layer != null && layer.GetAdorners(area) == null)
+            {
+                layer.Add(new EdgeBlendAreaAdorner(area));
             }
         }
 

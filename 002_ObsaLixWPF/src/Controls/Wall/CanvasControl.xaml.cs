@@ -338,6 +338,26 @@ namespace ObsaLix.WPF.Controls.Wall
         }
 
         /// <summary>
+        /// Puts an item's adorners in step with its EditorItem: the resize and rotate thumbs
+        /// while it is selected, the edge-blend arrows while ShowEdgeBlendControl is true.
+        /// </summary>
+        /// <param name="control">The item control.</param>
+        internal void UpdateAdorners(EditorItemControl control)
+        {
+            var item = control.DataContext as EditorItem;
+            var layer = AdornerLayer.GetAdornerLayer(control);
+            if (item == null || layer == null) return;
+
+            if (item.IsSelected != (GetAdornersOfType<EditorItemAdorner>(control) != null)
+                || item.ShowEdgeBlendControl != (GetAdornersOfType<EdgeBlend.EdgeBlendPositionAdorner>(control) != null))
+            {
+                RemoveAllAdornersFromControl(control);
+                if (item.IsSelected) layer.Add(new EditorItemAdorner(control));
+                if (item.ShowEdgeBlendControl) layer.Add(new EdgeBlend.EdgeBlendPositionAdorner(control));
+            }
+        }
+
+        /// <summary>
         /// Handles the Loaded event of the Canvas control.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
