@@ -451,6 +451,8 @@ namespace ObsaLix.Tests
 
                 await usb.RunAsync("ReplaceAllItemsOnInternal");
                 await Until(() => Files().SequenceEqual(new[] { "/usb0/promo.mp4", "/usr0/promo.mp4" }));
+                // The drive lists its root once the replacement has said it is done.
+                await Until(() => _app.Dialogs.Shown.Any(d => d.Title == "Replace all items on the internal drive" && d is MessageDialogViewModel));
                 await ShowAsync<InternalStorageMediaProviderViewModel>(manager, "promo.mp4");
             });
 

@@ -97,8 +97,9 @@ namespace ObsaLix.Tests
             _device = new StandInDevice(seedPath: _seed);
             _device.Start();
             var page = await new ProgramHarness().StartConnectedAndReadAsync<MWPDashboardPageViewModel>();
-            // The page pushes and takes the current storyboard again; a take made while it pushes is not taken.
-            await WaitUntilAsync(() => _device.Received.Contains("EndBatch()") && Mvx.Resolve<IDeviceManagerService>().DeviceContext.State is DeviceLoggedInState);
+            // The page pushes and, at the push's end, takes the current storyboard again; a take made while it pushes
+            // is not taken. (Not EndBatch: the batch counter is static, and a push an earlier test left waiting holds it.)
+            await WaitUntilAsync(() => _device.Received.Contains("Preset.Take = 2") && Mvx.Resolve<IDeviceManagerService>().DeviceContext.State is DeviceLoggedInState);
             return page;
         }
 

@@ -200,6 +200,10 @@ namespace ObsaLix.Tests
 
         public Task<MessageDialogButtons> ShowMessageDialogAsync(string title, string message, MessageDialogOptions buttonOptions, DialogSettings settings = null)
         {
+            // The container is shared: an earlier test's program, its device gone with that test, tells of its
+            // disconnection late. While this test's program is not the one disconnected, that notice is not its own.
+            if (title == "Disconnected from your device" && !(Mvx.Resolve<IDeviceManagerService>().DeviceContext.State is ObsaLix.Core.Contexts.DeviceStates.DeviceDisconnectedWithReasonState))
+                return Task.FromResult(MessageDialogButtons.Affirmative);
             var viewmodel = ObjectCreator.Create<MessageDialogViewModel>();
             viewmodel.Settings = settings ?? new DialogSettings();
             viewmodel.Message = message;

@@ -238,6 +238,8 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
             }
             else
             {
+                // Not shown: the folder is listed when the drive is shown again.
+                CurrentFolderItem = folder;
                 Context.ResetAsync();
             }
         }
