@@ -86,6 +86,8 @@ namespace DeviceStandIn
         /// </summary>
         private void TakePreset(string storyboard, List<(string, string)> events)
         {
+            // A storyboard with no canvas (none stored under that number) is a bad argument: ServeAsync answers -141.
+            if (Get(storyboard + ".Canvas") == null) throw new ArgumentException(storyboard);
             foreach (var keyframe in Children(_live, storyboard + ".Kfrms").Where(c => c.Value != null)
                                          .Select(c => SplitArgs(c.Value.Trim('(', ')'))).OrderBy(f => int.Parse(f[1])))
                 SetPath(_live, keyframe[0], keyframe[2]);

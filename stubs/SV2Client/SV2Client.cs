@@ -201,7 +201,8 @@ namespace SV2Client
             if (result.IsSuccess)
             {
                 ((ContextData)unit.Context).Settings = settings.DeepClone();
-                _access.Monitor.Report(UnitSnapshotProgressType.Updated, unit);
+                // The monitor reports a known unit whose settings changed as Added, as Start does for every known unit.
+                _access.Monitor.Report(UnitSnapshotProgressType.Added, unit);
             }
             return Task.FromResult(Tuple.Create(new List<Result> { result }));
         }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using DeviceStandIn;
 using MvvmCross.Platform;
 using Maevex.Types;
+using ObsaLix.Core;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Playlists.MediaBrowser;
 using ObsaLix.Core.Services;
@@ -19,6 +20,7 @@ using ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewModels
 using ObsaLix.Core.ViewModels.Settings;
 using ObsaLix.Core.ViewModels.Settings.CardConfiguration;
 using ObsaLix.Core.ViewModels.Settings.FrontPanels;
+using ObsaLix.WPF.Services;
 using Xunit;
 
 namespace ObsaLix.Tests
@@ -314,10 +316,16 @@ namespace ObsaLix.Tests
         [Fact]
         public async Task ApplicationPreferencesAreStoredAtOnce()
         {
+            // From its second start on, the program has its settings read back from the store, here with a recent file.
+            var store = Mvx.Resolve<IApplicationSettingsStore>();
+            var earlier = store.LoadSettings();
+            var keep = earlier.RecentFiles.ToList();
+            earlier.RecentFiles.Add(new RecentConfiguration("C3-540", "Lobby", Path.Combine(Path.GetTempPath(), "lobby.cmc"), DateTime.Now));
+            store.SaveSettings(earlier);
+            Mvx.ConstructAndRegisterSingleton<IApplicationService, ApplicationService>();
             var settings = await OpenSettingsAsync(SettingTypes.ObsaLix);
             var preferences = settings.ObsaLixSettingsViewModel;
             var recent = Mvx.Resolve<IApplicationService>().ApplicationSettings.RecentFiles;
-            var keep = recent.ToList();
             var (unit, log, track) = (preferences.SelectedUnit, preferences.MaxLogMessages, preferences.ShouldTrackUsage);
             try
             {
@@ -485,7 +493,7 @@ namespace ObsaLix.Tests
         }
 
         [Fact]
-        public async Task Encoder100FoundByAddressAndRenamed()
+        public async Task Encoder100FoundByAddressRenamedAndStarted()
         {
             var settings = await OpenSettingsAsync(SettingTypes.IPStreamConfiguration);
             var provider = settings.IPStreamConfigurationViewModel.IPStreamsMediaProviderViewModel;
@@ -502,16 +510,22 @@ namespace ObsaLix.Tests
                     manage.Name = "Lobby";
                     await manage.RunAsync("Apply");
                     Assert.True(manage.SettingsAppliedSuccess);
+                    await manage.RunAsync("StartEncoding");
                     await manage.RunAsync("Close");
                 }
             };
 
             await provider.RunAsync("FindEncoder100");
             await Until(() => provider.Items.Any(i => i.Item is Encoder100Item));
-            await provider.Items.OfType<Encoder100MediaBrowserItemViewModel>().Single().RunAsync("ManageDevice");
+            var item = provider.Items.OfType<Encoder100MediaBrowserItemViewModel>().Single();
+            await item.RunAsync("ManageDevice");
 
             var unit = SV2Client.UnitAccess.Instance.Monitor.Units.Single(u => u.Uri.Host == "127.0.0.100");
             Assert.Equal("Lobby", ((EncoderSettingsData)((ContextData)unit.Context).Settings).FriendlyName);
+            // The model follows the running unit: Stop is offered, Start is not.
+            await Until(() => item.Item.Encoder.State == Encoder100EncoderState.Encoding);
+            Assert.True(item.CanStopEncoding);
+            Assert.False(item.CanStartEncoding);
         }
 
         /// <summary>A C3-503, which has a front panel: its settings and two buttons.</summary>

@@ -39,6 +39,7 @@ namespace ObsaLix.Core.Services
         private DashboardExecutionMode _dashboardExecutionMode;
 
         private bool _isSecureConnection = false;
+        private RecentFilesCollection _recentFiles;
 
         public ApplicationSettings()
         {
@@ -55,9 +56,8 @@ namespace ObsaLix.Core.Services
         public void Create()
         {
             this.RecentFiles = new RecentFilesCollection();
-            // Changes to the list itself raise the event too, but this happens only after Create
-            // has run.
-            this.RecentFiles.CollectionChanged += RecentFiles_CollectionChanged;
+            // Changes to the list itself raise the event too: the RecentFiles setter subscribes, so
+            // this holds for settings read back from the store as well.
         }
 
         private void RecentFiles_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -94,7 +94,16 @@ namespace ObsaLix.Core.Services
             set => Set(ref _connectToSerialDeviceLastPortName, value);
         }
 
-        public RecentFilesCollection RecentFiles { get; set; }
+        public RecentFilesCollection RecentFiles
+        {
+            get => _recentFiles;
+            set
+            {
+                if (_recentFiles != null) _recentFiles.CollectionChanged -= RecentFiles_CollectionChanged;
+                _recentFiles = value;
+                if (_recentFiles != null) _recentFiles.CollectionChanged += RecentFiles_CollectionChanged;
+            }
+        }
 
         public DisplayUnits EditorDisplayUnits
         {
