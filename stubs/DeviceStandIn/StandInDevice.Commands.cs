@@ -86,15 +86,15 @@ namespace DeviceStandIn
         /// </summary>
         private void TakePreset(string storyboard, List<(string, string)> events)
         {
+            var canvas = Get(storyboard + ".Canvas");
             // A storyboard with no canvas (none stored under that number) is a bad argument: ServeAsync answers -141.
-            if (Get(storyboard + ".Canvas") == null) throw new ArgumentException(storyboard);
+            if (canvas == null) throw new ArgumentException(storyboard);
             foreach (var keyframe in Children(_live, storyboard + ".Kfrms").Where(c => c.Value != null)
                                          .Select(c => SplitArgs(c.Value.Trim('(', ')'))).OrderBy(f => int.Parse(f[1])))
                 SetPath(_live, keyframe[0], keyframe[2]);
             // An MWP storyboard's regions (Stbds.StbdN.Regions.RegionX.*) are copied onto the live regions.
             foreach (var leaf in _live.Where(kv => kv.Value != null && kv.Key.StartsWith(storyboard + ".Regions.")).ToList())
                 SetPath(_live, leaf.Key.Substring(storyboard.Length + ".Regions.".Length), leaf.Value);
-            var canvas = Get(storyboard + ".Canvas");
             SetPath(_live, canvas + ".StbdCurrent", storyboard.Substring("Stbds.".Length));
             var args = $"{storyboard.Substring("Stbds.Stbd".Length)},{canvas.Substring("Canvas".Length)},{Unquote(Get(storyboard + ".Name"))}";
             events.Add(("CANVAS", $"STBDCURRENT_CHANGED,{canvas},{storyboard.Substring("Stbds.".Length)}"));
