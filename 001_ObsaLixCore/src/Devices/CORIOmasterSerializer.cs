@@ -273,7 +273,7 @@ namespace ObsaLix.Core.Devices
 
                 xmldocument.Save(cs);
             }
-            catch (TaskCanceledException)
+            catch (OperationCanceledException)
             {
                 Status = SerializerStatus.Canceled;
                 throw;
@@ -558,7 +558,7 @@ namespace ObsaLix.Core.Devices
                         
                         Status = SerializerStatus.Completed;
                     }
-                    catch (TaskCanceledException)
+                    catch (OperationCanceledException)
                     {
                         Status = SerializerStatus.Canceled;
                         throw;
