@@ -88,9 +88,12 @@ namespace ObsaLix.Core.Devices.Controllers
 			catch (OperationCanceledException)
 			{
 				Mvx.TaggedTrace("pol", $"StartPollingSlotsAsync cancelled {_pollingSlotsCount}");
-				// Cancellation also runs Stop, so the start count is decremented here as well as
-				// by the caller.
-				Stop();
+				// Cancellation of the current loop also runs Stop, so the start count is
+				// decremented here as well as by the caller.
+				if (_cts == cts)
+				{
+					Stop();
+				}
 			}
 			finally
 			{
