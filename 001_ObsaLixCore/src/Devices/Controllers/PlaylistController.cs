@@ -83,7 +83,7 @@ namespace ObsaLix.Core.Devices.Controllers
             {
                 var items = await GetItemsAsync(playlistContainer);
                 foreach (var item in items)
-                    playlistContainer.Items.Insert(item.Index - 1, item);
+                    playlistContainer.Items.Insert(Math.Min(item.Index - 1, playlistContainer.Items.Count), item);
             }
             return playlistContainer;
         }

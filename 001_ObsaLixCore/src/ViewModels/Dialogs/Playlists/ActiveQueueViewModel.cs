@@ -430,7 +430,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists
 				// items are inserted after removals so the positions match the fresh list; items
 				// are matched by equality through Except, so an item whose values changed is
 				// removed and reinserted.
-				ActiveQueue.Items.Insert (item.Index - 1, item);
+				ActiveQueue.Items.Insert (Math.Min(item.Index - 1, ActiveQueue.Items.Count), item);
 			}
 			RaisePropertyChanged (()=> IsActiveQueueEmpty);
 		}

@@ -160,7 +160,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewMo
                 // Device item indices are treated as 1-based, so an item reported at Index 3 goes
                 // into local slot 2. Removals run first, so these inserts land against a list that
                 // holds only items the device still reports.
-                pl.Items.Insert (updateItem.Index - 1, updateItem);
+                pl.Items.Insert (Math.Min(updateItem.Index - 1, pl.Items.Count), updateItem);
             }
             // The list is marked unsaved after every refresh, even when nothing differed.
             HasUnsavedChanges = true;
