@@ -170,7 +170,7 @@ namespace ObsaLix.Core.Devices.Controllers
             
                 // An undefined storyboard is only removed, never resent or saved, so clearing its
                 // definition locally deletes it on the processor on the next push.
-                if (!storyboard.IsDefined)
+                if (storyboard.IsDefined)
                 {
                     // The resend, keyframe writes and save all run inside this scope; keep them
                     // together so the device is marked as needing a full sync while the storyboard
