@@ -9,7 +9,7 @@ namespace ObsaLix.Core.Devices.CustomTypeConverters
 			double d = (double)value;
 
 			// Stored as a fraction; 0.255 becomes "25.5%", and at most two decimals are kept.
-			return $"{d * 100:0.##}%";
+			return string.Format(CultureInfo.InvariantCulture, "{0:0.##}%", d * 100);
 		}
 
 		public override object ConvertTo(string value)
