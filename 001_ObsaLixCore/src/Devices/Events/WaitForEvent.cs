@@ -24,10 +24,10 @@ namespace ObsaLix.Core.Devices.Events
             {
                 if (shouldHandle(m))
                 {
-                    // Unsubscribing before SetResult keeps a second matching message from calling
-                    // SetResult again, which would throw.
+                    // Unsubscribing stops later messages, and TrySetResult ignores a second matching
+                    // message that was already queued before the unsubscribe.
                     _messenger.Unsubscribe<T>(_mid);
-                    _tcs.SetResult(m);
+                    _tcs.TrySetResult(m);
                 }
             });
         }
