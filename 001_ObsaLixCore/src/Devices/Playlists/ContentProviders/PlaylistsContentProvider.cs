@@ -75,11 +75,11 @@ namespace ObsaLix.Core.Devices.Playlists.ContentProviders
         public async Task<PlaylistItem> AddNewStoredPlaylistAsync(string name, Resolution resolution, string slot)
         {
             var playlists = Configuration.Resources.Playlists;
-            // A slot counts as free when either its name is empty or its slot is DaltalinBase.NULL,
+            // A slot counts as free when both its name is empty and its slot is DaltalinBase.NULL,
             // the exact complement of the UsedPlaylistSlots test, so free plus used always equals
             // the total.
             var playlist = playlists.FirstOrDefault(p =>
-                p.Name == string.Empty || p.Slot == DaltalinBase.NULL);
+                p.Name == string.Empty && p.Slot == DaltalinBase.NULL);
 
             // Every entry is taken, so no new playlist can be stored.
             if (playlist == null)
