@@ -9,10 +9,10 @@ namespace ObsaLix.Core.Messaging
             ConsoleMessage = consoleMessage;
 
             // Masks values of password fields for the console, e.g. "X_Password = abc" becomes
-            // "X_Password = ********"; left as is when the text has more than one '='.
+            // "X_Password = ********"; everything after the first '=' is masked.
             if (ConsoleMessage.ToUpperInvariant().Contains("_PASSWORD"))
             {
-                var parts = ConsoleMessage.Split('=');
+                var parts = ConsoleMessage.Split(new[] { '=' }, 2);
                 if (parts.Length == 2)
                 {
                     ConsoleMessage = parts[0] + " = ********";
