@@ -51,7 +51,7 @@ namespace ObsaLix.Core.Model
             {
                 // While Alias is still the NULL marker it reads as FullName, so a changed FullName
                 // also changes what Alias returns.
-                if (SetValue(value, "FullName") && Alias == NULL)
+                if (SetValue(value, "FullName") && (string)GetValue("Alias") == NULL)
                 {
                     RaisePropertyChanged("Alias");
                 }
@@ -86,7 +86,9 @@ namespace ObsaLix.Core.Model
                 if (value == NULL) value = FullName;
 
                 // The current Alias is passed so that re-assigning an item's own alias is not
-                // reported as a duplicate.
+                // reported as a duplicate. A pending rejected value is dropped first, so Alias
+                // reads the current alias and not that value.
+                _notValidAlias = null;
                 if (IsAliasValid(value, Alias))
                 {
                     _notValidAlias = null;
