@@ -302,7 +302,8 @@ namespace ObsaLix.Core.Model.Equipment
 
         /// <summary>
         /// Required elements throw when missing, through a null dereference, a parse failure or an
-        /// unknown enum name. Only the pixel sizes are optional and default to 0. Resolution is set
+        /// unknown enum name. Only the pixel sizes are optional and default to the sizes parsed from
+        /// the resolution. Resolution is set
         /// before them so that stored pixel sizes take priority over the parsed ones.
         /// </summary>
         public virtual void Deserialise(XElement node)
@@ -312,8 +313,8 @@ namespace ObsaLix.Core.Model.Equipment
             Height = Int32.Parse(node.Element("Height").Value);
             Width = Int32.Parse(node.Element("Width").Value);
             Resolution = node.Element("Resolution").Value;
-            PhysicalPixelWidth = Int32.Parse(node.TryGetElementValue("PhysicalPixelWidth", "0"));
-            PhysicalPixelHeight = Int32.Parse(node.TryGetElementValue("PhysicalPixelHeight", "0"));
+            PhysicalPixelWidth = Int32.Parse(node.TryGetElementValue("PhysicalPixelWidth", PhysicalPixelWidth.ToString()));
+            PhysicalPixelHeight = Int32.Parse(node.TryGetElementValue("PhysicalPixelHeight", PhysicalPixelHeight.ToString()));
         }
     }
 
