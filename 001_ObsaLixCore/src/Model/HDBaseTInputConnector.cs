@@ -77,9 +77,9 @@ namespace ObsaLix.Core.Model
             if (deviceNode == null)
                 return;
 
-            // The attribute is looked up on the outer node, not on deviceNode, and is renamed
+            // The attribute is looked up on deviceNode and is renamed
             // before the second pass.
-            var setModeAttribute = node.Attribute("SetMode");
+            var setModeAttribute = deviceNode.Attribute("SetMode");
 
             if (setModeAttribute != null)
                 setModeAttribute.Rename("ReachMode");
