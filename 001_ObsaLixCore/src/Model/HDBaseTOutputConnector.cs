@@ -58,7 +58,7 @@ namespace ObsaLix.Core.Model
             if (hdbaseT != null)
             {
                 //Remove Legacy
-                node.Attribute("SetMode")?.Rename("ReachMode");
+                hdbaseT.Attribute("SetMode")?.Rename("ReachMode");
 
                 base.OnDeserialise(hdbaseT, manager, parameters);
             }
