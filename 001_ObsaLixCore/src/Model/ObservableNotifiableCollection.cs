@@ -42,6 +42,14 @@ namespace ObsaLix.Core.Model
 			}
 		}
 
+		protected override void ClearItems()
+		{
+			foreach (INotifyPropertyChanged item in this) {
+				item.PropertyChanged -= OnItemPropertyChanged;
+			}
+			base.ClearItems();
+		}
+
 		private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs args)
 		{
 			if (ItemPropertyChanged != null)
