@@ -108,8 +108,8 @@ namespace ObsaLix.Core.Model
         [XmlIgnore, InternalOnlyProperty]
         public bool IsDefined
         {
-            // True when Name is null or empty.
-            get { return string.IsNullOrEmpty(Name); }
+            // True when Name is neither null nor empty.
+            get { return !string.IsNullOrEmpty(Name); }
         }
 
         [PropertyTypeConverter(typeof(ReferencedCanvasTypeConverter))]
