@@ -33,7 +33,7 @@ namespace ObsaLix.Core.Model
         protected override void InsertItem(int index, IKeyFrameAnimation item)
         {
             // The subscription is paired with the unsubscription in RemoveItem. Sort clears and
-            // re-adds items, and Clear does not go through RemoveItem, so handlers can pile up.
+            // re-adds items, and Clear does not go through RemoveItem, so Sort unsubscribes first.
             item.Keyframes.CollectionChanged += Keyframes_CollectionChanged;
             base.InsertItem(index, item);
         }
@@ -56,6 +56,10 @@ namespace ObsaLix.Core.Model
         public void Sort()
         {
             var keyframeanims = this.OrderBy(k => k.OrderIndex).ThenBy(k => k.TargetProperty).ToList();
+            foreach (var keyframeanim in keyframeanims)
+            {
+                keyframeanim.Keyframes.CollectionChanged -= Keyframes_CollectionChanged;
+            }
             Clear();
             foreach (var keyframeanim in keyframeanims)
             {
