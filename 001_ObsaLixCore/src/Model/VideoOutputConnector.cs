@@ -654,11 +654,9 @@ namespace ObsaLix.Core.Model
                         PhysicalWidth = ((int)Math.Round(CanvasWidth * WallXPixelSize, 0));
                         recalculatePhysicalPositions = true;
                     }
-                    else
+                    else if (WallXPixelSize > 0)
                     {
-                        // When WallXPixelSize is 0, this division is by a double zero, so it does
-                        // not throw. The (int) cast of the infinite or NaN result is not a
-                        // meaningful size.
+                        // The canvas width is derived only once a wall pixel pitch is known.
                         CanvasWidth = ((int)Math.Round(PhysicalWidth / WallXPixelSize, 0));
                     }
 
@@ -666,7 +664,7 @@ namespace ObsaLix.Core.Model
                     {
                         PhysicalHeight = ((int)Math.Round(CanvasHeight * WallYPixelSize, 0));
                     }
-                    else
+                    else if (WallYPixelSize > 0)
                     {
                         CanvasHeight = ((int)Math.Round(PhysicalHeight / WallYPixelSize, 0));
                     }
@@ -702,8 +700,11 @@ namespace ObsaLix.Core.Model
                     }
                     else
                     {
-                        CanvasCenterX = (int)Math.Round(PhysicalCenterX / WallXPixelSize, 0);
-                        CanvasCenterY = (int)Math.Round(PhysicalCenterY / WallYPixelSize, 0);
+                        // The canvas centre is derived only once a wall pixel pitch is known.
+                        if (WallXPixelSize > 0)
+                            CanvasCenterX = (int)Math.Round(PhysicalCenterX / WallXPixelSize, 0);
+                        if (WallYPixelSize > 0)
+                            CanvasCenterY = (int)Math.Round(PhysicalCenterY / WallYPixelSize, 0);
                     }
                     break;
                 case PixelMode.Canvas:
