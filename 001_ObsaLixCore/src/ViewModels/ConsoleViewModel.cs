@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using ObsaLix.Core.Resources;
 using ObsaLix.Core.Services;
@@ -66,7 +67,7 @@ namespace ObsaLix.Core.ViewModels
             {
                 // A split limit of 2 keeps everything after the first token as one piece, even if
                 // it holds another token. A null message sets Command to null.
-                Command = value?.Split(tokens, 2, StringSplitOptions.RemoveEmptyEntries)?[1];
+                Command = value?.Split(tokens, 2, StringSplitOptions.RemoveEmptyEntries)?.LastOrDefault();
             }
         }
         private string _command;
