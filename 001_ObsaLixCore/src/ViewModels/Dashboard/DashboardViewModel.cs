@@ -133,7 +133,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
             foreach (var window in Canvas.WindowList)
             {
                 Sources.Add(
-                    ObjectCreator.CreateAndStart<DashboardSourceItem>(new { Window = window, Inputs = Configuration.AllVideoInputs.ToList() }));
+                    ObjectCreator.CreateAndStart<DashboardSourceItem>(new { Window = window, AvailableInputs = Configuration.AllVideoInputs.ToList() }));
             }
         }
 
