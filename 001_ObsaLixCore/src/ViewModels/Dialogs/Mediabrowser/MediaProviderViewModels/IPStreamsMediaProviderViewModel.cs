@@ -195,6 +195,9 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
 
             }
+            catch (OperationCanceledException)
+            {
+            }
             finally
             {
                 // Only the run that still owns _cts clears it and drops IsLoading; a run
