@@ -297,6 +297,8 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                 // Matching is by Number alone, so a message whose Number is not in Items leaves
                 // playlistItemVM null.
                 playlistItemVM = Items.FirstOrDefault(p => (p.Item as PlaylistItem).Number == obj.Details.Number) as PlaylistMediaBrowserItemViewModel;
+                if (playlistItemVM == null)
+                    return;
                 playlistItemVM.Item.Name = obj.Details.Name;
                 playlistItemVM.Item.Resolution = obj.Details.Resolution;
             }
