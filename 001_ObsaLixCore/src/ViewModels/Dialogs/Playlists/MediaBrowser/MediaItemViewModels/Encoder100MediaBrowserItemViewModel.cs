@@ -56,6 +56,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Playlists.MediaBrowser.MediaItemViewMo
                     // what changes it.
                     RaisePropertyChanged(() => CanStartEncoding);
                     RaisePropertyChanged(() => CanStopEncoding);
+                    RaisePropertyChanged(() => CanPreviewStream);
                     break;
             }
         }
