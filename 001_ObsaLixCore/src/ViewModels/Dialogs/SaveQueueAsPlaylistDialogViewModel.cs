@@ -147,10 +147,11 @@ namespace ObsaLix.Core.ViewModels.Dialogs
             set
             {
                 _isNewPlaylist = value;
-                // A free slot is one with an empty name or a NULL slot; the number is taken even
-                // when the flag is set to false. With no free slot, FirstOrDefault returns null
+                // A free slot is one with an empty name and a NULL slot; the number is taken only
+                // when the flag is set to true. With no free slot, FirstOrDefault returns null
                 // and this throws, so it is set only after IsNewPlaylistAvailable is true.
-                Number = ConfigurationService.Configuration.Resources.Playlists.FirstOrDefault(p => p.Name == string.Empty || p.Slot == DaltalinBase.NULL).Number;
+                if (value)
+                    Number = ConfigurationService.Configuration.Resources.Playlists.FirstOrDefault(p => p.Name == string.Empty && p.Slot == DaltalinBase.NULL).Number;
                 RaisePropertyChanged(nameof(IsNewPlaylist));
             }
         }
@@ -161,7 +162,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs
             {
                 // Uses the same free-slot test as IsNewPlaylist so the two always agree.
                 return ConfigurationService.Configuration.Resources.Playlists
-                    .FirstOrDefault(p => p.Name == string.Empty || p.Slot == DaltalinBase.NULL) != null;
+                    .FirstOrDefault(p => p.Name == string.Empty && p.Slot == DaltalinBase.NULL) != null;
             }
         }
         
