@@ -121,10 +121,13 @@ namespace ObsaLix.Core.ViewModels.Dialogs
             get
             {
                 // EHQ needs two free channels: at 15 of 16 used it is disabled. This getter also
-                // clears the selection to -1 as a side effect.
+                // clears an EHQ selection to -1 as a side effect.
                 if (_channelCount > MaxChannelCount - 2)
 				{
-                    SelectedWindowQuality = -1;
+                    if (SelectedWindowQuality == 2048)
+                    {
+                        SelectedWindowQuality = -1;
+                    }
                     return false;
                 }
                 return (ConfigurationService.Configuration.RemainingEHQWindows > 0);
