@@ -97,7 +97,7 @@ namespace ObsaLix.Core.ViewModels.EdgeBlend
                     break;
             }
             // Every bound value depends on the selection, so each is re-raised after any change.
-            // BlackBoost is not in this list.
+            RaisePropertyChanged(() => BlackBoost);
             RaisePropertyChanged(() => SelectedOutputName);
             RaisePropertyChanged(() => GammaRed);
             RaisePropertyChanged(() => GammaGreen);
