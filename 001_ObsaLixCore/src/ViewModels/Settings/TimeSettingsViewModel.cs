@@ -195,6 +195,8 @@ namespace ObsaLix.Core.ViewModels.Settings
             {
                 UpdateSettingsValues(ConfigurationService.Configuration.TimeSettings, CopyTimeSettings);
                 UpdateSettingsValues(ConfigurationService.Configuration.TimeSettings.NtpSettings, CopyTimeSettings.NtpSettings);
+                CopyTimeSettings.AcceptChanges();
+                RaiseAllPropertiesChanged();
             }
         }
     }
