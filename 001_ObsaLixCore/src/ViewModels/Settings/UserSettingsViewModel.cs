@@ -671,8 +671,8 @@ namespace ObsaLix.Core.ViewModels.Settings
         {
             string password;
 
-            // Only equality is checked here; length and space rules are applied when the password
-            // field itself is set.
+            // Equality is checked here; when the two match, the password field's length and space
+            // rules are applied as well.
             if (newPassword != comparePassword)
             {
                 password = string.Empty;
@@ -680,9 +680,8 @@ namespace ObsaLix.Core.ViewModels.Settings
             }
             else if (newPassword == comparePassword)
             {
-                password = newPassword;
                 RemoveError(propertyName);
-                RemoveError(comparePropertyName);
+                password = ValidatePassword(comparePassword, newPassword, comparePropertyName, propertyName);
             }
             else
             {
