@@ -24,13 +24,17 @@ namespace ObsaLix.Core.ViewModels.TimelineEditor
 		[MvxCommand("Play")]
 		public async Task Play()
 		{
-			// Busy is cleared only if the take completes; an exception from the await leaves it
-			// set.
+			// Busy is cleared once the take finishes, whether it completes or throws.
 			Messenger?.Publish(new IsBusyChangedMesssage(this, true));
 
-			await DeviceManagerService.TakeStoryboardAsync(Storyboard);
-
-			Messenger?.Publish(new IsBusyChangedMesssage(this, false));
+			try
+			{
+				await DeviceManagerService.TakeStoryboardAsync(Storyboard);
+			}
+			finally
+			{
+				Messenger?.Publish(new IsBusyChangedMesssage(this, false));
+			}
 		}
 
 		[MvxCommand("RemoveKeyFrame")]
