@@ -1421,7 +1421,7 @@ namespace ObsaLix.Core.ViewModels
                 case SelectionChangedAction.Add:
                     foreach (var item in obj.NewItems)
                     {
-                        if (item.CanSelect)
+                        if (item.CanSelect && !this.SelectedItems.Contains(item))
                         {
                             item.IsSelected = true;
                             this.SelectedItems.Add(item);
@@ -1799,6 +1799,8 @@ namespace ObsaLix.Core.ViewModels
         public void GetNewWindowforInput(Model.VideoInputConnector input, double dropPositionX, double dropPositionY)
         {
             var newWindow = Configuration.NextFreeWindowFor(this.WallCanvas);
+            if (newWindow == null)
+                return;
             newWindow?.RevertToDefaults();
             var quality = this.ConfigurationService?.Configuration?.ConfigurationInfo?.RequestWindowQuality(input.DesiredWindowQuality, this.VideoWallIndex) ?? 0;
             newWindow.WDPQ = quality;
@@ -2137,6 +2139,8 @@ namespace ObsaLix.Core.ViewModels
                 {
                     source = (from s in EquipmentManagerService.SourcesInventory where s.DeviceName == window.Input.DefaultEquipmentName select s).FirstOrDefault();
                 }
+                if (source == null)
+                    return 0;
                  set_res = source.SelectedResolution;
             }
             else{
