@@ -23,7 +23,7 @@ namespace ObsaLix.WPF.Behaviors
 		private static void OnPlayChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var host = d as PlayVideoBehavior;
-			if (host == null)
+			if (host == null || host.AssociatedObject == null)
 				return;
 
 			// Play changes are ignored while no source is set. Setting a source later does not
@@ -53,6 +53,9 @@ namespace ObsaLix.WPF.Behaviors
 			if (host == null)
 				return;
 
+			if (host.AssociatedObject == null)
+				return;
+
 			if (e.NewValue != null)
 			{
 				host.AssociatedObject.Source = (Uri) e.NewValue;
@@ -68,6 +71,13 @@ namespace ObsaLix.WPF.Behaviors
 		{
 			base.OnAttached();
 			AssociatedObject.MediaEnded += MediaEnded;
+			if (VideoSource != null)
+			{
+				AssociatedObject.Source = VideoSource;
+				AssociatedObject.LoadedBehavior = MediaState.Manual;
+				if (Play)
+					AssociatedObject.Play();
+			}
 		}
 
 		void MediaEnded(object sender, RoutedEventArgs e)
