@@ -91,6 +91,11 @@ namespace ObsaLix.WPF.Behaviors.Playlists
                 (e.OldValue as UIElement).PreviewDragOver -= playListBehaviour.AdornedElement_DragOver;
             }
 
+            if (playListBehaviour.AdornedElement == null)
+            {
+                return;
+            }
+
             playListBehaviour.AdornedElement.DragEnter += playListBehaviour.AdornedElement_DragEnter;
             playListBehaviour.AdornedElement.PreviewDragOver += playListBehaviour.AdornedElement_DragOver;
         }
