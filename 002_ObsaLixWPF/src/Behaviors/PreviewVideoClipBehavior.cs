@@ -23,7 +23,7 @@ namespace ObsaLix.WPF.Behaviors
 		private static void OnDoClippingChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var host = d as PreviewVideoClipBehavior;
-			if (host == null)
+			if (host == null || host.AssociatedObject == null)
 				return;
 
 			if ((bool)e.NewValue)
@@ -37,6 +37,13 @@ namespace ObsaLix.WPF.Behaviors
 		{
 			get { return (bool)GetValue(DoClippingProperty); }
 			set { SetValue(DoClippingProperty, value); }
+		}
+
+		protected override void OnAttached()
+		{
+			base.OnAttached();
+			if (DoClipping)
+				CalculateClip();
 		}
 
 		public static readonly DependencyProperty DisplaysProperty =
