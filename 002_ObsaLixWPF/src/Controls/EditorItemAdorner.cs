@@ -441,9 +441,9 @@ namespace ObsaLix.WPF.Controls
 
             Pen renderPen = new Pen();
             renderPen.Brush = brush;
-            // Pen thickness follows the zoom scale of the first transform in the group, which
-            // SetScaleTransformAllChildren always makes the ScaleTransform.
-            renderPen.Thickness = 2 * ((_layoutRoot.LayoutTransform as TransformGroup).Children[0] as ScaleTransform).ScaleX;
+            // Pen thickness follows the zoom scale held in _st, which keeps its default scale of 1
+            // when there is no CanvasControl ancestor.
+            renderPen.Thickness = 2 * _st.ScaleX;
             renderPen.DashStyle = DashStyles.Dot;
 
             Grid parent = UIHelper.FindVisualParent<Grid>(this.AdornedElement);
