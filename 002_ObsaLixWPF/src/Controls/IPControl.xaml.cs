@@ -10,7 +10,7 @@ namespace ObsaLix.WPF.Controls
     {
         /// <summary>
         /// Set just before this control writes IP from the section values, so OnIPChanged skips
-        /// copying the same address back into the sections. OnIPChanged clears it.
+        /// copying the same address back into the sections. It is cleared once that write returns.
         /// </summary>
         private bool setFromCode = false;
 
@@ -140,6 +140,7 @@ namespace ObsaLix.WPF.Controls
         {
             setFromCode = true;
             this.IP = string.Format("{0}.{1}.{2}.{3}", IPSection1.Value, IPSection2.Value, IPSection3.Value, IPSection4.Value);
+            setFromCode = false;
         }
 
         #endregion
