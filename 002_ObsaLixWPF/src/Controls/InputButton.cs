@@ -14,10 +14,14 @@ namespace ObsaLix.WPF.Controls
             base.OnApplyTemplate();
 
             // The state may have been set before the template existed, so it is reapplied here;
-            // any value other than 1, including 0, shows Static at this point.
+            // 0 shows Pending and any value other than 1 or 0 shows Static at this point.
             if (this.CurrentState == 1)
             {
                 VisualStateManager.GoToState(this, "Active", false);
+            }
+            else if (this.CurrentState == 0)
+            {
+                VisualStateManager.GoToState(this, "Pending", false);
             }
             else
             {
