@@ -84,6 +84,7 @@ namespace ObsaLix.WPF.Controls.Playlists
         public ActiveQueueItemsControl()
         {
             this.DefaultStyleKey = typeof(ActiveQueueItemsControl);
+            SetCurrentValue(SelectedItemsProperty, new List<object>());
         }
 
         public int SelectedIndex
@@ -205,6 +206,7 @@ namespace ObsaLix.WPF.Controls.Playlists
             switch (e.Action)
             {
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
+                case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                     // Removed data items are dropped so SelectedItems holds only items still in
                     // the control.
                     if (e.OldItems != null)
@@ -220,6 +222,7 @@ namespace ObsaLix.WPF.Controls.Playlists
                     if (SelectedItems != null)
                     {
                         SelectedItems.Clear();
+                        HasItemsSelected = false;
                     }
                     break;
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
@@ -272,7 +275,10 @@ namespace ObsaLix.WPF.Controls.Playlists
             for (var index = 0; index < Items.Count; index++)
             {
                 var container = ItemContainerGenerator.ContainerFromItem(Items[index]) as ActiveQueueItemsControlItem;
-                LayoutChild(container, index, animate);
+                if (container != null)
+                {
+                    LayoutChild(container, index, animate);
+                }
             }
         }
 
@@ -351,6 +357,7 @@ namespace ObsaLix.WPF.Controls.Playlists
             else
             {
                 // Without a storyboard from the template, the item is always placed immediately.
+                Animation?.Stop();
                 X = x;
             }
         }
