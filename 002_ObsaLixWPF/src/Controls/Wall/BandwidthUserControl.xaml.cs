@@ -149,10 +149,14 @@ namespace ObsaLix.WPF.Controls.Wall
                 desiredScaleX = (ViewableWidth - Margin.Left - Margin.Right) / WidthFull;
 
                 // The fit ratio is applied only when it is below MaxValue / Value; otherwise
-                // ScaleX keeps its previous value.
+                // MaxValue / Value is applied.
                 if (desiredScaleX < MaxValue / Value)
                 {
                     (LayoutTransform as ScaleTransform).ScaleX = desiredScaleX;
+                }
+                else
+                {
+                    (LayoutTransform as ScaleTransform).ScaleX = MaxValue / Value;
                 }
             }
             else if (desiredScaleX < 1)
