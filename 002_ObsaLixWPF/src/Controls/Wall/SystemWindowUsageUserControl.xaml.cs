@@ -54,7 +54,7 @@ namespace ObsaLix.WPF.Controls.Wall
         {
             var usageUserControl = d as SystemWindowUsageUserControl;
 
-            usageUserControl.txbTitle.Text = e.NewValue.ToString();
+            usageUserControl.txbTitle.Text = e.NewValue?.ToString() ?? string.Empty;
         }
 
         /// <summary>
