@@ -130,7 +130,7 @@ namespace ObsaLix.WPF.Controls
         /// </summary>
         public static DependencyProperty CurrentVerticalOffsetProperty = DependencyProperty.Register("CurrentVerticalOffset", typeof(Double), typeof(WallEditorScrollViewer), new PropertyMetadata(OnVerticalChanged));
 
-        public static DependencyProperty CurrentHorizontalOffsetProperty = DependencyProperty.Register("CurrentHorizontalOffsetOffset", typeof(Double), typeof(WallEditorScrollViewer), new PropertyMetadata(OnHorizontalChanged));
+        public static DependencyProperty CurrentHorizontalOffsetProperty = DependencyProperty.Register("CurrentHorizontalOffset", typeof(Double), typeof(WallEditorScrollViewer), new PropertyMetadata(OnHorizontalChanged));
 
         private static void OnVerticalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
