@@ -93,6 +93,7 @@ namespace ObsaLix.WPF
             // presenter.
             win.Closing -= DialogWindow_Closing;
             win.SizeChanged -= DialogWindow_SizeChanged;
+            _dialogWindows = new Stack<Window>(_dialogWindows.Where(w => w != win).Reverse());
         }
 
         public override void Show(MvxViewModelRequest request)
@@ -101,7 +102,7 @@ namespace ObsaLix.WPF
             {
                 // Replaces an interface with the concrete type of the instance resolved for it, so
                 // the view is created for that type.
-                request = new MvxViewModelRequest(Mvx.Resolve(request.ViewModelType).GetType());
+                request = new MvxViewModelRequest(Mvx.Resolve(request.ViewModelType).GetType(), request.ParameterValuesObject);
             }
             var view = Mvx.Resolve<IMvxWpfViewLoader>().CreateView(request);
             Present(view);
@@ -118,11 +119,12 @@ namespace ObsaLix.WPF
                 }
                 else if (_dialogWindows.Count > 0)
                 {
-                    // Only the top dialog is considered. It is removed from the stack before its
-                    // view model is compared.
-                    var frame = _dialogWindows.Pop();
+                    // Only the top dialog is considered. It is removed from the stack only when its
+                    // view model matches.
+                    var frame = _dialogWindows.Peek();
                     if (frame.Content is IMvxWpfView view && closeHint.ViewModelToClose == view.ViewModel)
                     {
+                        _dialogWindows.Pop();
                         frame.Close();
                         if (_dialogWindows.Count > 0)
                             _dialogWindows.Peek().Activate();
