@@ -13,7 +13,6 @@ namespace ObsaLix.WPF.Networking
     {
         private WebSocketSharp.WebSocket _ws;
         SemaphoreSlim _reading = new SemaphoreSlim(0, 1);
-        CancellationToken _readCt;
         TaskCompletionSource<bool> _connectTcs;
         TaskCompletionSource<bool> _closeTcs;
         TaskCompletionSource<string> _readTcs;
@@ -50,7 +49,7 @@ namespace ObsaLix.WPF.Networking
         }
         async void _ws_OnMessage(object sender, MessageEventArgs e)
         {
-            await _reading.WaitAsync(_readCt);
+            await _reading.WaitAsync();
 
             if (e.IsText)
             {
@@ -59,6 +58,10 @@ namespace ObsaLix.WPF.Networking
         }
         private void _ws_OnClose(object sender, CloseEventArgs e)
         {
+            if (_readTcs != null && _reading.Wait(0))
+            {
+                _readTcs.TrySetException(new Exception($"{e.Reason} ({e.Code})"));
+            }
             if (_closeTcs != null)
             {
                 _closeTcs.SetResult(e.WasClean);
@@ -93,10 +96,15 @@ namespace ObsaLix.WPF.Networking
 
         public Task<string> ReadAsync(CancellationToken ct, string delimiter = "\r\n")
         {
-            _readCt = ct;
-            _readTcs = new TaskCompletionSource<string>();
+            var tcs = new TaskCompletionSource<string>();
+            _readTcs = tcs;
             _reading.Release();
-            return _readTcs.Task;
+            var registration = ct.Register(() =>
+            {
+                if (_reading.Wait(0)) tcs.TrySetCanceled();
+            });
+            tcs.Task.ContinueWith(t => registration.Dispose());
+            return tcs.Task;
         }
 
 
