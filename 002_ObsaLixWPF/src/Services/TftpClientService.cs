@@ -45,16 +45,12 @@ namespace ObsaLix.WPF.Services
             {
                 await _deviceManagerService.StartTftpServiceAsync();
                 // Opening the file happens inside the try, so a missing or unreadable path is
-                // swallowed like any other failure. The TFTP service is still stopped.
+                // passed on like any other failure. The TFTP service is still stopped.
                 using (var s = File.OpenRead(filePath))
                 {
                     FileInfo fileInfo = new FileInfo(filePath);
                     await UploadStream(s, fileInfo.Name);
                 }
-            }
-            catch
-            {
-
             }
             finally
             {
@@ -73,10 +69,6 @@ namespace ObsaLix.WPF.Services
                 {
                     await UploadStream(ms, remoteFilename);
                 }
-            }
-            catch
-            {
-
             }
             finally
             {
