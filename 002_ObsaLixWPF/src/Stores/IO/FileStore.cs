@@ -21,7 +21,7 @@ namespace ObsaLix.WPF.Stores.IO
 
         public Stream OpenFileWrite(string filename, bool clearIfExists = true)
         {
-            Stream s = File.Open(filename, FileMode.Create);
+            Stream s = File.Open(filename, FileMode.OpenOrCreate);
             if (clearIfExists)
                 s.SetLength(0);
             return s;
