@@ -116,10 +116,10 @@ namespace ObsaLix.WPF.Views
             VisualStateManager.GoToState(this, IsActive ? "Active" : "Inactive", true);
 
             // Expanded bubbles get ZIndex 1 on their ListBoxItem so they draw over neighbours; the
-            // bubble must sit inside a ListBoxItem.
+            // step is skipped when the bubble is not inside a ListBoxItem.
             var listBoxItem = this.FindVisualParent<ListBoxItem>();
 
-            listBoxItem.SetValue(Panel.ZIndexProperty, IsExpanded ? 1 : 0);
+            listBoxItem?.SetValue(Panel.ZIndexProperty, IsExpanded ? 1 : 0);
         }
     }
 }
