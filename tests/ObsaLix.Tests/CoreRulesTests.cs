@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using ObsaLix.Core.Devices.CustomTypeConverters;
 using ObsaLix.Core.Extensions;
 using ObsaLix.Core.Model;
 using Xunit;
@@ -38,6 +40,25 @@ namespace ObsaLix.Tests
         {
             var fields = "8,\"clip, part 2.mp4\",1024,\"say \\\"hi\\\", then go\"".SplitCSV();
             Assert.Equal(new[] { "8", "\"clip, part 2.mp4\"", "1024", "\"say \\\"hi\\\", then go\"" }, fields);
+        }
+
+        [Fact]
+        public void PercentOfARegionIsWrittenAndReadWithAPointUnderADecimalCommaCulture()
+        {
+            var previous = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                var converter = new PercentTypeConverter();
+                Assert.Equal("25.5%", converter.ConvertFrom(0.255));
+                Assert.Equal(0.255, (double)converter.ConvertTo("25.5%"), 6);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
         }
 
         [Fact]

@@ -320,6 +320,9 @@ namespace ObsaLix.Tests
             _device.Set("Playlists.Playlist2.Name", "UHD");
             _device.Set("Playlists.Playlist2.Slot", "Slot3");
             _device.Set("Playlists.Playlist2.Resolution", "3840x2160p30");
+            // Its first item slot is empty, its second holds a clip.
+            _device.Set("Playlists.Playlist2.Items.Item1", "NULL");
+            _device.Set("Playlists.Playlist2.Items.Item2", "(8,\"intro\",\"/usr0/clips/intro.mp4\",0,0,0,0,0,0)");
             var warnings = new System.Collections.Generic.List<string>();
             var reply = "Negative";
             _answer = d =>
@@ -348,6 +351,31 @@ namespace ObsaLix.Tests
             Assert.Equal(new[] { "Slot3.In1.ActiveQueue.LoadPlaylist(Playlists.Playlist1)", "Slot3.In2.ActiveQueue.LoadPlaylist(Playlists.Playlist2)" },
                 _device.Received.Where(c => c.Contains("LoadPlaylist")));
             Assert.Equal("Playing", _device.Get("Slot3.In1.ActiveQueue.Status"));
+            Assert.Single(Mvx.Resolve<IConfigurationService>().Configuration.Resources.Playlists.Single(p => p.Name == "UHD").Items);
+        }
+
+        [Fact]
+        public async Task AddedPlaylistLeavesAnUnnamedPlaylistThatHoldsASlot()
+        {
+            _device.Set("Playlists.Playlist2.Slot", "Slot3");
+            _answer = async d =>
+            {
+                if (d is AddEditPlaylistDialogViewModel playlist)
+                {
+                    playlist.Name = "Promo";
+                    await playlist.RunAsync("Accept");
+                }
+                else
+                    await d.RunAsync("Affirmative");
+            };
+
+            await ManageChannel1Async(async manager =>
+            {
+                await (await ShowAsync<PlaylistsMediaProviderViewModel>(manager, "Loop")).RunAsync("AddPlaylist");
+                await Until(() => _device.Get("Playlists.Playlist3.Name") == "Promo");
+            });
+
+            Assert.Equal("Slot3", _device.Get("Playlists.Playlist2.Slot"));
         }
 
         [Fact]

@@ -273,6 +273,8 @@ namespace ObsaLix.Tests
             Assert.NotEmpty(users.GetErrors(nameof(users.User1Username)));
             users.User1Password = "abcd";
             Assert.Contains("at least 5 characters", users.GetErrors(nameof(users.User1Password)).Cast<string>().Single());
+            users.User1ConfirmPassword = "abcd";
+            Assert.Contains("at least 5 characters", users.GetErrors(nameof(users.User1Password)).Cast<string>().Single());
             users.User1Password = "secret1";
             users.User1ConfirmPassword = "secret2";
             Assert.NotEmpty(users.GetErrors(nameof(users.User1ConfirmPassword)));

@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using DeviceStandIn;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using ObsaLix.Core.Devices;
 using ObsaLix.Core.Model;
 using ObsaLix.Core.Model.Equipment;
+using ObsaLix.Core.Providers;
 using ObsaLix.Core.Services;
 using ObsaLix.Core.Services.Products;
 using ObsaLix.Core.ViewModels;
@@ -117,6 +119,21 @@ namespace ObsaLix.Tests
             Assert.Equal(input.DesiredWindowQuality, window.WDPQ);
             Assert.Equal(Mvx.Resolve<IEquipmentManagerService>().SourcesInventory.Single(s => s.DeviceName == input.Equipment).Width, wall.Sources.Single().Width);
             Assert.True(wall.UsedBandwithValue > 0);
+
+            // Once every window is on a wall, a further drop adds none.
+            while (configuration.NextFreeWindowFor(wall.WallCanvas) != null)
+                wall.GetNewWindowforInput(input, 100000, 100000);
+            var windows = wall.WallCanvas.WindowList.Count;
+            wall.GetNewWindowforInput(input, 100000, 100000);
+            Assert.Equal(windows, wall.WallCanvas.WindowList.Count);
+
+            // An output on no wall yet (no pixel pitch) keeps its canvas size and centre when its resolution changes.
+            var spare = (VideoOutputConnector)wall.AvailableOutputs[0];
+            spare.PhysicalWidth = 960000;
+            spare.PhysicalCenterX = 480000;
+            var centre = spare.CanvasCenterX;
+            spare.Resolution = configuration.Resources.Resolutions.First(r => r.HActive > 0 && r != spare.Resolution);
+            Assert.Equal((spare.Resolution.HActive, centre), (spare.CanvasWidth, spare.CanvasCenterX));
         }
 
         [Fact]
@@ -139,6 +156,12 @@ namespace ObsaLix.Tests
             Assert.Equal(item.Width * item.AspectRatio, item.Height, 0);
             Assert.Equal(45, window.RotateDeg);
             Assert.Equal("Lectern", item.Alias);
+            // An alias in use elsewhere is refused, also when typed twice: shown once with its error, then the window's own.
+            var taken = wall.Inputs[0].Alias;
+            window.Alias = taken;
+            window.Alias = taken;
+            Assert.Equal(taken, window.Alias);
+            Assert.Equal("Lectern", window.Alias);
 
             // A label longer than 20 characters is refused and the window keeps its label.
             item.WindowLabel.LabelText = "Main";
@@ -220,6 +243,10 @@ namespace ObsaLix.Tests
             await wall.RunAsync("DeSelectAll");
             Assert.Empty(wall.SelectedItems);
             Assert.False(window.IsSelected);
+            Select(window);
+            await wall.RunAsync("SelectAll");
+            Assert.Equal(2, wall.SelectedItems.Count);
+            await wall.RunAsync("DeSelectAll");
 
             Select(window);
             var left = window.Left;
@@ -479,6 +506,12 @@ namespace ObsaLix.Tests
             Assert.Equal(PreviewVideoType.Sports, equipment.SourcesInventory.Single(d => d.DeviceName.StartsWith(name)).PreviewVideoType);
             await sources.SourcesInventory.Single(r => r.Item.DeviceName.StartsWith(name)).RunAsync("DeleteDevice");
             Assert.DoesNotContain(equipment.SourcesInventory, d => d.DeviceName.StartsWith(name));
+
+            // A source stored without its pixel sizes takes them from its resolution.
+            var stored = ObjectCreator.Create<EquipmentSource>();
+            stored.Deserialise(XElement.Parse("<EquipmentSource><DeviceName>Camera</DeviceName><InventoryType>Custom</InventoryType><Height>300</Height><Width>500</Width>"
+                + "<Resolution>1920x1080p60</Resolution><PreviewVideoType>Sports</PreviewVideoType></EquipmentSource>"));
+            Assert.Equal((1920, 1080), (stored.PhysicalPixelWidth, stored.PhysicalPixelHeight));
         }
 
         private static async Task UntilAsync(Func<bool> done)
