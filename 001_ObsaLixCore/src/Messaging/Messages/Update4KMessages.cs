@@ -1,7 +1,8 @@
 namespace ObsaLix.Core.Messaging.Messages
 {
     // The Media4K file messages: each one is a call on the card named by Input. Nothing in the
-    // code reads their replies yet (DeviceLoggedInState.8.cs sends them and goes on).
+    // code reads their replies yet (DeviceLoggedInState.SavedResourcesEventsAndFrontPanel.cs sends
+    // them and goes on).
 
     /// <summary>
     /// Selects the file at ItemPath on the storage at ProviderPath for playback.

@@ -12,7 +12,6 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 {
     public partial class DeviceLoggedInState 
     {
-        // part: Others
         /// ---------------------------
         /// Users
         /// ---------------------------
