@@ -1,5 +1,5 @@
 // Stand-in for the video-wall processor (the device) that ObsaLix talks to: not the real device or its firmware.
-// Written from the client's commands and reply parsing (shared/gaps/device-protocol.md §6). It listens on
+// Written from the client's commands and reply parsing. It listens on
 // 127.0.0.1 (port 10001 unless told otherwise, 0 picks a free one), speaks the text protocol in UTF-8 lines, and
 // keeps one in-memory tree of "Path = value" leaves seeded from seed.txt beside the assembly. A key whose value
 // is null is a node (it has children or is seeded empty); every ancestor of a leaf is such a node.

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>Jobs 55-59 (jobs.md §2 H): the console, usage reporting, module and device alerts, the window title, exit.</summary>
+    /// <summary>The console, usage reporting, module and device alerts, the window title, exit.</summary>
     public class ConsoleAlertsJobsTests : IDisposable
     {
         private readonly StandInDevice _device = new StandInDevice();

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>The media player on the stand-in's Media4K card (Slot3): jobs 51-54, logged in from Home.</summary>
+    /// <summary>The media player on the stand-in's Media4K card (Slot3), logged in from Home.</summary>
     public class MediaPlayerJobsTests : IDisposable
     {
         private readonly StandInDevice _device = new StandInDevice();

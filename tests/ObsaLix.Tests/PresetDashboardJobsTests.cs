@@ -14,7 +14,7 @@ using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>Jobs 27-34: presets and storyboards, the dashboards, standby and help, from the program's start.</summary>
+    /// <summary>Presets and storyboards, the dashboards, standby and help, from the program's start.</summary>
     public class PresetDashboardJobsTests : IDisposable
     {
         private readonly string _seed = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");

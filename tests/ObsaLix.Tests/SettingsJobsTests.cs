@@ -25,7 +25,7 @@ using Xunit;
 
 namespace ObsaLix.Tests
 {
-    /// <summary>The settings pages (jobs 35-50), logged in to the device stand-in from Home.</summary>
+    /// <summary>The settings pages, logged in to the device stand-in from Home.</summary>
     public class SettingsJobsTests : IDisposable
     {
         private StandInDevice _device = new StandInDevice();

@@ -20,7 +20,7 @@ using Xunit;
 namespace ObsaLix.Tests
 {
     /// <summary>
-    /// Jobs 1-11 (jobs.md §2 A, B) from the program's start, through Home, its dialogs and the pages they open.
+    /// From the program's start, through Home, its dialogs and the pages they open.
     /// Plain start with and without a file is in ProgramStartTests.
     /// </summary>
     public class StartConnectionFileJobsTests : IDisposable
