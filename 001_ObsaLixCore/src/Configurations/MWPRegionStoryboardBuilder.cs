@@ -24,14 +24,14 @@ namespace ObsaLix.Core.Configurations
             foreach (var sr in Storyboard.Regions)
             {
                 var values = MWPWindowValues.From(sr, displayWidth, displayHeight);          
-                CreateKeyframe(values.targetObject, "CanWidth", defaultMillisecords, values.ncw, KeyFrameType.Linear);
-                CreateKeyframe(values.targetObject, "CanHeight", defaultMillisecords, values.nch, KeyFrameType.Linear);
-                CreateKeyframe(values.targetObject, "CanXCentre", defaultMillisecords, values.ncx, KeyFrameType.Linear);
-                CreateKeyframe(values.targetObject, "CanYCentre", defaultMillisecords, values.ncy, KeyFrameType.Linear);
-                CreateKeyframe(values.targetObject, "BdrPixWidth", defaultMillisecords, values.nbpw, KeyFrameType.Linear);
-                CreateKeyframe(values.targetObject, "BdrRGB", defaultMillisecords, values.nbpc, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "CanWidth", defaultMillisecords, values.CanWidth, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "CanHeight", defaultMillisecords, values.CanHeight, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "CanXCentre", defaultMillisecords, values.CanXCentre, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "CanYCentre", defaultMillisecords, values.CanYCentre, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "BdrPixWidth", defaultMillisecords, values.BdrPixWidth, KeyFrameType.Linear);
+                CreateKeyframe(values.targetObject, "BdrRGB", defaultMillisecords, values.BdrRGB, KeyFrameType.Linear);
                 // Z order jumps rather than blends, since it is an integer stacking rank.
-                CreateKeyframe(values.targetObject, "Zorder", defaultMillisecords, values.nzo, KeyFrameType.Discrete);
+                CreateKeyframe(values.targetObject, "Zorder", defaultMillisecords, values.Zorder, KeyFrameType.Discrete);
             }
         }
         private void CreateKeyframe(DaltalinBase targetObject, string targetProperty, int duration, object value, KeyFrameType interpolation)
@@ -46,13 +46,13 @@ namespace ObsaLix.Core.Configurations
     public struct MWPWindowValues
     {
         public Window targetObject { get; set; }
-        public int ncw { get; set; }
-        public int nch { get; set; }
-        public int ncx { get; set; }
-        public int ncy { get; set; }
-        public int nbpw { get; set; }
-        public int nbpc { get; set; }
-        public int nzo { get; set; }
+        public int CanWidth { get; set; }
+        public int CanHeight { get; set; }
+        public int CanXCentre { get; set; }
+        public int CanYCentre { get; set; }
+        public int BdrPixWidth { get; set; }
+        public int BdrRGB { get; set; }
+        public int Zorder { get; set; }
         /// <summary>
         /// Region sizes and centres are fractions of the display, converted to pixels here.
         /// </summary>
@@ -60,15 +60,15 @@ namespace ObsaLix.Core.Configurations
         {
             MWPWindowValues result = default(MWPWindowValues);
             // A 0.5-wide region on 1920 pixels with a 2-pixel border gives 960-4 = 956.
-            result.ncw = (int)(sr.Width * displayWidth) - sr.Region.BdrPixWidth * 2;
-            result.nch = (int)(sr.Height * displayHeight) - sr.Region.BdrPixWidth * 2;
-            result.ncx = (int)(sr.OutXCentre * displayWidth);
-            result.ncy = (int)(sr.OutYCentre * displayHeight);
-            result.nbpw = 0;
-            result.nbpc = 0;
+            result.CanWidth = (int)(sr.Width * displayWidth) - sr.Region.BdrPixWidth * 2;
+            result.CanHeight = (int)(sr.Height * displayHeight) - sr.Region.BdrPixWidth * 2;
+            result.CanXCentre = (int)(sr.OutXCentre * displayWidth);
+            result.CanYCentre = (int)(sr.OutYCentre * displayHeight);
+            result.BdrPixWidth = 0;
+            result.BdrRGB = 0;
             result.targetObject = sr.Region.VideoSource;
             // Active regions stack by window number, 1-based to 0-based; inactive regions go to 0.
-            result.nzo = sr.Region.Status == RegionStatus.On ? result.targetObject.Number - 1 : 0;
+            result.Zorder = sr.Region.Status == RegionStatus.On ? result.targetObject.Number - 1 : 0;
 
             return result;
         }

@@ -649,8 +649,8 @@ namespace ObsaLix.Core.Devices
             // windows are numbered 1..Count.
             var number = Windows.Count + 1;
 
-            var bw = ModelBuilder.Create<Window>(new { configuration = this, number });
-            Windows.Add(bw);
+            var window = ModelBuilder.Create<Window>(new { configuration = this, number });
+            Windows.Add(window);
         }
         #endregion
 

@@ -88,7 +88,7 @@ namespace ObsaLix.Core.Devices
         /// Returns true when a property value would be written to the device. A null item, or a
         /// property excluded by its attributes for the serialise direction, is not tracked.
         /// </summary>
-        public bool ShouldTrackPropertyAsync(DaltalinBase item, string propertyName, object value)
+        public bool ShouldTrackProperty(DaltalinBase item, string propertyName, object value)
         {
             if (item == null)
                 return false;
@@ -164,10 +164,10 @@ namespace ObsaLix.Core.Devices
 
         public int ChangeListCount
         {
-            get { return _changes; }
+            get { return _changeListCount; }
             private set
             {
-                _changes = value;
+                _changeListCount = value;
 
                 RaisePropertyChanged("ChangeListCount");
                 RaisePropertyChanged("NeedsSending");
@@ -526,7 +526,7 @@ namespace ObsaLix.Core.Devices
             await EventManager.SubscribeToEventCategoriesAsync();
         }
 
-        private int _changes;
+        private int _changeListCount;
         private ChangeExecutionMode _changeExecutionMode = ChangeExecutionMode.Synchronised;
         #endregion
 

@@ -199,7 +199,7 @@ namespace ObsaLix.Core.Devices
             xDevice.Add(checksum);
 
             // The stored value is compared as text against the decimal string of the computed CRC,
-            // which matches how SignXmlWithChecksumAsync writes it.
+            // which matches how SignXmlWithChecksum writes it.
             var verify = checksum.Value == stream.Checksum.ToString();
             return verify;
         }
@@ -269,7 +269,7 @@ namespace ObsaLix.Core.Devices
                 // Signing must run after every section is added and before the document is
                 // written, because the checksum covers the whole root element; anything added
                 // afterwards would make the file fail verification.
-                SignXmlWithChecksumAsync(device, xDevice, ct);
+                SignXmlWithChecksum(device, xDevice, ct);
 
                 xmldocument.Save(cs);
             }
@@ -295,7 +295,7 @@ namespace ObsaLix.Core.Devices
         /// <param name="device"></param>
         /// <param name="xDevice"></param>
         /// <param name="ct"></param>
-        public void SignXmlWithChecksumAsync(CORIOmaster device, XElement xDevice, CancellationToken ct)
+        public void SignXmlWithChecksum(CORIOmaster device, XElement xDevice, CancellationToken ct)
         {
             // The CRC is computed over the root element as it stands, with no Checksum attribute
             // yet, which is the same form VerifySignedXmlChecksum rebuilds before hashing.

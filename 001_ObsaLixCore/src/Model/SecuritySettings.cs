@@ -139,15 +139,15 @@ namespace ObsaLix.Core.Model
         /// </returns>
         public bool ValidateUserAccess(string requiredAccessTokenID)
         {
-            var rat =
+            var requiredAccessToken =
                 Configuration.Variant.AllowedAccessTokens.FirstOrDefault(a => a.AccessTokenID == requiredAccessTokenID);
 
-            if (rat == null)
+            if (requiredAccessToken == null)
             {
                 return false;
             }
 
-            return rat.MinRequiredUserRole <= CurrentUserRole;
+            return requiredAccessToken.MinRequiredUserRole <= CurrentUserRole;
         }
 
 

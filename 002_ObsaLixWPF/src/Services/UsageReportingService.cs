@@ -136,7 +136,7 @@ namespace ObsaLix.WPF.Services
 
         string GetTotalMemory()
         {
-            Int64 _total = 0;
+            Int64 total = 0;
             try
             {
                 ManagementObjectSearcher mgmtObjs = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMemory");
@@ -144,25 +144,25 @@ namespace ObsaLix.WPF.Services
                 {
                     if (mgntObj["name"] != null)
                     {
-                        _total += Int64.Parse(mgntObj["Capacity"].ToString());
+                        total += Int64.Parse(mgntObj["Capacity"].ToString());
                     }
                 }
             }
             catch { }
 
-            return _total.ToString();
+            return total.ToString();
         }
 
         long GetCurrentMemoryUsage()
         {
-            Int64 _totalmemetry = -1;
+            Int64 memoryUsage = -1;
             try
             {
-                _totalmemetry = this.CurrentProcess.PrivateMemorySize64;
+                memoryUsage = this.CurrentProcess.PrivateMemorySize64;
             }
             catch
             { }
-            return _totalmemetry;
+            return memoryUsage;
         }
 
         int GetDotNetVersion()

@@ -662,7 +662,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
         {
             // The device decides whether the edit counts. Edits it rejects are neither pushed nor
             // tracked.
-            if (DeviceContext.Device.ShouldTrackPropertyAsync(item, propertyName, newValue))
+            if (DeviceContext.Device.ShouldTrackProperty(item, propertyName, newValue))
             {
                 // The push is awaited before any tracking, so a failure during the push skips
                 // tracking. Exceptions propagate to the caller; in PropertyChangedMessage they

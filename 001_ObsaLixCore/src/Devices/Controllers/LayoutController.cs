@@ -56,16 +56,16 @@ namespace ObsaLix.Core.Devices.Controllers
             // fails the configuration is left with only the layouts added so far.
             Device.Configuration.Layouts.Clear();
             var response = await MessageProcessor.SendWaitResponseAsync(new ReadMessage() { CommandText = "Layouts" }, true, true);
-            foreach (var g in response.Response)
+            foreach (var entry in response.Response)
             {
-                int groupNumber;
+                int layoutNumber;
                 // Entries in the reply that do not parse as a layout number are skipped.
-                if (Device.TryGetItemNumber(g, "Layout", out groupNumber))
+                if (Device.TryGetItemNumber(entry, "Layout", out layoutNumber))
                 {
                     // Layouts are read one after another in the order the device lists them, not
                     // in parallel.
-                    var cia = await GetAsync(groupNumber);
-                    Device.Configuration.Layouts.Add(cia);
+                    var layout = await GetAsync(layoutNumber);
+                    Device.Configuration.Layouts.Add(layout);
                 }
             }
         }
@@ -75,10 +75,10 @@ namespace ObsaLix.Core.Devices.Controllers
             var response = await MessageProcessor.SendWaitResponseAsync(new ReadMessage() { CommandText = string.Format(Layout.NameFormat, number) }, true, false);
             // The layout is created with its number and configuration before being filled, so
             // deserialising can refer to the configuration.
-            var cia = ModelBuilder.Create<Layout>(new { Configuration = Device.Configuration, Number = number });
+            var layout = ModelBuilder.Create<Layout>(new { Configuration = Device.Configuration, Number = number });
             var xElement = Device.MakeXElement("Layout", response);
-            cia.Deserialise(xElement, Device, new object[] { Device.Configuration });
-            return cia;
+            layout.Deserialise(xElement, Device, new object[] { Device.Configuration });
+            return layout;
         }
 
         /// <summary>

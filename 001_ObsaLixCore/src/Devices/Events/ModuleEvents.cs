@@ -74,14 +74,14 @@ namespace ObsaLix.Core.Devices.Events
                 module.Slot.Carddata.SetPropertyFromString("CoreTemperature", tempValue.ToString(), false);
             }
 
-            var slc = module.Slot.Carddata.Alerts;
+            var alerts = module.Slot.Carddata.Alerts;
 
             // Both temperature flags are cleared before setting the new one, so only the latest
             // alert is kept and other flags stay.
-            slc &= ~(ModuleHealthAlerts.RunningHot | ModuleHealthAlerts.OverTemperature);
-            slc |= alert;
+            alerts &= ~(ModuleHealthAlerts.RunningHot | ModuleHealthAlerts.OverTemperature);
+            alerts |= alert;
 
-            module.Slot.Carddata.Alerts = slc;
+            module.Slot.Carddata.Alerts = alerts;
 
             Messenger.Publish<ModuleCoreTemperatureAlertMessage>(new ModuleCoreTemperatureAlertMessage(this, module));
 

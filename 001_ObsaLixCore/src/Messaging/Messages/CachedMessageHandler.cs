@@ -78,7 +78,7 @@ namespace ObsaLix.Core.Messaging.Messages
                         var xOneElement = new XElement("Line", line);
                         xCachedMessage.Add(xOneElement);
                     }
-                    serializer.SignXmlWithChecksumAsync(null, xCachedMessage, CancellationToken.None);
+                    serializer.SignXmlWithChecksum(null, xCachedMessage, CancellationToken.None);
                     xDoc.Save(writeStream);
                 }
                 return true;

@@ -149,7 +149,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
         }
 
         [MvxCommand("Cancel")]
-        public void CancelAsync() {
+        public void Cancel() {
             UsageReporting.ReportUsage("EditQueueItemDialog_Cancel", "");
             Completed(EditQueueItemDialogButtons.Cancel);
         }

@@ -18,11 +18,11 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
             }
         }
 
-        private MessageDialogOptions _buttonStyle;
+        private MessageDialogOptions _buttonOptions;
         public MessageDialogOptions ButtonOptions {
-            get { return _buttonStyle; }
+            get { return _buttonOptions; }
             set {
-                _buttonStyle = value;
+                _buttonOptions = value;
                 RaisePropertyChanged(() => ButtonOptions);
             }
         }
@@ -32,22 +32,22 @@ namespace ObsaLix.Core.ViewModels.Dialogs {
         #region - Public Commands -
 
         [MvxCommand("Affirmative")]
-        public void AffirmativeAsync() {
+        public void Affirmative() {
             Completed(MessageDialogButtons.Affirmative);
         }
 
         [MvxCommand("FirstAuxiliary")]
-        public void FirstAuxiliaryAsync() {
+        public void FirstAuxiliary() {
             Completed(MessageDialogButtons.FirstAuxiliary);
         }
 
         [MvxCommand("SecondAuxiliary")]
-        public void SecondAuxiliaryAsync() {
+        public void SecondAuxiliary() {
             Completed(MessageDialogButtons.SecondAuxiliary);
         }
 
         [MvxCommand("Negative")]
-        public void NegativeAsync() {
+        public void Negative() {
             Completed(MessageDialogButtons.Negative);
         }
 

@@ -242,10 +242,10 @@ namespace ObsaLix.Core.ViewModels.Settings
             ErrorMessage = "";
             try
             {
-                var onfInstallUserCertificateDialogViewModel = ObjectCreator.CreateAndStart<InstallUserCertificateDialogViewModel>(new { Pkcs12FilePath, Pkcs12Password, KeyPassword = PrivateKeyPassword });
+                var installDialog = ObjectCreator.CreateAndStart<InstallUserCertificateDialogViewModel>(new { Pkcs12FilePath, Pkcs12Password, KeyPassword = PrivateKeyPassword });
                 // Details are refreshed only when the dialog returns the install button; any other
                 // result leaves the page as it was.
-                if (await InteractionService.ShowDialogAsync(onfInstallUserCertificateDialogViewModel) == InstallUserCertificateDialogButtons.Close)
+                if (await InteractionService.ShowDialogAsync(installDialog) == InstallUserCertificateDialogButtons.Close)
                 {
                     await UpdateUserCertificateDetailsAsync();
                 }

@@ -62,12 +62,12 @@ namespace ObsaLix.WPF.Controls.Wall
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs" /> instance containing the event data.</param>
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var bucu = d as BandwidthUserControl;
+            var bandwidthControl = d as BandwidthUserControl;
 
             // Both sections take the raw value as their width in unscaled units; fitting them to
             // the visible area is left to the LayoutTransform set in ScaleToWidth.
-            bucu.FirstSection.Width = (double)e.NewValue;
-            bucu.SecondSection.Width = (double)e.NewValue;
+            bandwidthControl.FirstSection.Width = (double)e.NewValue;
+            bandwidthControl.SecondSection.Width = (double)e.NewValue;
         }
 
         /// <summary>
@@ -108,9 +108,9 @@ namespace ObsaLix.WPF.Controls.Wall
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs" /> instance containing the event data.</param>
         private static void OnViewableWidthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var bucu = d as BandwidthUserControl;
+            var bandwidthControl = d as BandwidthUserControl;
 
-            bucu.ScaleToWidth();
+            bandwidthControl.ScaleToWidth();
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace ObsaLix.WPF.Controls.Wall
             // Only ScaleX is ever adjusted, so height changes need no rescale.
             if (e.WidthChanged)
             {
-                var bucu = sender as BandwidthUserControl;
-                bucu.ScaleToWidth();
+                var bandwidthControl = sender as BandwidthUserControl;
+                bandwidthControl.ScaleToWidth();
             }
         }
 

@@ -118,7 +118,7 @@ namespace ObsaLix.Core.Devices.Playlists.ContentProviders
         /// <summary>
         /// Add an existing Encoder 100.
         /// </summary>
-        public Encoder100Item AddNewDisoveredEncoder100Async(Encoder100 encoder)
+        public Encoder100Item AddNewDisoveredEncoder100(Encoder100 encoder)
         {
             return FactoryCreate(encoder);
         }

@@ -412,9 +412,9 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
         void Encoder100RemoveRequestedAsync(Encoder100RemovedMessage obj)
         {
-            RemoveEncoder100ItemAsync(obj.Item);
+            RemoveEncoder100Item(obj.Item);
         }
-        public void RemoveEncoder100ItemAsync(Encoder100 item)
+        public void RemoveEncoder100Item(Encoder100 item)
         {
             try
             {
@@ -430,7 +430,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
 
         void Encoder100DicoveredRequestedAsync(Encoder100DiscoveredMessage obj)
         {
-            Items.Add(Factory.Create(Provider.AddNewDisoveredEncoder100Async(obj.Item)));
+            Items.Add(Factory.Create(Provider.AddNewDisoveredEncoder100(obj.Item)));
         }
 
     }

@@ -434,7 +434,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
         /// for deletes from other views.
         /// </summary>
         [MvxCommand("DeleteItems", "CanExecuteDeleteItems")]
-        public void DeleteItemsAsync()
+        public void DeleteItems()
         {
             Messenger.Publish(new DeleteItemMessage(this, SelectedItem.Item as FileSystemItem));
         }
