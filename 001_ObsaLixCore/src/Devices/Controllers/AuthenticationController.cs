@@ -48,14 +48,14 @@ namespace ObsaLix.Core.Devices.Controllers
             var response = await MessageProcessor.SendWaitResponseAsync(new LoginMessage { Username = username, Password = password });
             // Codes -132 and -110 both mean bad credentials; they are checked before the catch-all
             // so callers get the specific exception.
-            if (response.Errors.Any(e => e.Code == -132)|| response.Errors.Any(e => e.Code == -110))
+            if (response.Errors.Any(e => e.Code == ErrorInvalidUsernameOrPassword.CodeID)|| response.Errors.Any(e => e.Code == ErrorMoreParametersExpected.CodeID))
             {
                 // The user is cleared before every throw, so a failed login never leaves the
                 // previous name in place.
                 LoggedInUser = string.Empty;
                 throw new InvalidUsernameOrPasswordException();
             }
-            if (response.Errors.Any(e => e.Code == -145))
+            if (response.Errors.Any(e => e.Code == ErrorTooManyUsersLoggedIn.CodeID))
             {
                 LoggedInUser = string.Empty;
                 throw new TooManyUsersLoggedInException();

@@ -208,7 +208,7 @@ namespace ObsaLix.Core.ViewModels.Dashboard
                 this.UpdatePresetSelection(0);
                 if (preset != null)
                 {
-                    preset.CurrentState = 0;
+                    preset.CurrentState = PresetState.Default;
                 }
             }
         }
