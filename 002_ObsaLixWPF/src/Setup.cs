@@ -90,8 +90,7 @@ namespace ObsaLix.WPF
         protected override IMvxIocOptions CreateIocOptions()
         {
             //adding this so the properties of viewmodels can be injected using [MvxInject]
-            var options = new MvxIocOptions { PropertyInjectorOptions = MvxPropertyInjectorOptions.MvxInject };
-            return options;
+            return new MvxIocOptions { PropertyInjectorOptions = MvxPropertyInjectorOptions.MvxInject };
         }
 
         /// <summary>

@@ -200,8 +200,7 @@ namespace ObsaLix.Core.Devices
 
             // The stored value is compared as text against the decimal string of the computed CRC,
             // which matches how SignXmlWithChecksum writes it.
-            var verify = checksum.Value == stream.Checksum.ToString();
-            return verify;
+            return checksum.Value == stream.Checksum.ToString();
         }
 
         /// <summary>Validates the header attributes of the XML Configuration file.

@@ -2153,8 +2153,7 @@ namespace ObsaLix.Core.ViewModels
 
             double desiredCanvasHActive = (canHActive) > window.HorzontalQuality ? window.HorzontalQuality : canHActive;
             double desiredCanvasVActive = (canVActive) > window.VerticalQuality ? window.VerticalQuality : canVActive;
-            double res1 = (desiredCanvasHActive) * (set_res.HFrequency) * (desiredCanvasVActive) / (set_res.VActive) / 1000;
-            return res1;
+            return (desiredCanvasHActive) * (set_res.HFrequency) * (desiredCanvasVActive) / (set_res.VActive) / 1000;
         }
 
         public double UsedBandwithValue

@@ -50,10 +50,10 @@ namespace ObsaLix.Core.ViewModels
             switch (pixelUnit)
             {
                 case PixelMode.Physical:
-                    value = (int)((double)wallPixels * MICRONS_PER_WALL_PIXEL);
+                    value = (int)(wallPixels * MICRONS_PER_WALL_PIXEL);
                     break;
                 case PixelMode.Canvas:
-                    value = (int)((double)wallPixels * 1);
+                    value = (int)(wallPixels * 1);
                     break;
             }
 

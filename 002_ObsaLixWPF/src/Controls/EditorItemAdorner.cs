@@ -245,12 +245,11 @@ namespace ObsaLix.WPF.Controls
         {
             Thumb thumb = sender as Thumb;
             
-            // Original size and position are captured as ints, so any fractional microns are
-            // dropped at drag start.
-            OriginalHeight = (int)_item.Height;
-            OriginalWidth = (int)_item.Width;
-            originalTop = (int)_item.Top;
-            originalLeft = (int)_item.Left;
+            // Original size and position are captured at drag start.
+            OriginalHeight = _item.Height;
+            OriginalWidth = _item.Width;
+            originalTop = _item.Top;
+            originalLeft = _item.Left;
             verticalDelta = 0;
             horizontalDelta = 0;
 

@@ -16,9 +16,7 @@ namespace ObsaLix.WPF.Controls
 
 				var resourceName = templateName + Suffix;
 
-				var resource = element.FindResource(resourceName) as DataTemplate;
-
-				return resource;
+				return element.FindResource(resourceName) as DataTemplate;
 			}
 
 			return null;

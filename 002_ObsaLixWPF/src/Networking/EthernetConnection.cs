@@ -148,8 +148,7 @@ namespace ObsaLix.WPF.Networking
                     throw new InvalidOperationException("End of stream.");
                 }
             }
-            var dataStr = _encoding.GetString(bytes.ToArray());
-            return dataStr;
+            return _encoding.GetString(bytes.ToArray());
         }
 
         public override async Task  WriteLineAsync(string line, System.Threading.CancellationToken ct, string delimiter = "\r\n")

@@ -121,13 +121,12 @@ namespace ObsaLix.WPF.Networking
 
         public override Task DisconnectAsync()
         {
-            var dt = Task.Run(() =>
+            return Task.Run(() =>
             {
                 if (_wsa.ReadyState != WebSocketState.Closed)
                     _wsa.CloseAsync(CloseStatusCode.Normal);
                 State = Core.Networking.ConnectionState.Closed;
             });
-            return dt;
         }
 
         public override async Task<string> ReadLineAsync(System.Threading.CancellationToken ct, string delimiter = "\r\n")

@@ -135,12 +135,10 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 			// Matching uses Contains, not a prefix test, so a key holding the card id anywhere is
 			// kept. For example, with id "In1" and key "In1.Play" the result key becomes "Play",
 			// but "In10.Play" is also kept and stays unchanged because "In1." is not found in it.
-			var states = controller.ControllerStates.Where (
+			return controller.ControllerStates.Where (
 				(arg) => {
 					return arg.Key.Contains (card.Id);
 				}).ToDictionary((arg) => arg.Key.Replace (card.Id + ".", ""), (arg) => arg.Value);
-
-			return states;
 		}
 
 		public override async Task SubscribeToEventCategoryAsync(string categoryID){
@@ -170,7 +168,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 				using (var batch = new DeviceBatchChanges (this.DeviceContext.Device)) {
 					await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().PutButtonsAsync (true);
 				}
-				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().Save ();;
+				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().Save ();
 			}catch (TimeoutException ex) {
 				await DeviceContext.ChangeStateAsync (new DeviceDisconnectedWithReasonState (this, new TimeoutReason (ex), true), nameof(SaveFrontPanelButtonMappingAsync));
 			} catch(Exception ex) {
@@ -184,7 +182,7 @@ namespace ObsaLix.Core.Contexts.DeviceStates
 		public override async Task SaveFrontPanelSettingsAsync(){
 			try{
 				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().PutAsync (true, false);
-				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().Save ();;
+				await this.DeviceContext.Device.Controllers.Get<IFrontPanelController> ().Save ();
 			}catch (TimeoutException ex) {
 				await DeviceContext.ChangeStateAsync (new DeviceDisconnectedWithReasonState (this, new TimeoutReason (ex), true), nameof(SaveFrontPanelSettingsAsync));
 			} catch(Exception ex) {

@@ -12,8 +12,7 @@ namespace ObsaLix.Core.Devices.Controllers
 		public async Task<string> GetModelNumber()
 		{
 			var modelNumberIMessage = await this.MessageProcessor.SendWaitResponseAsync(new CommandMessage() { CommandText = "CORIOmax.Model_Number" });
-			var modelNumberString = modelNumberIMessage.GetValue("Model_Number");
-			return modelNumberString;
+			return modelNumberIMessage.GetValue("Model_Number");
 		}
 	}
 }

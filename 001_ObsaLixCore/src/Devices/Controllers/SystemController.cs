@@ -144,8 +144,7 @@ namespace ObsaLix.Core.Devices.Controllers
             // missing or not in major.minor[.build[.revision]] form.
             var resp = await MessageProcessor.SendWaitResponseAsync(new CommandMessage() { CommandText = "System.API_Version" });
             var args = resp.GetValue("API_Version");
-            var version = Version.Parse(args);
-            return version;
+            return Version.Parse(args);
         }
 
         /// <summary>

@@ -62,8 +62,7 @@ namespace ObsaLix.Core.Devices.Controllers
         /// <returns>An async task.</returns>
         public Task PutAsync(Window item)
         {
-            var response = Device.PutObject(item, PreProcessWindowProperties, PostProcessWindowProperties, false);
-            return response;
+            return Device.PutObject(item, PreProcessWindowProperties, PostProcessWindowProperties, false);
         }
 
         /// <summary>

@@ -58,8 +58,8 @@ namespace ObsaLix.Core.ViewModels.Audio
         {
             // Mute state of the selected output; with no selection this throws, so the view should
             // only bind it once an item is selected.
-            get { return ((AudioOutputViewModel) SelectedItem).Channel.AudioMute == AudioMute.On; }
-            set { ((AudioOutputViewModel) SelectedItem).Channel.AudioMute = value ? AudioMute.On : AudioMute.Off; }
+            get { return SelectedItem.Channel.AudioMute == AudioMute.On; }
+            set { SelectedItem.Channel.AudioMute = value ? AudioMute.On : AudioMute.Off; }
         }
     }
 

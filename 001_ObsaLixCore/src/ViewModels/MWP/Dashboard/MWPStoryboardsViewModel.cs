@@ -53,8 +53,7 @@ namespace ObsaLix.Core.ViewModels.MWP.Dashboard
         private void OnPresetTake(PresetTakeMessage obj)
         {
             // A take for a storyboard that is not listed clears the loaded highlight.
-            var loadedStory = StoryboardViewModels.FirstOrDefault(s => s.Storyboard.Number == obj.Number);
-            LoadedStoryboardViewModel = loadedStory;
+            LoadedStoryboardViewModel = StoryboardViewModels.FirstOrDefault(s => s.Storyboard.Number == obj.Number);
         }
 
         protected override void OnDisposeManaged()

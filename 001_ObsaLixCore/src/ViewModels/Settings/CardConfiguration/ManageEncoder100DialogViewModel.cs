@@ -132,9 +132,7 @@ namespace ObsaLix.Core.ViewModels.Settings.CardConfiguration
                 {
                     var progressive = (Encoder.InputIsInterlaced) ? "i" : "p";
 
-                    var res = string.Format("{0}x{1}{2}{3}", Encoder.InputFrameSize.Width, Encoder.InputFrameSize.Height, progressive, Encoder.InputFrameRate);
-
-                    return res;
+                    return string.Format("{0}x{1}{2}{3}", Encoder.InputFrameSize.Width, Encoder.InputFrameSize.Height, progressive, Encoder.InputFrameRate);
                 }                
                 else
                 {

@@ -248,8 +248,7 @@ namespace ObsaLix.Core.ViewModels.Dialogs.Mediabrowser.MediaProviderViewModels
                 {
                     // The card name of the channel picked in the dialog is used as the slot for
                     // the new playlist.
-                    var newPlaylist = await AddNewPlaylistMediaBrowserItem(dialog.Name, dialog.Resolution, dialog.Channel.Card.FullName);
-                    SelectedItem = newPlaylist;
+                    SelectedItem = await AddNewPlaylistMediaBrowserItem(dialog.Name, dialog.Resolution, dialog.Channel.Card.FullName);
                 }
             }
             catch (Exception ex)
