@@ -91,7 +91,6 @@ namespace ObsaLix.Core.Model
                 _notValidAlias = null;
                 if (IsAliasValid(value, Alias))
                 {
-                    _notValidAlias = null;
                     SetValue(value, "Alias");
                 }
                 else

@@ -1801,7 +1801,7 @@ namespace ObsaLix.Core.ViewModels
             var newWindow = Configuration.NextFreeWindowFor(this.WallCanvas);
             if (newWindow == null)
                 return;
-            newWindow?.RevertToDefaults();
+            newWindow.RevertToDefaults();
             var quality = this.ConfigurationService?.Configuration?.ConfigurationInfo?.RequestWindowQuality(input.DesiredWindowQuality, this.VideoWallIndex) ?? 0;
             newWindow.WDPQ = quality;
             newWindow.WallXPixelSize = _wallXPixelSize;
