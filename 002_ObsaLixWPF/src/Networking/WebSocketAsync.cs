@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Text;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using WebSocketSharp;
 using MvvmCross.Plugins.Messenger;
@@ -31,7 +32,10 @@ namespace ObsaLix.WPF.Networking
             _ws.SslConfiguration.ServerCertificateValidationCallback =
             (sender, certificate, chain, sslPolicyErrors) =>
             {
-                if (allowSelfSignedCert) return true;
+                // A self-signed certificate is let through only when it names this host and its
+                // untrusted root is the certificate itself.
+                if (allowSelfSignedCert && sslPolicyErrors == System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors)
+                    return chain.ChainElements.Count == 1 && chain.ChainStatus.All(s => s.Status == X509ChainStatusFlags.UntrustedRoot);
                 return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
             };
 
