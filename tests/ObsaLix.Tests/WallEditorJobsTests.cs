@@ -134,6 +134,21 @@ namespace ObsaLix.Tests
             var centre = spare.CanvasCenterX;
             spare.Resolution = configuration.Resources.Resolutions.First(r => r.HActive > 0 && r != spare.Resolution);
             Assert.Equal((spare.Resolution.HActive, centre), (spare.CanvasWidth, spare.CanvasCenterX));
+
+            // An HQ window's height pairs with its width as EHQ's does.
+            window.WDPQ = 1024;
+            Assert.Equal((1024, 640), (window.HorzontalQuality, window.VerticalQuality));
+
+            // A bezel reads back as written, and in canvas points a display's outer size takes its bezels in too.
+            var (display, mode) = (wall.Displays.Single(), wall.EditorPixelMode);
+            wall.EditorPixelMode = PixelMode.Physical;
+            output.BezelLeft = output.BezelLeft;
+            var physicalBezel = output.PhysicalBezelLeft;
+            wall.EditorPixelMode = PixelMode.Canvas;
+            var (outer, expected) = (display.WidthWithBezels, display.Width + display.BezelLeft + display.BezelRight);
+            wall.EditorPixelMode = mode;
+            Assert.Equal(10000, physicalBezel);
+            Assert.Equal(expected, outer);
         }
 
         [Fact]
@@ -468,11 +483,19 @@ namespace ObsaLix.Tests
             await assign.RunAsync("AddEquipment");
             Assert.Equal((name, DisplayType.Projector), (output.Equipment, output.DisplayType));
 
+            // An edit closed without saving leaves the listed display as it was.
+            await row.RunAsync("EditDevice");
+            details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
+            details.Item.DeviceName = name + " C";
+            await details.RunAsync("Close");
+            Assert.Single(equipment.DisplaysInventory, d => d.DeviceName == name);
+
             await row.RunAsync("EditDevice");
             details = (EquipmentDisplayDetailsViewModel)_program.Views.Shown.Last();
             details.Item.DeviceName = name + " B";
             await details.RunAsync("Save");
             Assert.Equal(name + " B", output.Equipment);
+            row = displays.DisplaysInventory.Single(r => r.Item.DeviceName.StartsWith(name));
 
             _program.Dialogs.Confirm = message => true;
             await row.RunAsync("DeleteDevice");

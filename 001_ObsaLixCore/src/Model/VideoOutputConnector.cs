@@ -741,9 +741,8 @@ namespace ObsaLix.Core.Model
         }
 
         /// <summary>
-        /// In Canvas mode the value is in canvas pixels, converted with the wall X pitch and
-        /// rounded. Otherwise it is the stored physical value, and writes go through
-        /// WallPixelHelper. The top and bottom bezels also use the X pitch.
+        /// In Canvas mode the value is in canvas pixels, converted with the wall X pitch (Y pitch for
+        /// the top and bottom bezels) and rounded. Otherwise it is the stored physical value.
         /// </summary>
         [XmlIgnore]
         [InternalOnlyProperty]
@@ -768,7 +767,7 @@ namespace ObsaLix.Core.Model
                 }
                 else
                 {
-                    PhysicalBezelLeft = WallPixelHelper.WallPixelsToMicrons(value);
+                    PhysicalBezelLeft = value;
                 }
                 RaisePropertyChanged(nameof(BezelLeft));
             }
@@ -782,7 +781,7 @@ namespace ObsaLix.Core.Model
             {
                 if (Mvx.Resolve<IApplicationService>().ApplicationSettings.EditorPixelMode == PixelMode.Canvas)
                 {
-                    return ((int)Math.Round(PhysicalBezelTop / WallXPixelSize, 0));
+                    return ((int)Math.Round(PhysicalBezelTop / WallYPixelSize, 0));
                 }
                 else
                 {
@@ -793,11 +792,11 @@ namespace ObsaLix.Core.Model
             {
                 if (Mvx.Resolve<IApplicationService>().ApplicationSettings.EditorPixelMode == PixelMode.Canvas)
                 {
-                    PhysicalBezelTop = ((int)Math.Round(value * WallXPixelSize, 0));
+                    PhysicalBezelTop = ((int)Math.Round(value * WallYPixelSize, 0));
                 }
                 else
                 {
-                    PhysicalBezelTop = WallPixelHelper.WallPixelsToMicrons(value);
+                    PhysicalBezelTop = value;
                 }
                 RaisePropertyChanged(nameof(BezelTop));
             }
@@ -827,7 +826,7 @@ namespace ObsaLix.Core.Model
                 }
                 else
                 {
-                    PhysicalBezelRight = WallPixelHelper.WallPixelsToMicrons(value);
+                    PhysicalBezelRight = value;
                 }
                 RaisePropertyChanged(nameof(BezelRight));
             }
@@ -841,7 +840,7 @@ namespace ObsaLix.Core.Model
             {
                 if (Mvx.Resolve<IApplicationService>().ApplicationSettings.EditorPixelMode == PixelMode.Canvas)
                 {
-                    return ((int)Math.Round(PhysicalBezelBottom / WallXPixelSize, 0));
+                    return ((int)Math.Round(PhysicalBezelBottom / WallYPixelSize, 0));
                 }
                 else
                 {
@@ -852,11 +851,11 @@ namespace ObsaLix.Core.Model
             {
                 if (Mvx.Resolve<IApplicationService>().ApplicationSettings.EditorPixelMode == PixelMode.Canvas)
                 {
-                    PhysicalBezelBottom = ((int)Math.Round(value * WallXPixelSize, 0));
+                    PhysicalBezelBottom = ((int)Math.Round(value * WallYPixelSize, 0));
                 }
                 else
                 {
-                    PhysicalBezelBottom = WallPixelHelper.WallPixelsToMicrons(value);
+                    PhysicalBezelBottom = value;
                 }
                 RaisePropertyChanged(nameof(BezelBottom));
             }

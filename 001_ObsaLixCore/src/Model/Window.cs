@@ -331,10 +331,12 @@ namespace ObsaLix.Core.Model
                 switch (i)
                 {
                     // The pairs match HorzontalQuality by WDPQ. For example, 2048 gives 2048 x
-                    // 1280 and 4096 gives 4096 x 2560. Any other WDPQ falls back to 224 x 128.
+                    // 1280, 1024 gives 1024 x 640 and 4096 gives 4096 x 2560. Any other WDPQ falls
+                    // back to 224 x 128.
                     case 2048:
-                    case 1024:
                         return 1280;
+                    case 1024:
+                        return 640;
                     case 4096:
                         return 2560;
                     default:

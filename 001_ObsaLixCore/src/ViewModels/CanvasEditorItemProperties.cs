@@ -24,13 +24,13 @@ namespace ObsaLix.Core.ViewModels
                     value = item.CanvasWidth;
                     break;
                 case "EditorWidthWithBezels":
-                    value = item.CanvasWidth;
+                    value = item.CanvasWidth + item.BezelLeft + item.BezelRight;
                     break;
                 case "EditorHeight":
                     value = item.CanvasHeight;
                     break;
                 case "EditorHeightWithBezels":
-                    value = item.CanvasHeight;
+                    value = item.CanvasHeight + item.BezelBottom + item.BezelTop;
                     break;
                 case "SnapDistance":
                     value = 50;

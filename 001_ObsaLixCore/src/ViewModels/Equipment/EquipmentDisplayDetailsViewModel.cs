@@ -9,7 +9,7 @@ namespace ObsaLix.Core.ViewModels.Equipment
         public void Init (EquipmentDisplay display)
         {
             // Uses the display object it is given. The edit command in EquipmentDisplayViewModel
-            // passes its Item directly, so edits change the listed display before Save.
+            // passes a clone, so nothing changes in the list until Save.
             Item = display;
 
             // For existing equipment the old name is kept, so AddDisplay can tell a rename from a

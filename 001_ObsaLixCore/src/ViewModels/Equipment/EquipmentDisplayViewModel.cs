@@ -28,9 +28,10 @@ namespace ObsaLix.Core.ViewModels.Equipment
         {
             UsageReporting.ReportUsage ("Equipment_ShowEditDisplay", Item.DeviceName ?? "");
 
-            // Marks the item as existing so the details view records PreviousEquipmentName.
+            // Marks the item as existing so the details view records PreviousEquipmentName. Edits
+            // apply to the clone until Save.
             Item.IsNewEquipment = false;
-            ShowViewModel<EquipmentDisplayDetailsViewModel>(Item);
+            ShowViewModel<EquipmentDisplayDetailsViewModel>(Item.Clone());
         }
 
         protected override void DeleteDeviceCommand()
