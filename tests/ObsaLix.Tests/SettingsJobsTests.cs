@@ -378,6 +378,7 @@ namespace ObsaLix.Tests
             File.Delete(file);
             Assert.Equal("Update successful", status);
             Assert.Equal("obsalix-test", page.UserCertificateName);
+            Assert.Equal(page.CurrentCertificateName, Mvx.Resolve<IConfigurationService>().Configuration.CertificateSettings.CurrentCertificateSettings.DeepCopy().Name);
 
             await page.RunAsync("RemoveUserCertificate");
             Assert.Equal("<Empty>", _device.Get("System.Security.Certificates.User.Name"));

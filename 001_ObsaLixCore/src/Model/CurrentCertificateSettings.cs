@@ -14,19 +14,16 @@ namespace ObsaLix.Core.Model
             SetValue(string.Empty, "ExpiryDate", Operation.DefaultValue, false);
         }
 
-        /// <summary>
-        /// The round trip is set up for SystemSettings rather than for this class.
-        /// </summary>
-        public SystemSettings DeepCopy()
+        public CurrentCertificateSettings DeepCopy()
         {
-            var xs = new XmlSerializer(typeof(SystemSettings));
+            var xs = new XmlSerializer(typeof(CurrentCertificateSettings));
 
-            SystemSettings newItem = null;
+            CurrentCertificateSettings newItem = null;
             using (var ms = new MemoryStream())
             {
                 xs.Serialize(ms, this);
                 ms.Position = 0;
-                newItem = (SystemSettings)xs.Deserialize(ms);
+                newItem = (CurrentCertificateSettings)xs.Deserialize(ms);
             }
             return newItem;
         }
