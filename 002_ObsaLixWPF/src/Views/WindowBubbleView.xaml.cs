@@ -10,12 +10,11 @@ namespace ObsaLix.WPF.Views
     public partial class WindowBubbleView : UserControl
     {
         /// <summary>
-        /// Registered with the Window model type although the CLR wrapper is bool; the changed
-        /// callback reads NewValue as a Window.
+        /// Registered with the Window model type; the changed callback reads NewValue as a Window.
         /// </summary>
-        public bool VideoSource
+        public ObsaLix.Core.Model.Window VideoSource
         {
-            get => (bool)GetValue(VideoSourceProperty);
+            get => (ObsaLix.Core.Model.Window)GetValue(VideoSourceProperty);
             set => SetValue(VideoSourceProperty, value);
         }
 

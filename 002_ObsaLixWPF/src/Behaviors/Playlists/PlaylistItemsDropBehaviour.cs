@@ -32,6 +32,9 @@ namespace ObsaLix.WPF.Behaviors.Playlists
             DependencyProperty.RegisterAttached("UnSupportedDropTypes", typeof(IEnumerable<Type>),
                 typeof(PlaylistItemsDropBehaviour), new PropertyMetadata(new List<Type>()));
 
+        private static readonly DependencyProperty HasDropHandlersProperty =
+            DependencyProperty.RegisterAttached("HasDropHandlers", typeof(bool), typeof(PlaylistItemsDropBehaviour));
+
         /// <summary>
         /// Shared by every element using this behaviour, so only one insertion marker exists at a
         /// time.
@@ -77,7 +80,7 @@ namespace ObsaLix.WPF.Behaviors.Playlists
                 return;
             }
 
-            uiOnDropCommandAdorner.AllowDrop = true;
+            uiOnDropCommandAdorner.AllowDrop = (bool) inEventArgs.NewValue;
         }
 
         public static void SetPreviewDropCommand(this UIElement inUIElement, ICommand inCommand)
@@ -102,6 +105,13 @@ namespace ObsaLix.WPF.Behaviors.Playlists
             // Setting a drop command always enables dropping, regardless of CanDrop.
             attachedUIElement.AllowDrop = true;
 
+            // The handlers read the current command, so they are added once however often it changes.
+            if ((bool) attachedUIElement.GetValue(HasDropHandlersProperty))
+            {
+                return;
+            }
+            attachedUIElement.SetValue(HasDropHandlersProperty, true);
+
             // to find an empty queue item container adorned element,
             // we cant find item adorner placeholder. so, we need to find now playing adorned element.
             Rectangle _empyQueueAdornedElement = UIHelper.FindChildByName<Rectangle>(
@@ -110,8 +120,12 @@ namespace ObsaLix.WPF.Behaviors.Playlists
             attachedUIElement.PreviewDrop += (sender, args) =>
             {
                 // Only the first format is read; the drag side puts a single format whose payload
-                // is a DragContext.
+                // is a DragContext. Data from other applications is left alone.
                 var data = args.Data.GetData(args.Data.GetFormats()[0]);
+                if (!(data is DragContext))
+                {
+                    return;
+                }
 
                 // we must execute command only if move drag behaviour is selected and drag and dropped happened on same control (same guid)
                 if ((data as DragContext).PlaylistItemDragBehviour == PlaylistItemDragBehviour.Move)
@@ -156,6 +170,10 @@ namespace ObsaLix.WPF.Behaviors.Playlists
                 AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(attachedUIElement);
                 var itemsControl = (ItemsControl) sender;
                 var data = args.Data.GetData(args.Data.GetFormats()[0]);
+                if (!(data is DragContext))
+                {
+                    return;
+                }
 
                 // in some scenarios (specially in create playlist) we want few type not to get accepted
                 if (GetUnSupportedDropTypes(attachedUIElement).Contains((data as DragContext).Data.GetType()))
